@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class Cam : MonoBehaviour
+{
+    Camera ca;
+
+    public float dis = 10f;
+
+    void Start()
+    {
+        ca = GetComponent<Camera>();
+
+        Vector3 topLeft = ca.ViewportToWorldPoint(new Vector3(0f, 0f, dis));
+        Vector3 topRight = ca.ViewportToWorldPoint(new Vector3(1f, 0f, dis));
+        // Camera x and z with the corner height keep both rays horizontal for a level camera;
+        // corners 10 left and right at dis 10 log 90.
+        Vector3 center = new Vector3(this.transform.position.x, topLeft.y, this.transform.position.z);
+
+        Vector3 left = Vector3.Normalize(topLeft - center);
+        Vector3 right = Vector3.Normalize(topRight - center);
+
+        float angel = Vector3.Angle(left, right);
+
+        Debug.Log(angel);
+    }
+
+    void Update()
+    {
+        // This relies on ca being set in Start, and each line lasts one frame.
+        Vector3 topLeft = ca.ViewportToWorldPoint(new Vector3(0f, 0f, dis));
+        Vector3 topRight = ca.ViewportToWorldPoint(new Vector3(1f, 0f, dis));
+        Vector3 downRight = ca.ViewportToWorldPoint(new Vector3(1f, 1f, dis));
+        Vector3 downLeft = ca.ViewportToWorldPoint(new Vector3(0f, 1f, dis));
+        Debug.DrawLine(topLeft, topRight, Color.yellow);
+        Debug.DrawLine(topRight, downRight, Color.yellow);
+        Debug.DrawLine(downRight, downLeft, Color.yellow);
+        Debug.DrawLine(downLeft, topLeft, Color.yellow);
+    }
+}

@@ -1,0 +1,147 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+using System.Reflection;
+
+public static class CommonTools
+{
+    /// <summary>
+    /// Color转换为水色值
+    /// </summary>
+    /// <param name="color"></param>
+    /// <returns></returns>
+    public static string ColorToHex(Color color)
+    {
+        int trint = Mathf.RoundToInt(color.r * 255);
+        int tgint = Mathf.RoundToInt(color.g * 255);
+        int tbint = Mathf.RoundToInt(color.b * 255);
+        int taint = Mathf.RoundToInt(color.a * 255);
+        string trstr = string.Format("{0:X2}{1:X2}{2:X2}{3:X2}", trint, tgint, tbint, taint);
+        return trstr;
+    }
+
+    public static Color HexToColor(string hex)
+    {
+        byte t1 = byte.Parse(hex.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
+        byte t2 = byte.Parse(hex.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
+        byte t3 = byte.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
+        byte t4 = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
+        float v11 = t1 / 255.0f;
+        float v22 = t2 / 255.0f;
+        float v33 = t3 / 255.0f;
+        float v44 = t4 / 255.0f;
+        return new Color(v11, v22, v33, v44);
+    }
+
+    /// <summary>
+    /// 深层拷贝对象
+    /// </summary>
+    /// <typeparam name="T"></typeparam>
+    /// <param name="obj"></param>
+    /// <returns></returns>
+    public static T DeepCopy<T>(this T obj)
+    {
+        if (obj is string || obj.GetType().IsValueType) return obj;
+        object retval = Activator.CreateInstance(obj.GetType());
+        FieldInfo[] fields = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+        foreach (FieldInfo field in fields)
+        {
+            try { field.SetValue(retval, DeepCopy(field.GetValue(obj))); }
+            catch {}
+        }
+        return (T)retval;
+    }
+
+
+    /// <summary>
+    /// 判断字符串中有没有个顶特殊字符
+    /// </summary>
+    /// <param name="str"></param>
+    /// <returns>含有数据，返回false</returns>
+    public static bool VaildCharacter(string str)
+    {
+
+        List<string> specialCharacter = new List<string>();
+
+
+        specialCharacter.Add("~");
+        specialCharacter.Add("`");
+        specialCharacter.Add("!");
+        specialCharacter.Add("@");
+        specialCharacter.Add("#");
+        specialCharacter.Add("$");
+        specialCharacter.Add("%");
+        specialCharacter.Add("^");
+        specialCharacter.Add("&");
+        specialCharacter.Add("*");
+        specialCharacter.Add("(");
+        specialCharacter.Add(")");
+        specialCharacter.Add("-");
+        specialCharacter.Add("+");
+        specialCharacter.Add("=");
+        specialCharacter.Add("[");
+        specialCharacter.Add("]");
+        specialCharacter.Add("{");
+        specialCharacter.Add("}");
+        specialCharacter.Add("|");
+        specialCharacter.Add("\\");
+        specialCharacter.Add(";");
+        specialCharacter.Add(":");
+        specialCharacter.Add("\"");
+        specialCharacter.Add("'");
+        specialCharacter.Add("<");
+        specialCharacter.Add(">");
+        specialCharacter.Add(",");
+        specialCharacter.Add(".");
+        specialCharacter.Add("，");
+        specialCharacter.Add("。");
+        specialCharacter.Add("?");
+        specialCharacter.Add("？");
+        specialCharacter.Add("/");
+
+        char[] chars = str.ToCharArray();
+
+        for (int i = 0; i < chars.Length; i++)
+        {
+            if (specialCharacter.Contains(chars[i].ToString()))
+            {
+                return false;
+            }
+        }
+
+        return true;
+
+    }
+
+    /// <summary>
+    /// 超过最大字符数
+    /// </summary>
+    /// <param name="str"></param>
+    /// <param name="maxLength"></param>
+    /// <returns></returns>
+    public static bool UpperLimitMaxLength(string str, int maxLength)
+    {
+        if (str.Length > maxLength)
+        {
+            return true;
+        }
+
+        return false;
+    }
+
+    public static bool IsNotAllEmpty(string str)
+    {
+        char[] chars = str.ToCharArray();
+
+        for (int i = 0; i < chars.Length; i++)
+        {
+            if (chars[i].ToString() != " ")
+            {
+                return true;
+            }
+        }
+
+        return false;
+    }
+
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves the object toward a target along a curve with a random sideways push, then runs a callback
+/// and destroys itself.
+/// </summary>
+public class MoveTargertCure : MonoBehaviour
+{
+    Vector3 v1;
+    Vector3 v2;
+    Vector3 vv;
+    float speed;
+    bool isMove;
+    float time;
+    float tt = 20;
+    System.Action acn;
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (!isMove)
+        {
+            return;
+        }
+        transform.Translate(vv*Time.smoothDeltaTime*speed);
+        // Ends once time reaches 2.3 or catches up with tt, which shrinks from 20, so the callback
+        // always fires.
+        time += Time.smoothDeltaTime*1.8f;
+        tt -= Time.smoothDeltaTime*3;
+        transform.position = Vector3.Slerp(transform.position, v2, time / tt);
+        if (time>=2.3f ||  time>= tt)
+        {
+            isMove = false;
+            if (acn!=null)
+            {
+                acn();
+            }
+            Destroy(gameObject);
+        }
+    }
+
+    public void Move(Vector3 start,Vector3 end,System.Action ac,int sign=0)
+    {
+        v1 = start;
+        v2 = end;
+        acn = ac;
+        Vector3 normalDir = Vector3.Normalize(end - start);
+        vv = Vector3.zero;
+        // Produces a unit vector at right angles to the travel direction.
+        Vector3.OrthoNormalize(ref normalDir, ref vv);
+        // A non-zero sign fixes the side of the curve; zero picks a side at random.
+        vv = vv * (sign!=0?sign:(Random.Range(0, 2) == 0 ? 1 : -1));
+        speed = Random.Range(1f, 4f);
+        transform.position = start;
+        isMove = true;
+    }
+}

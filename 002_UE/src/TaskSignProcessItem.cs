@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TaskSignProcessItem : MonoBehaviour
+{
+    /// <summary>
+    /// Holds references only.
+    /// </summary>
+    public GameObject on;
+    public GameObject off;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+public class WeapMagazineManager : MonoBehaviour
+{
+    /// <summary>
+    /// Holds references only.
+    /// </summary>
+    public MagazineItem item;
+    public CenterOnChild centerOnChild;
+}
