@@ -44,4 +44,57 @@ public class BarBtnEffect : MonoBehaviour
 	public ChangeObjPos[] objsPos;
 
     private bool isBack = true;
+
+    /// <summary>
+    /// Selected look: alphas and positions tween to their end values. Does nothing if already forward.
+    /// </summary>
+    public void MoveForward()
+    {
+        if (!isBack)
+        {
+            return;
+        }
+        isBack = false;
+        Play(true);
+    }
+
+    /// <summary>
+    /// Unselected look: the reverse of MoveForward, back to the start values.
+    /// </summary>
+    public void MoveBack()
+    {
+        if (isBack)
+        {
+            return;
+        }
+        isBack = true;
+        Play(false);
+    }
+
+    void Play(bool forward)
+    {
+        foreach (ChangeImageA a in imagesA ?? new ChangeImageA[0])
+        {
+            a.image.DOKill();
+            a.image.DOFade(forward ? a.end_a_image : a.start_a_image, a.timeImage);
+        }
+        foreach (ChangeTextA t in textsA ?? new ChangeTextA[0])
+        {
+            t.text.DOKill();
+            t.text.DOFade(forward ? t.end_a_text : t.start_a_text, t.timeText);
+        }
+        foreach (ChangeObjPos p in objsPos ?? new ChangeObjPos[0])
+        {
+            Vector3 to = forward ? p.end : p.start;
+            p.obj.DOKill();
+            if (p.isLocal)
+            {
+                p.obj.DOLocalMove(to, p.time);
+            }
+            else
+            {
+                p.obj.DOMove(to, p.time);
+            }
+        }
+    }
 }

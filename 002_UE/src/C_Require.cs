@@ -27,5 +27,9 @@ public class C_Require
     [CSVColumnAttributer("shortNameIndex")]
     public int shortNameIndex;
 
+    [CSVColumnAttributer("iconName")]
+    public string iconName;
+    public Sprite ponto;
+
 
 }

@@ -69,6 +69,7 @@ public enum DataType
 public enum CardType
 {
     gold,
+    silver = gold,
     fragment,
     goldBest,
 }

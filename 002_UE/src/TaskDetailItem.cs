@@ -9,4 +9,15 @@ public class TaskDetailItem : MonoBehaviour
     public Text processText;
     public GameObject signOn;
     public GameObject signOff;
+    public Image icon;
+
+    public void Show(string desc, string process, Sprite sprite)
+    {
+        descText.text = desc;
+        processText.text = process;
+        if (icon != null)
+        {
+            icon.sprite = sprite;
+        }
+    }
 }

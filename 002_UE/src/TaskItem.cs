@@ -22,6 +22,8 @@ public class TaskItem : MonoBehaviour
     public GameObject part_process;
     public Text processDestcText;
     public Text processText;
+    public Image icon;
+    public Text GuidText;
 
 
 

@@ -12,4 +12,6 @@ public class TaskItemInGame : MonoBehaviour
     public Text completetNumText;
     public GameObject completeIcon;
     public Text processNumText;
+    public Text processText;
+    public Image processImg;
 }
