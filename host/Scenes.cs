@@ -19,6 +19,7 @@ namespace Host
         {
             Engine.RegisterScene(Menu, "Menu", BuildMenu);
             Engine.RegisterScene(Agent, "SceneAgent", BuildAgent);
+            Engine.RegisterScene(Game, "Game", GameScene.Build);
         }
 
         static GameObject Canvas()
