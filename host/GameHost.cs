@@ -93,7 +93,7 @@ namespace Host
                 {
                     case "wait": Engine.Run(F(w[1])); break;
                     case "show": Print(Show()); break;
-                    case "tap": Tap(w[1]); break;
+                    case "tap": Tap(w.Length > 2 ? w[1] + " " + w[2] : w[1]); break; // names may hold spaces ("Armory Button")
                     case "type": TypeText(w[1], w.Length > 2 ? w[2] : ""); break;
                     case "drag":
                         var xy = w[2].Split(' ');
@@ -142,6 +142,8 @@ namespace Host
         public static bool Tap(string name)
         {
             var b = Find<Button>(name).LastOrDefault(x => x.enabled && x.interactable);
+            // Clones of one template share a name: such a button is tapped by its label (a Text on or under it).
+            if (b == null) b = Engine.LiveObjects().Select(g => g.GetComponent<Button>()).LastOrDefault(x => x != null && x.isActiveAndEnabled && x.interactable && x.GetComponentInChildren<Text>() != null && x.GetComponentInChildren<Text>().text == name);
             if (b == null)
             {
                 Print("no button " + name);

@@ -34,13 +34,13 @@ public class GameServerTime : Singleton<GameServerTime>
         if (isStartTimer)
         {
             // Whole seconds only; the fractional remainder is kept because the reference moves
-            // only when a second is added.
+            // by exactly the seconds added.
             long v = (long)(Time.realtimeSinceStartup - realtimeSinceStartup);
             if (v >= 1)
             {
-                // Frame stalls are added in one step, e.g. a 3.4 s stall adds 3.
+                // Frame stalls are added in one step, e.g. a 3.4 s stall adds 3 and keeps 0.4.
                 curTime += v;
-                realtimeSinceStartup = Time.realtimeSinceStartup;
+                realtimeSinceStartup += v;
                 SingletonClass<EventMgr>.Instance.SendEvent(ge);                
             }
         }

@@ -114,10 +114,11 @@ public class GetPartsMediator : UIMediator
         {
             case GetPartType.Free:
                 // Only while the FirstFreeBox key is absent does the first card come from the
-                // entry with fragmentId 3. The second card is weighted as usual. This method never
-                // writes that key.
+                // entry with fragmentId 3. The second card is weighted as usual. The key is written
+                // here, so later free draws are weighted throughout.
                 if (!SingletonClass<PlayerData>.Instance.HasKey(DataType.FirstFreeBox.ToString()))
                 {
+                    SingletonClass<PlayerData>.Instance.SetData(DataType.FirstFreeBox, 1);
                     var num = Random.Range(minNum, maxNum);
                     var ci = cards.Find(it => it.fragmentId == 3);
                     AddFragme(ci, num);

@@ -87,6 +87,8 @@ public class OptionMediator : UIMediator
 
 	void OnClickSettingBtn_Back()
 	{
+		ToCloseMenu();
+		PlayOnCloseAction();
 	}
 
 	void OnClickPause_Langauge()

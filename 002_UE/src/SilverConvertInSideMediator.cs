@@ -190,7 +190,7 @@ public class SilverConvertInSideMediator : UIMediator
         SilverInfo info = silversInfo[curIndexSilver];
         if (SingletonClass<PlayerData>.Instance.GetData(DataType.GoldBest) < info.gold)
         {
-            Singleton<UIManager>.Instance.OpenUI("Pay_UI", "Prefabs/UI/");
+            Singleton<UIManager>.Instance.OpenUI("Pay_Inside_UI", "Prefabs/UI/");
         }
         else
         {

@@ -180,7 +180,7 @@ public class StoryMediator : UIMediator
             return;
         }
 
-        if (nightNo.gameObject.activeSelf)
+        if (nightOn.gameObject.activeSelf)
         {
             return;
         }
