@@ -141,9 +141,9 @@ namespace Host
 
         public static bool Tap(string name)
         {
-            var b = Find<Button>(name).LastOrDefault(x => x.enabled && x.interactable);
+            var b = Find<Button>(name).LastOrDefault(x => x.enabled && x.interactable && !Covered(x.transform));
             // Clones of one template share a name: such a button is tapped by its label (a Text on or under it).
-            if (b == null) b = Engine.LiveObjects().Select(g => g.GetComponent<Button>()).LastOrDefault(x => x != null && x.isActiveAndEnabled && x.interactable && x.GetComponentInChildren<Text>() != null && x.GetComponentInChildren<Text>().text == name);
+            if (b == null) b = Engine.LiveObjects().Select(g => g.GetComponent<Button>()).LastOrDefault(x => x != null && x.isActiveAndEnabled && x.interactable && !Covered(x.transform) && x.GetComponentInChildren<Text>() != null && x.GetComponentInChildren<Text>().text == name);
             if (b == null)
             {
                 Print("no button " + name);
@@ -152,6 +152,20 @@ namespace Host
             b.Click();
             Engine.Step();
             return true;
+        }
+
+        /// <summary>Whether a panel that takes taps (an active Image stretched over its parent) is drawn after t, so
+        /// uGUI's raycast would stop there first.</summary>
+        static bool Covered(Transform t)
+        {
+            for (; t.parent != null; t = t.parent)
+                for (int i = t.GetSiblingIndex() + 1; i < t.parent.childCount; i++)
+                {
+                    var r = t.parent.GetChild(i) as RectTransform;
+                    var g = r == null ? null : r.GetComponent<Image>();
+                    if (g != null && g.isActiveAndEnabled && g.raycastTarget && r.anchorMin == Vector2.zero && r.anchorMax == Vector2.one) return true;
+                }
+            return false;
         }
 
         static void TypeText(string name, string text)

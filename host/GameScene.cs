@@ -107,9 +107,7 @@ namespace Host
             pc.easyJoy = joy;
             pc.operateType = PlayerOperateType.EasyTouch;
             pc.isProduceEnemy = true;
-            // Distance crates stay off while the scene has no crate prefabs (Prefabs/Box): the machine-gun crate
-            // due at 300 would throw every frame from then on and stop the run's update.
-            pc.isProduceBox = false;
+            pc.isProduceBox = true;
         }
     }
 }

@@ -560,9 +560,9 @@ public class GameManager : SingletonClass<GameManager>
         var walletNum = GetWeapWalletBulletNum(type);
         var showbullet = GetCurWeapLvl((int)type).showBullet;
         var maxCanToAddNum = showbullet - walletNum;
-        // Takes the smaller of the wallet's free room and the carried count minus the wallet
-        // count, and never goes below 0.
-        var maxCanWeapNum = GetWeapNum(type) - walletNum;
+        // Takes the smaller of the wallet's free room and the carried count (kept apart from the
+        // wallet), and never goes below 0.
+        var maxCanWeapNum = GetWeapNum(type);
         var isToNum = Mathf.Min(maxCanToAddNum, maxCanWeapNum);
         if (isToNum < 0)
         {
@@ -1068,9 +1068,9 @@ public class GameManager : SingletonClass<GameManager>
         MapGroup curMapGroup1 = null;
         MapEnemy curMapEnemy1 = null;
         C_MapGroup c_mapGroup1 = null;
-        // Forward and Right tiles keep the current map group. Every other side moves on to the
-        // next group index, so the map group changes only across those exits.
-        if (side == TerrainBase.TerrainSide.Forward || side == TerrainBase.TerrainSide.Right)
+        // Side tiles (Left and Right) keep the current map group. Forward tiles, corners included,
+        // move on to the next group index.
+        if (side == TerrainBase.TerrainSide.Left || side == TerrainBase.TerrainSide.Right)
         {
             curMap1 = curMap;
             curMapGroupIndex = curTerrain.mapGroupIndex;

@@ -524,7 +524,7 @@ public partial class GameMenu2Mediator : UIMediator
 
     private void OnChangePerson(GameEvent e)
     {
-
+        RefreshWeap();
     }
 
     private void OnViewVideoSuccess(GameEvent e)
@@ -978,10 +978,6 @@ public partial class GameMenu2Mediator : UIMediator
             SingletonClass<GameManager>.Instance.SaveGameData();
             ShowLVLCompleteEnd();
         }
-
-        // On a normal win this runs here and again in ShowLVLCompleteEnd, so loseGameTimes rises
-        // by two and an interstitial can be requested twice.
-        CheckInterstitial();
     }
 
     void ShowLVLCompleteEnd()
@@ -1344,14 +1340,13 @@ public partial class GameMenu2Mediator : UIMediator
     }
 
     /// <summary>
-    /// The id is used both as a requirement id in the task maps and directly as an index into the
-    /// three in-game task rows, so ids are expected to fall in 0..2; any other id throws
-    /// ArgumentOutOfRangeException here.
+    /// The id is a requirement id; its in-game row is the one RefreshTaskDetail gives it, the
+    /// task's place in tps.
     /// </summary>
     IEnumerator ShowPromptTask(int id)
     {
-        TaskItemInGame taskItem = taskItemsInGame_details[id];
-        taskDetailItems.Show(taskItem.decsText.text, taskItem.processText.text, taskItemsInGame_details[id].processImg.sprite);
+        TaskItemInGame taskItem = taskItemsInGame_details[tps.Keys.ToList().IndexOf(id)];
+        taskDetailItems.Show(taskItem.decsText.text, taskItem.processText.text, taskItem.processImg.sprite);
         taskDetailItems.gameObject.SetActive(true);
         taskDetailItems.transform.DOScale(Vector3.one, 0.5f);
         Image progress = taskDetailItems.transform.Find("progress").GetComponent<Image>();
@@ -1380,6 +1375,14 @@ public partial class GameMenu2Mediator : UIMediator
 
     void CheckTaskSingItemsState()
     {
+        int index = 0;
+        foreach (var item in tps)
+        {
+            taskSingItems[index].gameObject.SetActive(true);
+            taskSingItems[index].on.gameObject.SetActive(item.Value.complete == 1);
+            taskSingItems[index].off.gameObject.SetActive(item.Value.complete == 0);
+            index++;
+        }
     }
 
     private void OnClickButton_Continue_Detail()

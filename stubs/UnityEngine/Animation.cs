@@ -5,7 +5,7 @@
 //
 // .controller format, one item a line:
 //   param NAME int|bool VALUE            a parameter and its start value
-//   state NAME length=S [next=NAME] [loop=true] [default=true]
+//   state NAME length=S [next=NAME] [loop=true] [default=true]   (NAME may hold spaces: "state Get hit length=1")
 //     behaviour TYPE(field=value, ...)   a StateMachineBehaviour on the state above (view value syntax)
 //     event TIME METHOD [ARG]            calls METHOD on the animator's object when TIME seconds have played
 //     to NAME when PARAM=VALUE           leaves for NAME once the parameter has that value
@@ -63,8 +63,8 @@ namespace UnityEngine
                         c.parameters[w[1]] = w[2] == "bool" ? (w[3] == "true" ? 1 : 0) : int.Parse(w[3]);
                         break;
                     case "state":
-                        cur = new State { name = w[1] };
-                        foreach (var kv in w.Skip(2).Select(x => x.Split('=')))
+                        cur = new State { name = string.Join(" ", w.Skip(1).TakeWhile(x => !x.Contains('='))) };
+                        foreach (var kv in w.Skip(1).Where(x => x.Contains('=')).Select(x => x.Split('=')))
                         {
                             if (kv[0] == "length") cur.length = float.Parse(kv[1], CultureInfo.InvariantCulture);
                             if (kv[0] == "next") cur.next = kv[1];

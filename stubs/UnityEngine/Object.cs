@@ -276,7 +276,12 @@ namespace UnityEngine
             {
                 if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
                 if (pair.Key is Transform) ((Transform)pair.Value).CopyLocal((Transform)pair.Key);
-                if (pair.Key is Transform && pair.Key is RectTransform) ((RectTransform)pair.Value).sizeDelta = ((RectTransform)pair.Key).sizeDelta;
+                var rs = pair.Key as RectTransform;
+                if (rs != null)
+                {
+                    var rd = (RectTransform)pair.Value;
+                    rd.sizeDelta = rs.sizeDelta; rd.anchorMin = rs.anchorMin; rd.anchorMax = rs.anchorMax; rd.pivot = rs.pivot;
+                }
             }
             if (parent != null) newRoot.transform.SetParent(parent, false);
             Engine.Instantiated(newRoot);

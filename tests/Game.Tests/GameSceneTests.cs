@@ -7,8 +7,17 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Scene 1: entering a level or an endless run, running and steering, dialogue, lighting.</summary>
-    public class GameSceneTests
+    public class GameSceneTests : System.IDisposable
     {
+        /// <summary>GameManager lives for the whole test process: later tests start from the menu's defaults.</summary>
+        public void Dispose()
+        {
+            Gm.gameModel = GameModel.Lvl;
+            Gm.gameEnvironment = GameEnvironment.Day;
+            Gm.gameState = GameState.None;
+            Time.timeScale = 1;
+        }
+
         static GameManager Gm { get { return SingletonClass<GameManager>.Instance; } }
         static PlayerControl Player { get { return PlayerControl.Instance; } }
 
@@ -25,8 +34,6 @@ namespace Game.Tests
         /// <summary>Loads "SceneAgent" and runs until the start dialogue shows or the run has started.</summary>
         static void Enter()
         {
-            SingletonClass<PlayerData>.Instance.SetData(DataType.SelectWeap1, (int)DataType.Pistol);
-            SingletonClass<PlayerData>.Instance.SetData(DataType.SelectWeap2, (int)DataType.Shotgun);
             Gm.AddStartWeap(new List<DataType> { DataType.Pistol, DataType.Shotgun });
             Gm.gameState = GameState.None;
             SceneManager.LoadSceneAsync("SceneAgent");

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -32,11 +31,11 @@ namespace Game.Tests
             if (silver >= 0) p.SetData(DataType.Gold, silver);
         }
 
-        /// <summary>The lines of the active object named name (or its first one containing text) and all below it.</summary>
-        static string Block(string screen, string line)
+        /// <summary>The first screen line holding text (for a cell's Name line: its cell) and the lines below it.</summary>
+        static string Block(string screen, string text)
         {
             var ls = screen.Split('\n');
-            int i = Array.FindIndex(ls, l => l.Trim() == line || l.Contains(line));
+            int i = Array.FindIndex(ls, l => l.Contains(text));
             if (i < 0) return "";
             if (ls[i].TrimStart().StartsWith("Name ")) i--;
             int ind = ls[i].Length - ls[i].TrimStart().Length;

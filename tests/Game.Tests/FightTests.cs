@@ -1,0 +1,451 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Scene 1, the fight: shooting, reloading, weapons, enemies, crates, obstacles and challenges.</summary>
+    public class FightTests : IDisposable
+    {
+        /// <summary>GameManager lives for the whole test process: later tests start from the menu's defaults.</summary>
+        public void Dispose()
+        {
+            Gm.gameModel = GameModel.Lvl;
+            Gm.gameEnvironment = GameEnvironment.Day;
+            Gm.gameState = GameState.None;
+            Time.timeScale = 1;
+        }
+
+        static GameManager Gm { get { return SingletonClass<GameManager>.Instance; } }
+        static PlayerControl Player { get { return PlayerControl.Instance; } }
+
+        /// <summary>Enters a level already cleared once (so no start dialogue) with these start weapons.</summary>
+        static void EnterLevel(int lvl, params DataType[] weaps)
+        {
+            TestGame.Start(save => save.SaveChapterLVL(lvl));
+            Gm.StartLVL(lvl / 5, lvl);
+            Gm.gameModel = GameModel.Lvl;
+            Enter(weaps);
+        }
+
+        /// <summary>Enters an endless run with the Pistol and the Shotgun; enemy waves off when asked.</summary>
+        static void EnterEndless(bool enemies)
+        {
+            TestGame.Start();
+            Gm.gameModel = GameModel.Infinite;
+            Enter(DataType.Pistol, DataType.Shotgun);
+            Player.isProduceEnemy = enemies;
+        }
+
+        static void Enter(params DataType[] weaps)
+        {
+            Gm.AddStartWeap(weaps.ToList());
+            Gm.gameState = GameState.None;
+            SceneManager.LoadSceneAsync("SceneAgent");
+            Until(() => Player != null && Gm.gameState == GameState.Start, 5);
+            TestGame.Do("wait 0.6");
+        }
+
+        /// <summary>Runs frame by frame until done (false after the time).</summary>
+        static bool Until(Func<bool> done, float seconds)
+        {
+            for (int i = 0; i < seconds * 60 && !done(); i++)
+            {
+                TestGame.Do("wait 0.017");
+            }
+            return done();
+        }
+
+        /// <summary>Plays as a player would: a tap whenever the held weapon can hurt an enemy, until done.</summary>
+        static bool FightUntil(Func<bool> done, float seconds)
+        {
+            return Until(() =>
+            {
+                if (done())
+                {
+                    return true;
+                }
+                if (Gm.gameState == GameState.Start && Player.IsCanHurtEnemy())
+                {
+                    Tap();
+                }
+                return done();
+            }, seconds);
+        }
+
+        static void Tap()
+        {
+            TestGame.Do("touch 900 360", "release");
+        }
+
+        static int Mag(DataType t) { return Gm.GetWeapWalletBulletNum(t); }
+
+        static int Carried(DataType t) { return Gm.GetWeapNum(t); }
+
+        static List<EnemyBase> Enemies()
+        {
+            return UnityEngine.Object.FindObjectsOfType<EnemyBase>().Where(e => e.gameObject.activeInHierarchy).ToList();
+        }
+
+        static string ArmsState(PersonType pt)
+        {
+            var ar = Player.person[(int)pt].ar;
+            return new[] { "Run", "Aim", "Fire", "Change001", "Change002", "Change003", "Change01_001", "Change01_002", "Start", "Start01", "Jump" }
+                .FirstOrDefault(s => ar.GetCurrentAnimatorStateInfo(0).IsName(s));
+        }
+
+        static float Z { get { return Player.transform.position.z; } }
+
+        [Fact]
+        public void G3_ATapShootsTheAimedEnemyWithThePistolsAttackAndTheRoundLeavesTheMagazine()
+        {
+            EnterLevel(0, DataType.Pistol, DataType.Shotgun);
+            Assert.True(Until(() => Enemies().Count == 1, 3));
+            var enemy = Enemies()[0];
+            Assert.True(Until(() => enemy.aimAR.gameObject.activeSelf, 1));
+            Assert.True(enemy.aimAR.GetCurrentAnimatorStateInfo(0).IsName("Aim_Mark"));
+
+            Tap();
+            Assert.True(enemy.IsDied);
+            Assert.Equal(0f, enemy.mHp);
+            Assert.False(enemy.aimAR.gameObject.activeSelf);
+            Assert.NotNull(enemy.hurtPoint.Find("Blood_Myst_Cone"));
+            Assert.Equal(11, Mag(DataType.Pistol));
+            Assert.Equal(1, Gm.killEnemyNum);
+            string hud = TestGame.Screen();
+            Assert.Contains("weapNum1 \"11\"", hud);
+            Assert.Contains("killEnemyText \"1\"", hud);
+        }
+
+        [Fact]
+        public void G3_TapsInsideThePistolsFireIntervalAreIgnored()
+        {
+            EnterEndless(false);
+            Tap();
+            Tap();
+            Assert.Equal(11, Mag(DataType.Pistol));
+            TestGame.Do("wait 0.3");
+            Tap();
+            Assert.Equal(10, Mag(DataType.Pistol));
+        }
+
+        [Fact]
+        public void G3_AHitTakesTheWeaponLevelsAttackFromTheEnemysHp()
+        {
+            // Level 1-4: the Enemy3 at 170 (hp 150) stands on the player's line; the pistol takes 50 a shot.
+            EnterLevel(3, DataType.Pistol, DataType.Shotgun);
+            Assert.True(FightUntil(() => Enemies().Any(e => e.name == "Enemy3" && !e.IsDied && e.transform.position.z > 160), 20));
+            var enemy = Enemies().Single(e => e.name == "Enemy3" && e.transform.position.z > 160);
+            Assert.Equal(150f, enemy.mHp);
+            int kills = Gm.killEnemyNum;
+            Assert.True(Until(() => Player.IsCanHurtEnemy(), 1));
+            Tap();
+            Assert.Equal(100f, enemy.mHp);
+            Assert.True(enemy.ar.GetCurrentAnimatorStateInfo(0).IsName("Hit01"));
+            TestGame.Do("wait 0.3");
+            Tap();
+            Assert.Equal(50f, enemy.mHp);
+            TestGame.Do("wait 0.3");
+            Tap();
+            Assert.True(enemy.IsDied);
+            Assert.Equal(kills + 1, Gm.killEnemyNum);
+        }
+
+        [Fact]
+        public void G3_TheShotgunsConeHitsEnemiesBesideTheLineThatThePistolMisses()
+        {
+            // Level 1-3: Enemy2 (hp 100) walks 2 left of the line, Enemy3 (hp 150) 2 right.
+            EnterLevel(2, DataType.Pistol, DataType.Shotgun);
+            TestGame.Do("tap Button_switch");
+            Assert.Equal(PersonType.Shotgun, Player.personType);
+            Assert.True(FightUntil(() => Enemies().Any(e => e.name == "Enemy2"), 8));
+            var enemy2 = Enemies().Single(e => e.name == "Enemy2");
+            Assert.True(FightUntil(() => enemy2.IsDied || !enemy2.gameObject.activeSelf, 4));
+            Assert.True(enemy2.IsDied);
+            Assert.True(FightUntil(() => Enemies().Any(e => e.name == "Enemy3" && e.mHp < 150), 6));
+            var enemy3 = Enemies().Single(e => e.name == "Enemy3");
+            Assert.Equal(50f, enemy3.mHp);
+            Assert.True(FightUntil(() => enemy3.IsDied, 2));
+            Assert.Equal(2, Mag(DataType.Shotgun));
+        }
+
+        [Fact]
+        public void G4_TheHudButtonAndAnEmptyMagazineReloadFromTheCarriedRoundsThroughTheArmsReloadStates()
+        {
+            // Level 1-1 with the pistol alone: its crate (at 95) can only hold pistol rounds (24).
+            EnterLevel(0, DataType.Pistol);
+            Assert.False(TestGame.Screen().Contains("Button_Reload"));
+            Assert.True(FightUntil(() => Carried(DataType.Pistol) > 0, 12));
+            Assert.Equal(24, Carried(DataType.Pistol));
+            Assert.Equal(11, Mag(DataType.Pistol));
+
+            TestGame.Do("tap Button_Reload");
+            Assert.Equal("Change01_001", ArmsState(PersonType.Pistol));
+            Assert.True(Until(() => Mag(DataType.Pistol) == 12, 1.2f));
+            Assert.Equal(23, Carried(DataType.Pistol));
+            Assert.Contains("weapNum1 \"12\"", TestGame.Screen());
+            Assert.DoesNotContain("Button_Reload", TestGame.Screen());
+
+            for (int i = 0; i < 12; i++)
+            {
+                TestGame.Do("wait 0.3");
+                Tap();
+            }
+            Assert.Equal(0, Mag(DataType.Pistol));
+            Assert.StartsWith("Change00", ArmsState(PersonType.Pistol));
+            Tap();
+            Assert.Equal(0, Mag(DataType.Pistol));
+            Assert.True(Until(() => Mag(DataType.Pistol) == 12, 1.5f));
+            Assert.Equal(11, Carried(DataType.Pistol));
+            Assert.Contains("weapNum1_Left \"/11\"", TestGame.Screen());
+        }
+
+        [Fact]
+        public void G4_M5_APartShotgunReloadLoadsShellByShellAsManyAsAreCarried()
+        {
+            EnterEndless(false);
+            TestGame.Do("tap Button_switch");
+            for (int i = 0; i < 3; i++)
+            {
+                TestGame.Do("wait 0.8");
+                Tap();
+            }
+            Assert.Equal(3, Mag(DataType.Shotgun));
+            Gm.ChangeWeapNum(DataType.Shotgun, 4);
+            TestGame.Do("wait 0.1", "tap Button_Reload", "wait 0.7");
+            Assert.Equal(4, Mag(DataType.Shotgun));
+            TestGame.Do("wait 1.5");
+            Assert.Equal(6, Mag(DataType.Shotgun));
+            Assert.Equal(1, Carried(DataType.Shotgun));
+        }
+
+        [Fact]
+        public void G5_TheSwitchButtonSwapsWeaponsOnceEveryHalfSecondAndAnEmptyWeaponSwitchesByItself()
+        {
+            EnterEndless(false);
+            TestGame.Do("tap Button_switch");
+            Assert.Equal(PersonType.Shotgun, Player.personType);
+            Assert.Contains("WeapNum2_BG_ON", TestGame.Screen());
+            TestGame.Do("tap Button_switch");
+            Assert.Equal(PersonType.Shotgun, Player.personType);
+            TestGame.Do("wait 0.5", "tap Button_switch");
+            Assert.Equal(PersonType.Pistol, Player.personType);
+            Assert.True(Player.person[(int)PersonType.Pistol].obj.activeSelf);
+            Assert.False(Player.person[(int)PersonType.Shotgun].obj.activeSelf);
+
+            for (int i = 0; i < 12; i++)
+            {
+                TestGame.Do("wait 0.3");
+                Tap();
+            }
+            Assert.Equal(0, Mag(DataType.Pistol));
+            Assert.Equal(PersonType.Shotgun, Player.personType);
+            string hud = TestGame.Screen();
+            Assert.Contains("WeapNum1_BG_Empty", hud);
+            Assert.DoesNotContain("Button_switch", hud);
+        }
+
+        [Fact]
+        public void G5_M4_ASlotButtonTakesThatWeaponAndTheHudHighlightsIt()
+        {
+            EnterEndless(false);
+            TestGame.Do("tap weapItem2_Btn");
+            Assert.Equal(PersonType.Shotgun, Player.personType);
+            string hud = TestGame.Screen();
+            Assert.Contains("WeapNum2_BG_ON", hud);
+            Assert.Contains("WeapNum1_BG_OFF", hud);
+            Assert.DoesNotContain("WeapNum1_BG_ON", hud);
+        }
+
+        [Fact]
+        public void G6_MapTriggersBringEachKindWithItsHpTheyComeAtThePlayerAndArePooledOncePassed()
+        {
+            // Level 1-5's triggers: Enemy1 50, Enemy5 90, Enemy3 120, Enemy4 170, Enemy2 210 (35 past each trigger).
+            EnterLevel(4, DataType.Pistol, DataType.Shotgun);
+            // Per enemy: hp and distance ahead when it appears, where it appeared, where it was last seen.
+            var seen = new Dictionary<EnemyBase, float[]>();
+            Assert.True(FightUntil(() =>
+            {
+                foreach (var e in Enemies())
+                {
+                    if (!seen.ContainsKey(e))
+                    {
+                        seen[e] = new[] { e.mHp, e.transform.position.z - Z, e.transform.position.z, 0 };
+                    }
+                    seen[e][3] = e.transform.position.z;
+                }
+                return Z > 220;
+            }, 30));
+            var info = new Dictionary<string, float> { { "Enemy1", 50 }, { "Enemy2", 100 }, { "Enemy3", 150 }, { "Enemy4", 200 }, { "Enemy5", 50 } };
+            Assert.Equal(info.Keys, seen.Keys.Select(e => e.name).OrderBy(n => n));
+            foreach (var kv in seen)
+            {
+                Assert.Equal(info[kv.Key.name], kv.Value[0]);
+                Assert.InRange(kv.Value[1], 35, 37);
+                Assert.False(kv.Key.gameObject.activeSelf);
+            }
+            // The two on the line were shot as they came; the others walked at the player until passed.
+            Assert.Equal(new[] { "Enemy1", "Enemy5" }, seen.Keys.Where(e => e.IsDied).Select(e => e.name));
+            Assert.Equal(2, Gm.killEnemyNum);
+            Assert.All(seen.Where(kv => !kv.Key.IsDied), kv => Assert.True(kv.Value[3] < kv.Value[2] - 2, kv.Key.name));
+        }
+
+        [Fact]
+        public void G6_WavesComeAheadWithTheirMapGroupsHpTimesAndWalkAtTheirSpeed()
+        {
+            // Level 2-1 (streamed): waves from MapEnemy row 1 (Enemy1-3), hp times its map group's 1.2.
+            EnterLevel(5, DataType.Pistol, DataType.Shotgun);
+            Assert.True(Until(() => Enemies().Count > 0, 4));
+            TestGame.Do("wait 0.2");
+            var hp = new Dictionary<string, float> { { "Enemy1", 60 }, { "Enemy2", 120 }, { "Enemy3", 180 } };
+            var wave = Enemies();
+            var z = wave.Select(e => e.transform.position.z).ToList();
+            foreach (var e in wave)
+            {
+                Assert.Equal(hp[e.name], e.mHp);
+                Assert.InRange(e.transform.position.z - Z, 32, 45);
+                Assert.InRange(Mathf.Abs(e.transform.position.x - Player.transform.position.x), 0, 3.2f);
+            }
+            TestGame.Do("wait 0.4");
+            for (int i = 0; i < wave.Count; i++)
+            {
+                Assert.Equal(z[i] - 1, wave[i].transform.position.z, 1);
+            }
+        }
+
+        [Fact]
+        public void G6_TwoKillsInsideTheComboWindowCountACombo()
+        {
+            EnterEndless(false);
+            // Two Enemy1 triggers side by side on the line ahead, as a map places them.
+            for (int i = 0; i < 2; i++)
+            {
+                var trigger = new GameObject("Trigger");
+                trigger.transform.position = Player.transform.position + new Vector3(0, 0, 40 + 2 * i);
+                var box = trigger.AddComponent<BoxCollider>();
+                box.isTrigger = true;
+                box.center = new Vector3(0, 1, -35);
+                box.size = new Vector3(4, 4, 1);
+                trigger.AddComponent<MapObject>().objName = ObjName.Enemy1;
+            }
+            Assert.True(Until(() => Enemies().Count == 2, 1));
+            Tap();
+            Assert.Equal(1, Gm.killEnemyNum);
+            Assert.DoesNotContain("combObj", TestGame.Screen());
+            TestGame.Do("wait 0.3");
+            Tap();
+            Assert.Equal(2, Gm.killEnemyNum);
+            Assert.Equal(3, Gm.powerNow);
+            Assert.Contains("combText \"2\"", TestGame.Screen());
+            TestGame.Do("wait 2.6");
+            Assert.DoesNotContain("combObj", TestGame.Screen());
+            Assert.Equal(0, Gm.killEnemyNumContinue);
+        }
+
+        [Fact]
+        public void G7_ACrateOnTheWayAddsItsRoundsToOneOfTheRunsWeaponsAndTheSlotGlows()
+        {
+            // Level 1-1's crate at 95 lies on the player's line: pistol (24) or shotgun (12) rounds.
+            EnterLevel(0, DataType.Pistol, DataType.Shotgun);
+            Assert.True(FightUntil(() => Carried(DataType.Pistol) + Carried(DataType.Shotgun) > 0, 12));
+            bool pistol = Carried(DataType.Pistol) > 0;
+            Assert.Equal(pistol ? 24 : 12, pistol ? Carried(DataType.Pistol) : Carried(DataType.Shotgun));
+            Assert.Equal(0, pistol ? Carried(DataType.Shotgun) : Carried(DataType.Pistol));
+            string hud = TestGame.Screen();
+            Assert.Contains(pistol ? "weapNum1_Left \"/24\"" : "weapNum2_Left \"/12\"", hud);
+            Assert.Contains("eff_point_" + (pistol ? 1 : 2) + "\n" + new string(' ', 10) + "Eff_CollectAmmo", hud);
+            var box = UnityEngine.Object.FindObjectsOfType<BoxBase>().Single();
+            TestGame.Do("wait 1.2");
+            Assert.False(box.gameObject.activeSelf);
+            Assert.DoesNotContain("Eff_CollectAmmo", TestGame.Screen());
+        }
+
+        [Fact]
+        public void G7_TheMachineGunCrateGivesTheMachineGunForItsTimeThenThePistolReturns()
+        {
+            // Level 1-5's machine-gun crate lies on the line at 140.
+            EnterLevel(4, DataType.Pistol, DataType.Shotgun);
+            Assert.True(FightUntil(() => Player.personType == PersonType.MachineGun, 16));
+            string hud = TestGame.Screen();
+            Assert.Contains("weapItem3", hud);
+            Assert.DoesNotContain("weapItem1", hud);
+            Assert.DoesNotContain("Button_switch", hud);
+            TestGame.Do("touch 900 360", "wait 1", "release");
+            Assert.True(Player.person[(int)PersonType.MachineGun].fireEffect.gameObject.activeSelf);
+            Assert.True(FightUntil(() => Player.personType != PersonType.MachineGun, 10));
+            Assert.InRange(Z, 140 + 95, 140 + 110);
+            Assert.Equal(PersonType.Pistol, Player.personType);
+            hud = TestGame.Screen();
+            Assert.DoesNotContain("weapItem3", hud);
+            Assert.Contains("WeapNum1_BG_ON", hud);
+        }
+
+        [Fact]
+        public void G8_AJumpPlaysABlockShakesAndPushesASideWallForcesASidestep()
+        {
+            EnterEndless(false);
+            // The first tile's three obstacle variants, all switched on: Jump at 19, Block at 43, Side at 51.
+            foreach (var obs in Gm.curTerrain.allObs)
+            {
+                obs.obj.SetActive(true);
+            }
+            Assert.True(Until(() => Z > 19.5f, 3));
+            Assert.True(Player.camAR.GetCurrentAnimatorStateInfo(0).IsName("Jump"));
+            Assert.Equal("Jump", ArmsState(PersonType.Pistol));
+
+            float x0 = Player.transform.position.x;
+            Assert.True(Until(() => Player.camAR.GetCurrentAnimatorStateInfo(0).IsName("Left"), 3));
+            TestGame.Do("joy 1", "wait 0.4");
+            Assert.InRange(x0 - Player.transform.position.x, 1.2f, 1.6f);
+            TestGame.Do("joy 0");
+
+            Assert.True(Until(() => Z > 49.4f, 1));
+            float z = Z, x = Player.transform.position.x;
+            TestGame.Do("wait 0.1");
+            Assert.Equal(z, Z, 2);
+            Assert.True(Player.transform.position.x < x - 0.5f);
+            Assert.True(Until(() => Z > z + 1, 1));
+            Assert.True(Player.transform.position.x < -38.7f);
+        }
+
+        [Fact]
+        public void G9_M2_M3_ChallengeRowsCountTheTasksAndACompletedOneIsPromptedAndSigned()
+        {
+            // Level 1-1's challenges: keep ammo (req 5), kill 5 (req 1), switch weapons twice (req 10).
+            EnterLevel(0, DataType.Pistol, DataType.Shotgun);
+            Assert.True(FightUntil(() => Gm.killEnemyNum == 1, 4));
+            TestGame.Do("wait 0.3");
+            Assert.Contains("Num \"1/5\"", TestGame.Screen());
+
+            TestGame.Do("tap Button_switch", "wait 0.6");
+            Assert.Contains("Num \"1/2\"", TestGame.Screen());
+            TestGame.Do("tap Button_switch", "wait 0.1");
+            Assert.Equal(1, Gm.curC_Req[10].complete);
+            string hud = TestGame.Screen();
+            Assert.Contains("Inside_Clg_Type_0", hud);
+            Assert.Contains("Desc \"Switches 2\"", hud.Substring(hud.IndexOf("Inside_Clg_Type_0")));
+            Assert.Contains("Inside_Clg_Total_Icon_3\n          On", hud);
+            Assert.Contains("Inside_Clg_Total_Icon_2\n          Off", hud);
+
+            TestGame.Do("tap Inside_Clg_Total_Btn");
+            Assert.Equal(0f, Time.timeScale);
+            hud = TestGame.Screen();
+            Assert.Contains("Desc \"Kill 5 enemies\"", hud);
+            Assert.Contains("Desc \"Switch weapons 2 times\"\n            Num \"2/2\"", hud);
+            TestGame.Do("tap Button_Continue_Detail");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(GameState.Start, Gm.gameState);
+        }
+
+        [Fact]
+        public void M11_RunningStraightOnMovesTheEndlessRunToTheNextMapGroup()
+        {
+            EnterEndless(false);
+            Assert.True(Until(() => TestGame.Screen().Contains("MapGroupIndexText \"3\""), 25));
+            Assert.Same(CSVDataInfo.GetCurMapEnemy(1), Gm.nextMapEnemy);
+        }
+    }
+}
