@@ -55,6 +55,7 @@ namespace Host
             new GameObject("UmengManager").AddComponent<UmengManager>();
             new GameObject("StoreKitManager").AddComponent<StoreKitManager>();
             new GameObject("CheckInterstital").AddComponent<CheckInterstital>();
+            new GameObject("LogEvent").AddComponent<LogEvent>();
             var start = new GameObject("StartMenu");
             var loadPP = start.AddComponent<LoadPrefabsPre>();
             start.AddComponent<StartMenu>().loadPP = loadPP;

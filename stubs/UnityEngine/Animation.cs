@@ -133,10 +133,11 @@ namespace UnityEngine
 
         AnimatorController Controller { get { return runtimeAnimatorController as AnimatorController; } }
 
-        void Awake()
+        // An Animator is no MonoBehaviour, so the engine calls no Awake on it: it joins the ticked list when made.
+        public Animator()
         {
             live.Add(this);
-            if (!hooked) { hooked = true; Engine.LateFrame += (dt, u) => { foreach (var a in live.ToArray()) a.Tick(dt); }; }
+            if (!hooked) { hooked = true; Engine.LateFrame += (dt, u) => { live.RemoveAll(a => a.destroyed); foreach (var a in live.ToArray()) a.Tick(dt); }; }
         }
         void OnDestroy() { live.Remove(this); }
 

@@ -140,7 +140,7 @@ namespace UnityEngine
         public void LookAt(Vector3 p) { Vector3 d = p - position; if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d); }
         public void LookAt(Transform t) { LookAt(t.position); }
 
-        internal T GetComponentInChildren<T>(bool includeInactive = false)
+        internal new T GetComponentInChildren<T>(bool includeInactive = false)
         {
             if (!includeInactive && !go.activeInHierarchy) return default(T);
             var c = go.GetComponent<T>();
@@ -152,7 +152,7 @@ namespace UnityEngine
             }
             return default(T);
         }
-        internal T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        internal new T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
             Collect(list, includeInactive);
@@ -164,7 +164,7 @@ namespace UnityEngine
             list.AddRange(go.GetComponents<T>());
             foreach (var ch in children) ch.Collect(list, includeInactive);
         }
-        internal T GetComponentInParent<T>()
+        internal new T GetComponentInParent<T>()
         {
             for (var t = this; t != null; t = t.parentTr)
             {

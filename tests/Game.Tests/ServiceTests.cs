@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Diagnostics;
 using UnityEngine;
@@ -102,6 +103,8 @@ namespace Game.Tests
             Assert.False(SingletonClass<ADManager>.Instance.IsReadyInterstitial());
             TestGame.Do("tap TableBar_Btn_Option", "wait 0.5");
             Assert.Equal(new[] { "AdMob interstitial shown", "Umeng event Tap_Option", "Umeng event Show_Option" }, ServiceLog.Recorded.GetRange(ServiceLog.Recorded.Count - 3, 3));
+            UnityEngine.Debug.LogError("boom");
+            Assert.StartsWith("Umeng event Error = condition = Error: boom", ServiceLog.Recorded.Last());
         }
     }
 }
