@@ -43,8 +43,16 @@ namespace UnityEngine
         internal static bool HasScene(int index) { return scenes.Any(s => s.index == index); }
         internal static bool HasScene(string name) { return scenes.Any(s => s.name == name); }
 
-        /// <summary>Loads a scene at once (the first scene of a run, or a test's start).</summary>
-        public static void LoadSceneNow(int index) { SwitchScene(scenes.First(s => s.index == index)); }
+        /// <summary>Loads a scene at once (the first scene of a run, or a test's start): a fresh start, so loads,
+        /// coroutines and Invokes still pending from before (on objects kept across scenes) are dropped.</summary>
+        public static void LoadSceneNow(int index)
+        {
+            loading.Clear();
+            pendingScene = null;
+            coroutines.Clear();
+            invokes.Clear();
+            SwitchScene(scenes.First(s => s.index == index));
+        }
 
         public static IEnumerable<GameObject> LiveObjects() { return objects.Where(o => !o.destroyed).ToArray(); }
 

@@ -65,7 +65,8 @@ namespace Game.Tests
             return Until(() => { TestGame.Do("tap Di_0", "tap Di_1"); return Shown("End_Next_Btn_LVL"); });
         }
 
-        /// <summary>An enemy reaches the player: EnemyBase sends PlayerDied with its id.</summary>
+        /// <summary>An enemy reaches the player: EnemyBase sends PlayerDied with its id (sent here, as whether and when
+        /// a real enemy gets through is left to chance).</summary>
         static void EnemyReachesThePlayer()
         {
             SingletonClass<EventMgr>.Instance.SendEvent(new GameEvent { eventName = EventNames.PlayerDied, data = "1" });
@@ -121,7 +122,7 @@ namespace Game.Tests
             Assert.Contains("Fail_C_E \"1-1 Farm Road\"", fail);
             var tips = Regex.Matches(fail, "Fail_Tips_\\d_Text \"([^\"]+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
             Assert.Equal(3, tips.Distinct().Count());
-            Assert.False(Data.IsUnlockChapterLVL(0 + 1));
+            Assert.Equal(0, Data.GetTaskProcess(0, RequrementType.req_5).complete);
             TestGame.Do("tap Fail_Home_Btn", "wait 2");
             Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
             Assert.True(Shown("Story_UI"));
@@ -217,7 +218,7 @@ namespace Game.Tests
             Assert.Contains("Care_Btn_Restart_Text \"Restart\"", TestGame.Do("tap Card_Bottom_1", "wait 1", "tap Card_Bottom_2", "tap Button_TAPCON", "wait 0.5", "show"));
             Assert.Equal(1, Flipped());
             Assert.True(Shown("Card_AD"));
-            TestGame.Do("tap Card_Bottom_2");
+            TestGame.Do("tap Card_Bottom_2", "wait 1");
             Assert.Equal(1, Flipped());
             TestGame.Do("tap Card_AD_Btn", "wait 1.5", "tap Card_Bottom_2", "wait 1", "tap Button_TAPCON", "wait 0.5");
             Assert.Equal(2, Flipped());
@@ -235,14 +236,16 @@ namespace Game.Tests
         [Fact]
         public void G13_WithTooLittleGoldTheThirdCardOpensTheShopAndStaysShut()
         {
-            OpenCards(1, 19);
+            OpenCards(1, 0);
             TestGame.Do("tap Card_Bottom_1", "wait 1", "tap Button_TAPCON", "tap Card_AD_Btn", "wait 1.5",
-                "tap Card_Bottom_2", "wait 1", "tap Button_TAPCON", "tap Card_Pay_Btn", "wait 0.2");
+                "tap Card_Bottom_2", "wait 1", "tap Button_TAPCON");
+            Data.SetData(DataType.GoldBest, 19);
+            TestGame.Do("tap Card_Pay_Btn", "wait 0.2");
             Assert.True(Shown("Pay_Inside_UI"));
             Assert.True(Shown("Card_Pay"));
             TestGame.Do("tap Pay_Btn_Back", "tap Card_Bottom_3", "wait 1");
             Assert.Equal(2, Flipped());
-            Assert.Equal(19, Data.GetData(DataType.GoldBest) - Gold(CardsWon()));
+            Assert.Equal(19, Data.GetData(DataType.GoldBest));
         }
 
         /// <summary>The shown rewards ("name x n") of the flipped cards.</summary>

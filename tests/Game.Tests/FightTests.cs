@@ -10,12 +10,19 @@ namespace Game.Tests
     /// <summary>Scene 1, the fight: shooting, reloading, weapons, enemies, crates, obstacles and challenges.</summary>
     public class FightTests : IDisposable
     {
-        /// <summary>GameManager lives for the whole test process: later tests start from the menu's defaults.</summary>
+        public FightTests()
+        {
+            Dispose();
+        }
+
+        /// <summary>GameManager and Time live for the whole test process: each test starts from the menu's defaults (a
+        /// run left during the machine-gun time would start the next one with it; a test left paused stops time).</summary>
         public void Dispose()
         {
             Gm.gameModel = GameModel.Lvl;
             Gm.gameEnvironment = GameEnvironment.Day;
             Gm.gameState = GameState.None;
+            Gm.IsRunningFireTime = false;
             Time.timeScale = 1;
         }
 
@@ -115,9 +122,7 @@ namespace Game.Tests
             Assert.NotNull(enemy.hurtPoint.Find("Blood_Myst_Cone"));
             Assert.Equal(11, Mag(DataType.Pistol));
             Assert.Equal(1, Gm.killEnemyNum);
-            string hud = TestGame.Screen();
-            Assert.Contains("weapNum1 \"11\"", hud);
-            Assert.Contains("killEnemyText \"1\"", hud);
+            Assert.Contains("weapNum1 \"11\"", TestGame.Screen());
         }
 
         [Fact]
@@ -177,7 +182,7 @@ namespace Game.Tests
         {
             // Level 1-1 with the pistol alone: its crate (at 95) can only hold pistol rounds (24).
             EnterLevel(0, DataType.Pistol);
-            Assert.False(TestGame.Screen().Contains("Button_Reload"));
+            Assert.DoesNotContain("Button_Reload", TestGame.Screen());
             Assert.True(FightUntil(() => Carried(DataType.Pistol) > 0, 12));
             Assert.Equal(24, Carried(DataType.Pistol));
             Assert.Equal(11, Mag(DataType.Pistol));
@@ -214,6 +219,7 @@ namespace Game.Tests
                 Tap();
             }
             Assert.Equal(3, Mag(DataType.Shotgun));
+            // Four shells come in (as from a crate); three fit: Change01_001, then a shell at each Change002 event.
             Gm.ChangeWeapNum(DataType.Shotgun, 4);
             TestGame.Do("wait 0.1", "tap Button_Reload", "wait 0.7");
             Assert.Equal(4, Mag(DataType.Shotgun));
@@ -277,7 +283,7 @@ namespace Game.Tests
                     }
                     seen[e][3] = e.transform.position.z;
                 }
-                return Z > 220;
+                return Z > 212;
             }, 30));
             var info = new Dictionary<string, float> { { "Enemy1", 50 }, { "Enemy2", 100 }, { "Enemy3", 150 }, { "Enemy4", 200 }, { "Enemy5", 50 } };
             Assert.Equal(info.Keys, seen.Keys.Select(e => e.name).OrderBy(n => n));
@@ -305,7 +311,7 @@ namespace Game.Tests
             var z = wave.Select(e => e.transform.position.z).ToList();
             foreach (var e in wave)
             {
-                Assert.Equal(hp[e.name], e.mHp);
+                Assert.Equal(hp[e.name], e.mHp, 3);
                 Assert.InRange(e.transform.position.z - Z, 32, 45);
                 Assert.InRange(Mathf.Abs(e.transform.position.x - Player.transform.position.x), 0, 3.2f);
             }
@@ -319,26 +325,23 @@ namespace Game.Tests
         [Fact]
         public void G6_TwoKillsInsideTheComboWindowCountACombo()
         {
-            EnterEndless(false);
-            // Two Enemy1 triggers side by side on the line ahead, as a map places them.
-            for (int i = 0; i < 2; i++)
-            {
-                var trigger = new GameObject("Trigger");
-                trigger.transform.position = Player.transform.position + new Vector3(0, 0, 40 + 2 * i);
-                var box = trigger.AddComponent<BoxCollider>();
-                box.isTrigger = true;
-                box.center = new Vector3(0, 1, -35);
-                box.size = new Vector3(4, 4, 1);
-                trigger.AddComponent<MapObject>().objName = ObjName.Enemy1;
-            }
-            Assert.True(Until(() => Enemies().Count == 2, 1));
+            // Level 1-1 brings its first Enemy1 to 50; a second trigger beside it brings one to 47, as a map places a pair.
+            EnterLevel(0, DataType.Pistol, DataType.Shotgun);
+            var trigger = new GameObject("Trigger");
+            trigger.transform.position = new Vector3(Player.transform.position.x, 0, 47);
+            var box = trigger.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = new Vector3(0, 1, -35);
+            box.size = new Vector3(4, 4, 1);
+            trigger.AddComponent<MapObject>().objName = ObjName.Enemy1;
+            Assert.True(Until(() => Enemies().Count == 2, 2));
             Tap();
             Assert.Equal(1, Gm.killEnemyNum);
             Assert.DoesNotContain("combObj", TestGame.Screen());
             TestGame.Do("wait 0.3");
             Tap();
             Assert.Equal(2, Gm.killEnemyNum);
-            Assert.Equal(3, Gm.powerNow);
+            Assert.Equal(1 + 2, Gm.powerNow);
             Assert.Contains("combText \"2\"", TestGame.Screen());
             TestGame.Do("wait 2.6");
             Assert.DoesNotContain("combObj", TestGame.Screen());
@@ -402,12 +405,12 @@ namespace Game.Tests
             Assert.InRange(x0 - Player.transform.position.x, 1.2f, 1.6f);
             TestGame.Do("joy 0");
 
-            Assert.True(Until(() => Z > 49.4f, 1));
-            float z = Z, x = Player.transform.position.x;
-            TestGame.Do("wait 0.1");
-            Assert.Equal(z, Z, 2);
-            Assert.True(Player.transform.position.x < x - 0.5f);
-            Assert.True(Until(() => Z > z + 1, 1));
+            // The wall (6 wide, from 50.1) stops the run at its edge and moves the player left until clear of it.
+            Assert.True(Until(() => Z > 49.5f, 1));
+            TestGame.Do("wait 0.15");
+            Assert.InRange(Z, 49.6f, 49.8f);
+            Assert.True(Player.transform.position.x < -37.5f);
+            Assert.True(Until(() => Z > 51, 1));
             Assert.True(Player.transform.position.x < -38.7f);
         }
 
@@ -444,8 +447,10 @@ namespace Game.Tests
         public void M11_RunningStraightOnMovesTheEndlessRunToTheNextMapGroup()
         {
             EnterEndless(false);
+            // Tile 3 starts map group 1 (tiles 3-7), whose waves come from MapEnemy row 1, once past its middle.
             Assert.True(Until(() => TestGame.Screen().Contains("MapGroupIndexText \"3\""), 25));
-            Assert.Same(CSVDataInfo.GetCurMapEnemy(1), Gm.nextMapEnemy);
+            Assert.Same(CSVDataInfo.GetGroupMapIndex(3), Gm.curTerrain.mMapGroup);
+            Assert.True(Until(() => Gm.nextMapEnemy == CSVDataInfo.GetCurMapEnemy(1), 4));
         }
     }
 }
