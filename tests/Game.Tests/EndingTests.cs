@@ -10,13 +10,9 @@ namespace Game.Tests
     /// <summary>How a run ends: the level win, death, endless results, reward cards and pause (G10-G14).</summary>
     public class EndingTests : System.IDisposable
     {
-        /// <summary>GameManager lives for the whole test process: later tests start from the menu's defaults.</summary>
         public void Dispose()
         {
-            Gm.gameModel = GameModel.Lvl;
-            Gm.gameState = GameState.None;
-            Gm.IsRestartGame = false;
-            Time.timeScale = 1;
+            TestGame.ResetRun();
         }
 
         static GameManager Gm { get { return SingletonClass<GameManager>.Instance; } }
@@ -32,11 +28,7 @@ namespace Game.Tests
 
         static void Enter(GameModel mode)
         {
-            Gm.gameModel = mode;
-            Gm.AddStartWeap(new List<DataType> { DataType.Pistol, DataType.Shotgun });
-            Gm.gameState = GameState.None;
-            SceneManager.LoadSceneAsync("SceneAgent");
-            Until(() => PlayerControl.Instance != null && (Gm.gameState == GameState.Start || Shown("Dialogue_UI")));
+            TestGame.EnterRun(mode, DataType.Pistol, DataType.Shotgun);
         }
 
         /// <summary>Runs until done; returns what was printed meanwhile.</summary>

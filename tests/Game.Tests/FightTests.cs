@@ -15,15 +15,9 @@ namespace Game.Tests
             Dispose();
         }
 
-        /// <summary>GameManager and Time live for the whole test process: each test starts from the menu's defaults (a
-        /// run left during the machine-gun time would start the next one with it; a test left paused stops time).</summary>
         public void Dispose()
         {
-            Gm.gameModel = GameModel.Lvl;
-            Gm.gameEnvironment = GameEnvironment.Day;
-            Gm.gameState = GameState.None;
-            Gm.IsRunningFireTime = false;
-            Time.timeScale = 1;
+            TestGame.ResetRun();
         }
 
         static GameManager Gm { get { return SingletonClass<GameManager>.Instance; } }
@@ -34,25 +28,20 @@ namespace Game.Tests
         {
             TestGame.Start(save => save.SaveChapterLVL(lvl));
             Gm.StartLVL(lvl / 5, lvl);
-            Gm.gameModel = GameModel.Lvl;
-            Enter(weaps);
+            Enter(GameModel.Lvl, weaps);
         }
 
         /// <summary>Enters an endless run with the Pistol and the Shotgun; enemy waves off when asked.</summary>
         static void EnterEndless(bool enemies)
         {
             TestGame.Start();
-            Gm.gameModel = GameModel.Infinite;
-            Enter(DataType.Pistol, DataType.Shotgun);
+            Enter(GameModel.Infinite, DataType.Pistol, DataType.Shotgun);
             Player.isProduceEnemy = enemies;
         }
 
-        static void Enter(params DataType[] weaps)
+        static void Enter(GameModel mode, params DataType[] weaps)
         {
-            Gm.AddStartWeap(weaps.ToList());
-            Gm.gameState = GameState.None;
-            SceneManager.LoadSceneAsync("SceneAgent");
-            Until(() => Player != null && Gm.gameState == GameState.Start, 5);
+            TestGame.EnterRun(mode, weaps);
             TestGame.Do("wait 0.6");
         }
 

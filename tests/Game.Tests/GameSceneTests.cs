@@ -9,13 +9,9 @@ namespace Game.Tests
     /// <summary>Scene 1: entering a level or an endless run, running and steering, dialogue, lighting.</summary>
     public class GameSceneTests : System.IDisposable
     {
-        /// <summary>GameManager lives for the whole test process: later tests start from the menu's defaults.</summary>
         public void Dispose()
         {
-            Gm.gameModel = GameModel.Lvl;
-            Gm.gameEnvironment = GameEnvironment.Day;
-            Gm.gameState = GameState.None;
-            Time.timeScale = 1;
+            TestGame.ResetRun();
         }
 
         static GameManager Gm { get { return SingletonClass<GameManager>.Instance; } }
@@ -26,27 +22,8 @@ namespace Game.Tests
         {
             TestGame.Start(save);
             Gm.StartLVL(lvl / 5, lvl);
-            Gm.gameModel = GameModel.Lvl;
             Gm.gameEnvironment = env;
-            Enter();
-        }
-
-        /// <summary>Loads "SceneAgent" and runs until the start dialogue shows or the run has started.</summary>
-        static void Enter()
-        {
-            Gm.AddStartWeap(new List<DataType> { DataType.Pistol, DataType.Shotgun });
-            Gm.gameState = GameState.None;
-            SceneManager.LoadSceneAsync("SceneAgent");
-            Until(() => Player != null && (Gm.gameState == GameState.Start || TestGame.Screen().Contains("Dialogue_UI")));
-        }
-
-        static void Until(System.Func<bool> done)
-        {
-            for (int i = 0; i < 100 && !done(); i++)
-            {
-                TestGame.Do("wait 0.05");
-            }
-            Assert.True(done(), "timed out");
+            TestGame.EnterRun(GameModel.Lvl, DataType.Pistol, DataType.Shotgun);
         }
 
         [Fact]
@@ -80,8 +57,7 @@ namespace Game.Tests
         public void G1_EndlessTerrainStreamsAheadAndIsRemovedBehind()
         {
             TestGame.Start();
-            Gm.gameModel = GameModel.Infinite;
-            Enter();
+            TestGame.EnterRun(GameModel.Infinite, DataType.Pistol, DataType.Shotgun);
             TestGame.Do("wait 8");
             float z = Player.transform.position.z;
             var tiles = Object.FindObjectsOfType<TerrainBase>().Where(t => t.gameObject.activeInHierarchy).ToList();
