@@ -11,12 +11,13 @@ namespace Game.Tests
     /// <summary>Starts the game as the host does, from a save file of the test's own.</summary>
     public static class TestGame
     {
-        /// <summary>Boots scene 0 on a new empty save file and runs the start (3 s).</summary>
+        /// <summary>Boots scene 0 on a new empty save file, with the random draws seeded, and runs the start (3 s).</summary>
         public static void Start(Action<PlayerData> save = null)
         {
             string file = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N") + ".json");
             Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", file);
             GameHost.Echo = false;
+            UnityEngine.Random.InitState(7);
             PlayerPrefs.Reload();
             if (save != null)
             {
