@@ -29,7 +29,6 @@ namespace Host
                 booted = true;
                 Engine.Output = Print;
                 Engine.LateFrame += DG.Tweening.DOTween.ManualUpdate;
-                Engine.BeforeUpdate += Joystick;
                 Scenes.TimeUrl = Environment.GetEnvironmentVariable("TIME_SERVER_URL") ?? TimeServerHost.Start();
                 Application.ReachabilityProbe = Answers;
                 Scenes.Register();
@@ -76,12 +75,6 @@ namespace Host
             }
         }
 
-        static float joyX;
-        static void Joystick()
-        {
-            if (joyX != 0) EasyJoystick.HostMove(new Vector2(joyX, 0));
-        }
-
         /// <summary>Runs one command line; false on quit.</summary>
         public static bool Execute(string line)
         {
@@ -107,8 +100,9 @@ namespace Host
                     case "release": Input.FingerUp(); Engine.Step(); break;
                     case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Engine.Step(); break;
                     case "joy":
-                        joyX = F(w[1]);
+                        float joyX = F(w[1]);
                         if (joyX == 0) EasyJoystick.HostMoveEnd();
+                        else EasyJoystick.HostMove(new Vector2(joyX, 0));
                         Engine.Step();
                         break;
                     case "quit": return false;

@@ -121,7 +121,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         static readonly List<Animator> live = new List<Animator>();
-        static bool hooked;
 
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1;
@@ -137,9 +136,14 @@ namespace UnityEngine
         public Animator()
         {
             live.Add(this);
-            if (!hooked) { hooked = true; Engine.LateFrame += (dt, u) => { live.RemoveAll(a => a.destroyed); foreach (var a in live.ToArray()) a.Tick(dt); }; }
         }
-        void OnDestroy() { live.Remove(this); }
+
+        /// <summary>The engine's frame: every live animator plays on.</summary>
+        internal static void TickAll(float dt)
+        {
+            live.RemoveAll(a => a.destroyed);
+            foreach (var a in live.ToArray()) a.Tick(dt);
+        }
 
         void OnEnable()
         {

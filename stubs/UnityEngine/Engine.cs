@@ -27,10 +27,8 @@ namespace UnityEngine
 
         /// <summary>Where Debug output goes (the host prints it).</summary>
         public static Action<string> Output = Console.WriteLine;
-        /// <summary>Called once a frame after LateUpdate with (deltaTime, unscaledDeltaTime): tweens, animators.</summary>
+        /// <summary>Called once a frame after LateUpdate with (deltaTime, unscaledDeltaTime): the host's tweens.</summary>
         public static event Action<float, float> LateFrame;
-        /// <summary>Called once a frame before Update: physics.</summary>
-        public static event Action BeforeUpdate;
 
         public static int CurrentSceneIndex { get; private set; } = -1;
         public static string CurrentSceneName { get; private set; } = "";
@@ -40,8 +38,6 @@ namespace UnityEngine
             scenes.RemoveAll(s => s.index == buildIndex || s.name == name);
             scenes.Add(new SceneDef { index = buildIndex, name = name, build = build });
         }
-        internal static bool HasScene(int index) { return scenes.Any(s => s.index == index); }
-        internal static bool HasScene(string name) { return scenes.Any(s => s.name == name); }
 
         /// <summary>Loads a scene at once (the first scene of a run, or a test's start): a fresh start, so loads,
         /// coroutines and Invokes still pending from before (on objects kept across scenes) are dropped.</summary>
@@ -63,12 +59,13 @@ namespace UnityEngine
             Time.Advance();
             Input.BeginFrame();
             RunStarts();
-            if (BeforeUpdate != null) Safe(BeforeUpdate, null);
+            Safe(Physics.Step, null);
             foreach (var b in Behaviours()) if (b.started) Call(b, "Update");
             RunInvokes();
             RunCoroutines(false);
             foreach (var b in Behaviours()) if (b.started) Call(b, "LateUpdate");
             if (LateFrame != null) Safe(() => LateFrame(Time.deltaTime, Time.unscaledDeltaTime), null);
+            Safe(() => Animator.TickAll(Time.deltaTime), null);
             RunCoroutines(true);
             RunDestroys();
             RunLoading();
@@ -241,7 +238,6 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- scenes
 
-        internal static void RequestScene(SceneDef s) { pendingScene = s; }
         internal static void RequestScene(int index) { pendingScene = scenes.First(s => s.index == index); }
         internal static void RequestScene(string name) { pendingScene = scenes.First(s => s.name == name); }
 
@@ -381,7 +377,6 @@ namespace UnityEngine
             foreach (var i in invokes.Where(i => i.at <= Time.time + 1e-5f).ToArray())
             {
                 if (i.owner.destroyed) { invokes.Remove(i); continue; }
-                if (!i.owner.isActiveAndEnabled && i.repeat < 0) { }
                 if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
                 var m = FindMethod(i.owner.GetType(), i.method);
                 if (m == null) { Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called."); continue; }

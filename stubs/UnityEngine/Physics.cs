@@ -45,7 +45,7 @@ namespace UnityEngine
         internal static readonly List<Collider> all = new List<Collider>();
         bool on = true;
         public bool isTrigger;
-        public Collider() { all.Add(this); Physics.Hook(); }
+        public Collider() { all.Add(this); }
         public bool enabled { get { return on; } set { on = value; } }
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
         internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
@@ -169,7 +169,6 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
         static readonly HashSet<long> touching = new HashSet<long>();
-        static bool hooked;
 
         internal static IEnumerable<Collider> Live()
         {
@@ -179,7 +178,6 @@ namespace UnityEngine
 
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
         {
-            Hook();
             hit = new RaycastHit();
             float best = float.MaxValue;
             foreach (var c in Live())
@@ -197,13 +195,6 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
         {
             return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
-        }
-
-        internal static void Hook()
-        {
-            if (hooked) return;
-            hooked = true;
-            Engine.BeforeUpdate += Step;
         }
 
         static long Key(Collider a, Collider b) { return ((long)Math.Min(a.id, b.id) << 32) | (uint)Math.Max(a.id, b.id); }

@@ -34,10 +34,9 @@ namespace Game.Tests
             Assert.Contains("1stCharge_UI", TestGame.Screen());
         }
 
-        [Fact]
-        public void APaidAnswerGrantsTheFirstChargeGiftTheAK47()
+        /// <summary>Buys the first-charge gift on its screen with billing answering paid (this test's own call).</summary>
+        static void BuyTheGiftPaid()
         {
-            TestGame.Start();
             Singleton<UIManager>.Instance.OpenUI("1stCharge_UI");
             NativeCaller.AnswerPaidForTest(true);
             try
@@ -48,6 +47,13 @@ namespace Game.Tests
             {
                 NativeCaller.AnswerPaidForTest(false);
             }
+        }
+
+        [Fact]
+        public void APaidAnswerGrantsTheFirstChargeGiftTheAK47()
+        {
+            TestGame.Start();
+            BuyTheGiftPaid();
             Assert.Equal(1, Data.GetWeapData(DataType.AK47).lvl);
             Assert.Equal(1, Data.GetData(DataType.Gift));
             Assert.DoesNotContain("1stCharge_UI", TestGame.Screen());
@@ -57,16 +63,7 @@ namespace Game.Tests
         public void APaidGiftWhenTheAK47IsOwnedGivesGoldAndParts()
         {
             TestGame.Start(save => save.SetWeapData(new WeapData { key = DataType.AK47.ToString(), lvl = 1 }));
-            Singleton<UIManager>.Instance.OpenUI("1stCharge_UI");
-            NativeCaller.AnswerPaidForTest(true);
-            try
-            {
-                TestGame.Do("wait 0.5", "tap 1stCharge_Buy_Btn", "wait 0.5");
-            }
-            finally
-            {
-                NativeCaller.AnswerPaidForTest(false);
-            }
+            BuyTheGiftPaid();
             Assert.Equal(300, Data.GetData(DataType.GoldBest));
             Assert.Equal(30, Data.GetWeapData(DataType.AK47).fragmentCount);
             Assert.Equal(1, Data.GetWeapData(DataType.AK47).lvl);
