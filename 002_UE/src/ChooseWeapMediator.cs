@@ -231,8 +231,10 @@ public class ChooseWeapMediator : UIMediator
                 arItems.Add(nic);
             }
 
-            arItems[i].unLockBg.gameObject.SetActive(true);
-            arItems[i].lockBg.gameObject.SetActive(false);
+            // A weapon already in a slot keeps the equipped look.
+            bool equipped = cwitems.Any(it => it.wl == weaps[i]);
+            arItems[i].unLockBg.gameObject.SetActive(!equipped);
+            arItems[i].lockBg.gameObject.SetActive(equipped);
             WeapInfo wi = CSVDataInfo.GetWeapInfo(weaps[i].id);
             arItems[i].icon.sprite = SingletonClass<GameManager>.Instance.LoadTex("Tex/UI/", wi.icon);
             arItems[i].lvlText.text = weaps[i].lvl.ToString();

@@ -777,7 +777,7 @@ public partial class GameMenu2Mediator : UIMediator
         startObj.gameObject.SetActive(false);
         endLVLFailObj.gameObject.SetActive(true);
 
-        fail_title.text = $"{SingletonClass<GameManager>.Instance.curChapterId + 1}-{SingletonClass<GameManager>.Instance.curLvlId + 1} "
+        fail_title.text = $"{SingletonClass<GameManager>.Instance.curChapterId + 1}-{(SingletonClass<GameManager>.Instance.curLvlId % 5) + 1} "
             + SingletonClass<GameManager>.Instance.GetText(SingletonClass<GameManager>.Instance.cur_Lvl.nameIndex);
 
         List<int> indexInt = new List<int>();

@@ -56,8 +56,8 @@ public class MainStartMediator:UIMediator
 		base.OnOpen ();
 		goldText.text = SingletonClass<PlayerData>.Instance.GetData(DataType.Gold).ToString();
 		goldBextText.text = SingletonClass<PlayerData>.Instance.GetData(DataType.GoldBest).ToString();
-		addGoldBtn.onClick.AddListener(OnClickAddGoldBtn);
-		addGoldBestBtn.onClick.AddListener(OnClickAddGoldBestBtn);
+		SetBtnFunc(addGoldBtn, OnClickAddGoldBtn);
+		SetBtnFunc(addGoldBestBtn, OnClickAddGoldBestBtn);
 		totalDis.text = SingletonClass<PlayerData>.Instance.GetDataLong(DataType.AllRunDis).ToString();
 		totalKillNum.text = SingletonClass<PlayerData>.Instance.GetDataLong(DataType.AllKillNum).ToString();
 		// Only the not-first panel is turned on here; objStartFirst is looked up but never toggled

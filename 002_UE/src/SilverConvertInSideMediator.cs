@@ -85,6 +85,7 @@ public class SilverConvertInSideMediator : UIMediator
         silversInfo = CSVDataInfo.GetSilverInfos();
         curIndexSilver = 0;
         ShowInfo();
+        CheckState();
         Analytics.Event("Show_Silver_in");
     }
 

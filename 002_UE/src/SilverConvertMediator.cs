@@ -76,6 +76,7 @@ public class SilverConvertMediator : UIMediator
         silversInfo = CSVDataInfo.GetSilverInfos();
         curIndexSilver = 0;
         ShowInfo();
+        CheckState();
         Umeng.Analytics.Event("Show_Silver_out");
     }
 

@@ -197,6 +197,7 @@ public class TableBarMediator : UIMediator
 		case "Tutorial_UI":
 		case "Guide_UI":
 		case "ChangeName_UI":
+		case "Tools_UI":
 			return;
 		case "TableBar_UI":
 			return;

@@ -18,11 +18,11 @@ namespace Game.Tests
         static GameManager Gm { get { return SingletonClass<GameManager>.Instance; } }
         static PlayerData Data { get { return SingletonClass<PlayerData>.Instance; } }
 
-        /// <summary>Enters level 1-1 (Pistol and Shotgun) as Mission_UI and Choose_UI do and runs the load.</summary>
-        static void EnterLevel(System.Action<PlayerData> save = null)
+        /// <summary>Enters a level, 1-1 unless told, (Pistol and Shotgun) as Mission_UI and Choose_UI do and runs the load.</summary>
+        static void EnterLevel(System.Action<PlayerData> save = null, int chapter = 0, int lvl = 0)
         {
             TestGame.Start(save);
-            Gm.StartLVL(0, 0);
+            Gm.StartLVL(chapter, lvl);
             Enter(GameModel.Lvl);
         }
 
@@ -106,15 +106,15 @@ namespace Game.Tests
         [Fact]
         public void G11_DyingInALevelShowsTheFailPanelAndHomeReturnsToTheMenu()
         {
-            EnterLevel(save => save.SaveChapterLVL(0));
+            EnterLevel(save => save.SaveChapterLVL(5), 1, 5);
             TestGame.Do("wait 2");
             EnemyReachesThePlayer();
             Assert.Equal(GameState.End, Gm.gameState);
             string fail = TestGame.Screen();
-            Assert.Contains("Fail_C_E \"1-1 Farm Road\"", fail);
+            Assert.Contains("Fail_C_E \"2-1 Main Street\"", fail);
             var tips = Regex.Matches(fail, "Fail_Tips_\\d_Text \"([^\"]+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
             Assert.Equal(3, tips.Distinct().Count());
-            Assert.Equal(0, Data.GetTaskProcess(0, RequrementType.req_5).complete);
+            Assert.Equal(0, Data.GetTaskProcess(5, RequrementType.req_5).complete);
             TestGame.Do("tap Fail_Home_Btn", "wait 2");
             Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
             Assert.True(Shown("Story_UI"));

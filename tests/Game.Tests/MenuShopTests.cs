@@ -116,6 +116,12 @@ namespace Game.Tests
             Assert.Contains("Pay_UI", TestGame.Screen());
             Assert.Equal(60, Data.GetData(DataType.GoldBest));
             Assert.Equal(0, Data.GetData(DataType.Gold));
+            // Reopened at the first tier, the arrows match it.
+            TestGame.Do("tap TableBar_Btn_Silver", "wait 0.5");
+            screen = TestGame.Screen();
+            Assert.Contains("Silver_C_Silver_Text \"1000\"", screen);
+            Assert.Contains("Silver_C_Gold_Minus_OFF", screen);
+            Assert.DoesNotContain("Silver_C_Gold_Plus_OFF", screen);
         }
 
         [Fact]
@@ -123,7 +129,10 @@ namespace Game.Tests
         {
             TestGame.Start();
             Singleton<UIManager>.Instance.OpenUI("Silver_Inside_UI");
-            TestGame.Do("wait 0.5", "tap Silver_C_Silver_C_Btn", "wait 0.5");
+            TestGame.Do("wait 0.5", "tap Silver_C_Gold_Plus", "tap Silver_C_Gold_Plus", "tap Silver_C_Gold_Plus");
+            Singleton<UIManager>.Instance.OpenUI("Silver_Inside_UI");
+            Assert.Contains("Silver_C_Gold_Minus_OFF", TestGame.Screen());
+            TestGame.Do("tap Silver_C_Silver_C_Btn", "wait 0.5");
             Assert.Contains("Pay_Inside_UI", TestGame.Screen());
             Assert.DoesNotContain("Pay_UI", TestGame.Screen());
         }

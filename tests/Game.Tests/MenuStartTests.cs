@@ -127,9 +127,14 @@ namespace Game.Tests
             Assert.Contains("Gold Num \"35\"", screen);
             Assert.Contains("Total Distance Num \"4321\"", screen);
             Assert.Contains("Total Kills Num \"87\"", screen);
+            // Tools_UI is an overlay left under the tabs: the Play tab still reopens the start screen, whose shop button binds once.
+            TestGame.Do("tap Button_AddTools", "wait 0.5", "tap TableBar_Btn_Story", "wait 0.5", "tap TableBar_Btn_Play", "wait 0.5");
+            Assert.Equal(new[] { "Tools_UI", "Menu_Start_UI", "TableBar_UI" }, Panels());
+            int shown = ServiceLog.Recorded.Count(r => r == "Umeng event Show_Gold_out");
             TestGame.Do("tap Armory Button", "tap Btn_addSilver", "tap Button_addGold", "tap Button_AddTools", "wait 0.5");
             List<string> panels = Panels();
             foreach (string ui in new[] { "NewArmory_UI", "Silver_UI", "Pay_UI", "Tools_UI" }) Assert.Contains(ui, panels);
+            Assert.Equal(shown + 1, ServiceLog.Recorded.Count(r => r == "Umeng event Show_Gold_out"));
         }
 
         [Fact]
@@ -210,8 +215,10 @@ namespace Game.Tests
                 p.SetData(DataType.FirstClickStartBtn, 1);
                 foreach (string w in new[] { "M16", "G_1911", "G_zuolun", "AK47" }) p.SetWeapData(new WeapData { key = w, lvl = 1 });
             });
-            TestGame.Do("tap Play Button_notfirst", "wait 0.5", "tap Pay_AD_Btn", "wait 1.5");
+            TestGame.Do("tap Play Button_notfirst", "wait 0.5", "tap Pistol", "tap Shotgun", "tap Pay_AD_Btn", "wait 1.5");
             Assert.Equal(1, Data.GetWeapData(DataType.TangMu).lvl);
+            // The slotted weapons keep the equipped look in the refreshed grid.
+            Assert.Equal(2, TestGame.Screen().Split('\n').Count(l => l.Trim() == "WP_Equipped"));
             Assert.True(Shown("Center_Obj"));
             TestGame.Do("tap Image_BG_Btn");
             Assert.False(Shown("Center_Obj"));
