@@ -1237,9 +1237,10 @@ public partial class GameMenu2Mediator : UIMediator
 
     void OnClickPause_Back()
     {
-        // Time scale is restored before leaving, since it is not reset by loading the scene and
-        // the menu would stay frozen.
+        // Time scale and the machine-gun time are reset before leaving, since loading the scene
+        // resets neither: the menu would stay frozen and the next run start with the machine gun.
         Time.timeScale = 1;
+        SingletonClass<GameManager>.Instance.IsRunningFireTime = false;
         SceneManager.LoadScene(0);
     }
 

@@ -304,9 +304,14 @@ namespace Game.Tests
             Assert.Equal(1f, Time.timeScale);
             Assert.False(Shown("Pause_UI"));
             Assert.InRange(PlayerControl.Instance.transform.position.z - z, 9, 11);
+            Gm.ChangeWeapNum(DataType.MachineGun, 1);
             TestGame.Do("tap button_zanting", "tap Pause_Back", "wait 2");
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+            // Left during the machine-gun time, the next run still starts with its chosen weapons.
+            Gm.StartLVL(0, 0);
+            Enter(GameModel.Lvl);
+            Assert.Equal(PersonType.Pistol, PlayerControl.Instance.personType);
         }
     }
 }
