@@ -16,7 +16,7 @@ public class PlayerData : SingletonClass<PlayerData>
     public static bool IsOpenAll = false;
 
     public static string[] languageTexts ={"ENGLISH", "中文","繁體中文", "日本語"
-        , "Español", "Espanhol", "русский"};
+        , "Español", "Português", "русский"};
     public string LVLMODEL
     {
         get

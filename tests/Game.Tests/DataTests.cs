@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -63,6 +64,19 @@ namespace Game.Tests
                 }
             }
             Assert.Contains(CSVDataInfo.GetC_Dialogue(3), d => CSVDataInfo.GetText(LanguageType.english, d.conIndex).Contains("%n"));
+        }
+
+        [Fact]
+        public void EveryTextHasAllSevenLanguagesAndNoViewHoldsAFixedWord()
+        {
+            foreach (LanguageText t in CSVDataInfo.LanguageMode.Where(t => t.english != ""))
+            {
+                Assert.DoesNotContain("", new[] { t.chinese, t.tra_chinese, t.Japanese, t.Portuguese, t.Spanish, t.Russia });
+            }
+            foreach (string view in Directory.GetFiles(Path.Combine(Resources.Root, "Prefabs"), "*.view", SearchOption.AllDirectories))
+            {
+                Assert.DoesNotContain("Text(text=", File.ReadAllText(view));
+            }
         }
 
         [Fact]

@@ -151,6 +151,7 @@ namespace Game.Tests
                 Assert.Contains("Sound_OFF", screen);
                 Assert.Contains("Push_OFF", screen);
                 Assert.Equal((int)LanguageType.chinese, Data.GetData(DataType.Language));
+                Assert.Contains("Change_Name \"名前を変更\" [button]", TestGame.Do("tap Language_Select", "tap Language_Select", "show"));
                 Assert.Equal(0, Data.GetData(DataType.Music, 1) + Data.GetData(DataType.Sound, 1) + Data.GetData(DataType.PushOn, 1));
                 TestGame.Do("tap Option_Back_Button", "wait 0.5");
                 Assert.DoesNotContain("Option_UI", TestGame.Screen());
