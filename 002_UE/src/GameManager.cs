@@ -506,8 +506,7 @@ public class GameManager : SingletonClass<GameManager>
         int count = list.Count;
         for (int i = 0; i < count; i++)
         {
-            int bulletNum = list[i].Value;
-            ToEquWeapWalletBulletNum(list[i].Key, bulletNum);//将子弹装填到武器钱包中
+            ToEquWeapWalletBullet(list[i].Key);//将子弹装填到武器钱包中
         }
     }
 

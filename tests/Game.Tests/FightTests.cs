@@ -169,17 +169,18 @@ namespace Game.Tests
         [Fact]
         public void G4_TheHudButtonAndAnEmptyMagazineReloadFromTheCarriedRoundsThroughTheArmsReloadStates()
         {
-            // Level 1-1 with the pistol alone: its crate (at 95) can only hold pistol rounds (24).
+            // The pistol's 60 start rounds: a full magazine of 12, the rest carried.
             EnterLevel(0, DataType.Pistol);
+            Assert.Equal(12, Mag(DataType.Pistol));
+            Assert.Equal(48, Carried(DataType.Pistol));
+            Assert.Contains("weapNum1_Left \"/48\"", TestGame.Screen());
             Assert.DoesNotContain("Button_Reload", TestGame.Screen());
-            Assert.True(FightUntil(() => Carried(DataType.Pistol) > 0, 12));
-            Assert.Equal(24, Carried(DataType.Pistol));
-            Assert.Equal(11, Mag(DataType.Pistol));
+            Tap();
 
             TestGame.Do("tap Button_Reload");
             Assert.Equal("Change01_001", ArmsState(PersonType.Pistol));
             Assert.True(Until(() => Mag(DataType.Pistol) == 12, 1.2f));
-            Assert.Equal(23, Carried(DataType.Pistol));
+            Assert.Equal(47, Carried(DataType.Pistol));
             Assert.Contains("weapNum1 \"12\"", TestGame.Screen());
             Assert.DoesNotContain("Button_Reload", TestGame.Screen());
 
@@ -193,8 +194,8 @@ namespace Game.Tests
             Tap();
             Assert.Equal(0, Mag(DataType.Pistol));
             Assert.True(Until(() => Mag(DataType.Pistol) == 12, 1.5f));
-            Assert.Equal(11, Carried(DataType.Pistol));
-            Assert.Contains("weapNum1_Left \"/11\"", TestGame.Screen());
+            Assert.Equal(35, Carried(DataType.Pistol));
+            Assert.Contains("weapNum1_Left \"/35\"", TestGame.Screen());
         }
 
         [Fact]
@@ -208,13 +209,13 @@ namespace Game.Tests
                 Tap();
             }
             Assert.Equal(3, Mag(DataType.Shotgun));
-            // Four shells come in (as from a crate); three fit: Change01_001, then a shell at each Change002 event.
-            Gm.ChangeWeapNum(DataType.Shotgun, 4);
+            // Two shells are left carried; three would fit: Change01_001, then a shell at each Change002 event.
+            Gm.ChangeWeapNum(DataType.Shotgun, 2 - Carried(DataType.Shotgun));
             TestGame.Do("wait 0.1", "tap Button_Reload", "wait 0.7");
             Assert.Equal(4, Mag(DataType.Shotgun));
             TestGame.Do("wait 1.5");
-            Assert.Equal(6, Mag(DataType.Shotgun));
-            Assert.Equal(1, Carried(DataType.Shotgun));
+            Assert.Equal(5, Mag(DataType.Shotgun));
+            Assert.Equal(0, Carried(DataType.Shotgun));
         }
 
         [Fact]
@@ -231,6 +232,8 @@ namespace Game.Tests
             Assert.True(Player.person[(int)PersonType.Pistol].obj.activeSelf);
             Assert.False(Player.person[(int)PersonType.Shotgun].obj.activeSelf);
 
+            // With no rounds carried, the emptied pistol gives way to the shotgun.
+            Gm.ChangeWeapNum(DataType.Pistol, -Carried(DataType.Pistol));
             for (int i = 0; i < 12; i++)
             {
                 TestGame.Do("wait 0.3");
@@ -340,14 +343,15 @@ namespace Game.Tests
         [Fact]
         public void G7_ACrateOnTheWayAddsItsRoundsToOneOfTheRunsWeaponsAndTheSlotGlows()
         {
-            // Level 1-1's crate at 95 lies on the player's line: pistol (24) or shotgun (12) rounds.
+            // Level 1-1's crate at 95 lies on the player's line: pistol (24) or shotgun (12) rounds, on top of the
+            // carried start rounds (48 and 24).
             EnterLevel(0, DataType.Pistol, DataType.Shotgun);
-            Assert.True(FightUntil(() => Carried(DataType.Pistol) + Carried(DataType.Shotgun) > 0, 12));
-            bool pistol = Carried(DataType.Pistol) > 0;
-            Assert.Equal(pistol ? 24 : 12, pistol ? Carried(DataType.Pistol) : Carried(DataType.Shotgun));
-            Assert.Equal(0, pistol ? Carried(DataType.Shotgun) : Carried(DataType.Pistol));
+            Assert.True(FightUntil(() => Carried(DataType.Pistol) + Carried(DataType.Shotgun) > 72, 12));
+            bool pistol = Carried(DataType.Pistol) > 48;
+            Assert.Equal(pistol ? 72 : 36, pistol ? Carried(DataType.Pistol) : Carried(DataType.Shotgun));
+            Assert.Equal(pistol ? 24 : 48, pistol ? Carried(DataType.Shotgun) : Carried(DataType.Pistol));
             string hud = TestGame.Screen();
-            Assert.Contains(pistol ? "weapNum1_Left \"/24\"" : "weapNum2_Left \"/12\"", hud);
+            Assert.Contains(pistol ? "weapNum1_Left \"/72\"" : "weapNum2_Left \"/36\"", hud);
             Assert.Contains("eff_point_" + (pistol ? 1 : 2) + "\n" + new string(' ', 10) + "Eff_CollectAmmo", hud);
             var box = UnityEngine.Object.FindObjectsOfType<BoxBase>().Single();
             TestGame.Do("wait 1.2");
