@@ -1371,6 +1371,7 @@ public partial class GameMenu2Mediator : UIMediator
     {
         int requeID = (int)e.data;
         CheckTaskSingItemsState();
+        RefreshTaskDetail();
         StartCoroutine(ShowPromptTask(requeID));
     }
 

@@ -12,6 +12,9 @@ public class TaskItemInGame : MonoBehaviour
     public Text completetNumText;
     public GameObject completeIcon;
     public Text processNumText;
-    public Text processText;
+    /// <summary>
+    /// The count the row shows, done or in progress.
+    /// </summary>
+    public Text processText { get { return completeObj.activeSelf ? completetNumText : processNumText; } }
     public Image processImg;
 }

@@ -422,7 +422,8 @@ namespace Game.Tests
             Assert.Equal(1, Gm.curC_Req[10].complete);
             string hud = TestGame.Screen();
             Assert.Contains("Inside_Clg_Type_0", hud);
-            Assert.Contains("Desc \"Switches 2\"", hud.Substring(hud.IndexOf("Inside_Clg_Type_0")));
+            Assert.Contains("Desc \"Switches 2\"\n        Num \"2/2\"", hud.Substring(hud.IndexOf("Inside_Clg_Type_0")));
+            Assert.Contains("Done\n            Num \"2/2\"", hud);
             Assert.Contains("Inside_Clg_Total_Icon_3\n          On", hud);
             Assert.Contains("Inside_Clg_Total_Icon_2\n          Off", hud);
 
