@@ -39,16 +39,6 @@ public class Enemy4 : EnemyBase
             StartCoroutine("ToStandUp");
             ar.SetBool("standup", true);
         }
-        //敌人Z轴位置超过主角Z轴超过missDis值删掉
-        if(target!=null)
-        {
-            // Removed once the target is more than missDis ahead on z.
-            if (target.position.z - hurtPoint.position.z > missDis)
-            {
-                DestorySelf();
-            }
-        }
-
     }
 
     IEnumerator ToStandUp()

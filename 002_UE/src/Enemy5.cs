@@ -47,14 +47,6 @@ public class Enemy5 : EnemyBase
                 MoveToTarget();
             }
         }
-        if (target != null)
-        {
-            if (target.position.z - hurtPoint.position.z > missDis)
-            {
-                DestorySelf();
-            }
-        }
-
     }
 
     void MoveToTarget()

@@ -289,6 +289,8 @@ namespace Game.Tests
             Assert.Equal(new[] { "Enemy1", "Enemy5" }, seen.Keys.Where(e => e.IsDied).Select(e => e.name));
             Assert.Equal(2, Gm.killEnemyNum);
             Assert.All(seen.Where(kv => !kv.Key.IsDied), kv => Assert.True(kv.Value[3] < kv.Value[2] - 2, kv.Key.name));
+            // Each passed enemy went into the pool once: two draws give two objects.
+            Assert.NotSame(Gm.LoadObj("Prefabs/Enemy/", "Enemy4"), Gm.LoadObj("Prefabs/Enemy/", "Enemy4"));
         }
 
         [Fact]
