@@ -1100,9 +1100,10 @@ public class GameManager : SingletonClass<GameManager>
         tb.mMapGroup = curMapGroup1;
         tb.c_mMapGroup = c_mapGroup1;
         // The current tile records the enemy table of the tile that follows it. nextMapEnemy in
-        // Infinite mode reads this value.
+        // Infinite mode reads this value, and the placed tile's own table until one follows it.
         this.curTerrain.nextMapEnemy = curMapEnemy1;
         tb.mMapEnemy = curMapEnemy1;
+        tb.nextMapEnemy = null;
         tb.Init(curMapGroupIndex);
         // The tile's own position after SetPos can differ from the exit point checked above, so a
         // second check is made. A duplicate is returned to the pool instead of being registered.

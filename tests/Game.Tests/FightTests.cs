@@ -443,10 +443,11 @@ namespace Game.Tests
         public void M11_RunningStraightOnMovesTheEndlessRunToTheNextMapGroup()
         {
             EnterEndless(false);
-            // Tile 3 starts map group 1 (tiles 3-7), whose waves come from MapEnemy row 1, once past its middle.
+            // Tile 3 starts map group 1 (tiles 3-7), whose waves come from MapEnemy row 1: a pooled tile placed
+            // there takes its waves from its own group, not from the one it last served.
             Assert.True(Until(() => TestGame.Screen().Contains("MapGroupIndexText \"3\""), 25));
             Assert.Same(CSVDataInfo.GetGroupMapIndex(3), Gm.curTerrain.mMapGroup);
-            Assert.True(Until(() => Gm.nextMapEnemy == CSVDataInfo.GetCurMapEnemy(1), 4));
+            Assert.Same(CSVDataInfo.GetCurMapEnemy(1), Gm.nextMapEnemy);
         }
     }
 }
