@@ -1,7 +1,7 @@
 // Stand-in for the internet time service that NetTime asks: a loopback HTTP server (127.0.0.1, a
 // free port) answering every GET with the device's current local time as "yyyy-MM-dd HH:mm:ss",
 // a form NetTime.SplitTime's Convert.ToDateTime reads. Local time, like NetTime's own fallback.
-// Started and stopped by the host, which points NetTime.timeURL at the returned address.
+// Started by the host, which points NetTime.timeURL at the returned address.
 using System;
 using System.Globalization;
 using System.Net;
@@ -47,19 +47,6 @@ public static class TimeServerHost
                 url = address;
                 new Thread(Serve) { IsBackground = true, Name = "TimeServer" }.Start(candidate);
                 return url;
-            }
-        }
-    }
-
-    public static void Stop()
-    {
-        lock (gate)
-        {
-            if (listener != null)
-            {
-                listener.Close();
-                listener = null;
-                url = null;
             }
         }
     }

@@ -106,7 +106,6 @@ namespace UnityEngine
         public float length { get; internal set; }
         public bool loop { get; internal set; }
         public int shortNameHash { get { return stateName == null ? 0 : stateName.GetHashCode(); } }
-        public int fullPathHash { get { return shortNameHash; } }
         public bool IsName(string name) { return stateName == name || "Base Layer." + stateName == name; }
     }
 
@@ -227,13 +226,10 @@ namespace UnityEngine
             if (!entered) OnEnable();
             Enter(stateName);
         }
-        public void CrossFade(string stateName, float t) { Play(stateName); }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return Info(); }
         public int GetInteger(string name) { int v; return values.TryGetValue(name, out v) ? v : 0; }
         public void SetInteger(string name, int value) { values[name] = value; }
-        public bool GetBool(string name) { return GetInteger(name) != 0; }
         public void SetBool(string name, bool value) { values[name] = value ? 1 : 0; }
-        public void SetTrigger(string name) { values[name] = 1; }
         public void SetFloat(string name, float value) { values[name] = (int)value; }
     }
 

@@ -12,7 +12,7 @@ namespace UnityEngine
     public static class Engine
     {
         internal class SceneDef { public int index; public string name; public Action build; }
-        class InvokeItem { public MonoBehaviour owner; public string method; public float at; public float repeat; }
+        class InvokeItem { public MonoBehaviour owner; public string method; public float at; }
         class DestroyItem { public Object obj; public float at; }
 
         static readonly List<SceneDef> scenes = new List<SceneDef>();
@@ -359,9 +359,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new InvokeItem { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+            invokes.Add(new InvokeItem { owner = owner, method = method, at = Time.time + time });
         }
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
@@ -376,8 +376,8 @@ namespace UnityEngine
         {
             foreach (var i in invokes.Where(i => i.at <= Time.time + 1e-5f).ToArray())
             {
-                if (i.owner.destroyed) { invokes.Remove(i); continue; }
-                if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
+                invokes.Remove(i);
+                if (i.owner.destroyed) continue;
                 var m = FindMethod(i.owner.GetType(), i.method);
                 if (m == null) { Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called."); continue; }
                 Safe(() => m.Invoke(i.owner, null), i.owner);

@@ -9,10 +9,8 @@ namespace UnityEngine
     {
         public Color backgroundColor = Color.black;
         public float fieldOfView = 60;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000;
         public bool orthographic;
         public float orthographicSize = 5;
-        public int cullingMask = -1;
         public float depth;
 
         /// <summary>The enabled camera tagged MainCamera (or the first enabled camera).</summary>
@@ -39,23 +37,6 @@ namespace UnityEngine
         {
             return ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
         }
-        public Vector3 WorldToViewportPoint(Vector3 w)
-        {
-            Vector3 l = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-            if (orthographic) return new Vector3(l.x / (2 * orthographicSize * aspect) + 0.5f, l.y / (2 * orthographicSize) + 0.5f, l.z);
-            float h = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2) * l.z;
-            return h == 0 ? new Vector3(0.5f, 0.5f, 0) : new Vector3(l.x / (2 * h * aspect) + 0.5f, l.y / (2 * h) + 0.5f, l.z);
-        }
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            Vector3 v = WorldToViewportPoint(w);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
-        public Ray ScreenPointToRay(Vector3 p)
-        {
-            Vector3 far = ScreenToWorldPoint(new Vector3(p.x, p.y, 1));
-            return new Ray(transform.position, far - transform.position);
-        }
     }
 
     public enum LightType { Spot, Directional, Point }
@@ -63,20 +44,14 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1;
         public LightType type = LightType.Directional;
     }
-
-    public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
 
     public static class RenderSettings
     {
         public static bool fog;
         public static Color fogColor = Color.gray;
         public static float fogStartDistance, fogEndDistance = 300, fogDensity;
-        public static FogMode fogMode = FogMode.Linear;
-        public static Color ambientLight = Color.gray;
-        public static Material skybox;
     }
 
     public class Renderer : Component
@@ -91,10 +66,7 @@ namespace UnityEngine
             get { return mat ?? (mat = sharedMaterial != null ? new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" } : new Material()); }
             set { mat = value; }
         }
-        public Material[] materials { get { return new[] { material }; } set { mat = value.FirstOrDefault(); } }
         public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public bool isVisible { get { return on && gameObject.activeInHierarchy; } }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }

@@ -8,18 +8,14 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, DontSave = 52 }
-
     public class Object
     {
         static int nextId;
         internal int id = ++nextId;
         internal bool destroyed;
         string objName = "";
-        public HideFlags hideFlags;
 
         public virtual string name { get { return objName; } set { objName = value; } }
-        public int GetInstanceID() { return id; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
         public static bool operator ==(Object a, Object b)
@@ -36,7 +32,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Destroy(obj, 0); }
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
         public static void DestroyObject(Object obj) { Destroy(obj, 0); }
         public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
@@ -183,10 +178,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag)
-        {
-            return Engine.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        }
         public bool CompareTag(string t) { return tag == t; }
 
         /// <summary>Calls every method of that name on this object's scripts, as a native plug-in does by name.</summary>
@@ -201,10 +192,6 @@ namespace UnityEngine
             }
         }
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
-        public void BroadcastMessage(string methodName, object value)
-        {
-            foreach (var t in tr.GetComponentsInChildren<Transform>(true)) t.gameObject.SendMessage(methodName, value);
-        }
     }
 
     public class Component : Object

@@ -106,14 +106,12 @@ namespace UnityEngine
             transform.position = p;
             return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
         }
-        public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return isGrounded; }
     }
 
     public class Rigidbody : Component
     {
-        public bool isKinematic, useGravity = true;
+        public bool isKinematic;
         public Vector3 velocity;
-        public void AddForce(Vector3 f) { velocity += f; }
     }
 
     public class Collision
@@ -160,14 +158,11 @@ namespace UnityEngine
             }
         }
         public static int NameToLayer(string name) { return Array.IndexOf(Names, name); }
-        public static string LayerToName(int layer) { return Names[layer] ?? ""; }
-        public static int GetMask(params string[] layerNames) { return layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l); }
     }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
         static readonly HashSet<long> touching = new HashSet<long>();
 
         internal static IEnumerable<Collider> Live()

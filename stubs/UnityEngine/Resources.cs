@@ -85,7 +85,6 @@ namespace UnityEngine
             return new ResourceRequest { asset = Load(path, type), isDone = true, progress = 1 };
         }
 
-        public static void UnloadUnusedAssets() { }
     }
 
     public class ResourceRequest : AsyncOperation
@@ -124,7 +123,6 @@ namespace UnityEngine
         public Texture2D texture { get { return tex ?? (tex = new Texture2D { name = name }); } }
         public Rect rect { get { return new Rect(0, 0, 1, 1); } }
     }
-    public class Font : Object { }
     public class Mesh : Object { }
     public class Shader : Object { public static Shader Find(string n) { return new Shader { name = n }; } }
 
@@ -133,17 +131,14 @@ namespace UnityEngine
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public Color color = Color.white;
-        public Texture mainTexture;
         public Material() { }
         public Material(Material m) { color = m.color; foreach (var kv in m.floats) floats[kv.Key] = kv.Value; }
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0; }
-        public void SetColor(string name, Color c) { color = c; }
-        public bool HasProperty(string name) { return true; }
     }
 
     /// <summary>A real HTTP GET (blocking, at most a few seconds), done when constructed.</summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
         public string url { get; private set; }
@@ -161,6 +156,5 @@ namespace UnityEngine
             isDone = true;
         }
         public override bool keepWaiting { get { return !isDone; } }
-        public void Dispose() { }
     }
 }

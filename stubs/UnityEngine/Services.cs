@@ -15,11 +15,9 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float fixedDeltaTime = 0.02f;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance()
@@ -48,7 +46,6 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Emit("Error: " + message, "", LogType.Error); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogException(Exception e)
         {
             string stack = e.StackTrace ?? "";
@@ -57,8 +54,6 @@ namespace UnityEngine
         }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void Break() { }
     }
 
     public enum SystemLanguage
@@ -105,11 +100,8 @@ namespace UnityEngine
 
         /// <summary>The game runs as on a phone, not in the editor.</summary>
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static int targetFrameRate = 60;
-        public static string version { get { return "1.0"; } }
-        public static string persistentDataPath { get { return Directory.GetCurrentDirectory(); } }
         public static void Quit() { Engine.Quit(); }
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
@@ -148,8 +140,6 @@ namespace UnityEngine
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string def) { string v; return Data.TryGetValue(key, out v) ? v : def; }
         public static void SetString(string key, string value) { Data[key] = value; Save(); }
-        public static int GetInt(string key, int def = 0) { int v; return int.TryParse(GetString(key, null), out v) ? v : def; }
-        public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
         public static float GetFloat(string key, float def = 0) { float v; return float.TryParse(GetString(key, null), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : def; }
         public static void SetFloat(string key, float value) { SetString(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         public static void DeleteKey(string key) { Data.Remove(key); Save(); }
@@ -160,8 +150,6 @@ namespace UnityEngine
     {
         public static int width = 1280;
         public static int height = 720;
-        public static bool fullScreen = true;
-        public static int sleepTimeout;
     }
 
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
@@ -193,7 +181,6 @@ namespace UnityEngine
         static Vector2 fingerPos, lastPos;
         static Touch touch;
         public static Vector3 acceleration = Vector3.zero;
-        public static bool multiTouchEnabled = true;
 
         /// <summary>Host: a key goes down for the next frame and up after it.</summary>
         public static void PressKey(KeyCode k) { queued.Add(k); }
@@ -225,14 +212,11 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode k) { return held.Contains(k); }
         public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
-        public static bool GetKeyUp(KeyCode k) { return false; }
         public static int touchCount { get { return fingerDown ? 1 : 0; } }
         public static Touch GetTouch(int i) { return touch; }
         public static Vector3 mousePosition { get { return fingerPos; } }
         public static bool GetMouseButton(int b) { return b == 0 && fingerDown && !fingerQueuedUp; }
         public static bool GetMouseButtonDown(int b) { return b == 0 && fingerDown && !fingerWas; }
-        public static bool GetMouseButtonUp(int b) { return b == 0 && fingerQueuedUp; }
-        public static float GetAxis(string name) { return 0; }
     }
 }
 
@@ -243,8 +227,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; internal set; }
         public string name { get; internal set; }
     }
-
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
 
     public static class SceneManager
     {

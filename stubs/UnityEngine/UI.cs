@@ -16,7 +16,6 @@ namespace UnityEngine.Events
     {
         protected readonly List<Delegate> calls = new List<Delegate>();
         public void RemoveAllListeners() { calls.Clear(); }
-        public int GetListenerCount() { return calls.Count; }
         internal UnityEventBase CloneEmpty() { return (UnityEventBase)Activator.CreateInstance(GetType(), true); }
         protected void InvokeAll(params object[] args)
         {
@@ -76,7 +75,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public GameObject pointerDrag { get; set; }
     }
 
     public struct RaycastResult
@@ -104,8 +102,6 @@ namespace UnityEngine.UI
         public bool raycastTarget = true;
         public Material material;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
-        public void SetNativeSize() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
     }
 
     public class MaskableGraphic : Graphic { }
@@ -116,7 +112,6 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public Type type;
         public float fillAmount = 1f;
-        public bool preserveAspect;
     }
 
     public class RawImage : MaskableGraphic
@@ -127,8 +122,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
-        public Font font;
     }
 
     public class Selectable : UIBehaviour
@@ -166,17 +159,13 @@ namespace UnityEngine.UI
         [Serializable]
         public class SubmitEvent : UnityEvent<string> { }
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public int characterLimit;
         public string text = "";
-        public Text textComponent;
     }
 
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content;
         public bool horizontal = true, vertical = true;
-        public Vector2 normalizedPosition;
-        public float horizontalNormalizedPosition, verticalNormalizedPosition;
     }
 
     public abstract class LayoutGroup : UIBehaviour { }
@@ -195,14 +184,10 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
     public class Canvas : Behaviour
     {
         public bool overrideSorting;
         public int sortingOrder;
-        public RenderMode renderMode;
-        public Camera worldCamera;
     }
     public class CanvasGroup : Behaviour { public float alpha = 1; public bool interactable = true; public bool blocksRaycasts = true; }
 }
