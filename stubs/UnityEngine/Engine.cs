@@ -98,13 +98,20 @@ namespace UnityEngine
                 pendingStart.Clear();
                 foreach (var b in now)
                 {
-                    if (b.started || b.destroyed || !b.isActiveAndEnabled) { if (!b.started && !b.destroyed) pendingStart.Add(b); continue; }
+                    if (b.started || b.destroyed || DestroyDue(b)) continue;
+                    if (!b.isActiveAndEnabled) { pendingStart.Add(b); continue; }
                     b.started = true;
                     object r = Call(b, "Start");
                     if (r is IEnumerator) StartCoroutine(b, (IEnumerator)r, "Start");
                 }
                 if (pendingStart.All(b => !b.isActiveAndEnabled)) break;
             }
+        }
+
+        /// <summary>Destroyed (it or its object) before its first frame: as in Unity, it gets no Start.</summary>
+        static bool DestroyDue(MonoBehaviour b)
+        {
+            return destroys.Any(d => (d.obj == (object)b || d.obj == (object)b.gameObject) && d.at <= Time.time + 1e-6f);
         }
 
         // ---------------------------------------------------------------- registry and lifecycle

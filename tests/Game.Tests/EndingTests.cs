@@ -304,9 +304,12 @@ namespace Game.Tests
             Assert.Equal(1f, Time.timeScale);
             Assert.False(Shown("Pause_UI"));
             Assert.InRange(PlayerControl.Instance.transform.position.z - z, 9, 11);
-            TestGame.Do("tap button_zanting", "tap Pause_Back", "wait 2");
+            string back = TestGame.Do("tap button_zanting", "tap Pause_Back", "wait 2");
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+            // The menu's second StoreKitManager and UmengManager destroy themselves in Awake and never start.
+            Assert.DoesNotContain("[Billing] init", back);
+            Assert.DoesNotContain("[Umeng] start", back);
         }
     }
 }
