@@ -54,9 +54,10 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- frames
 
-        public static void Step()
+        /// <summary>One frame; a longer one is a stall (the clocks jump by it in one frame).</summary>
+        public static void Step(double seconds = 1.0 / 60)
         {
-            Time.Advance();
+            Time.Advance(seconds * 60);
             Input.BeginFrame();
             RunStarts();
             Safe(Physics.Step, null);

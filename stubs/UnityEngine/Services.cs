@@ -12,22 +12,25 @@ namespace UnityEngine
     {
         public const float FrameTime = 1f / 60f;
         public static float timeScale = 1f;
+        /// <summary>Real and scaled time in frames of 1/60 s, summed as doubles: whole frames add up exactly, so
+        /// S seconds of frames are S seconds (float steps would drift).</summary>
+        static double frames, scaledFrames;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
+        public static float time { get { return (float)(scaledFrames / 60); } }
+        public static float unscaledTime { get { return (float)(frames / 60); } }
+        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; private set; }
 
-        internal static void Advance()
+        /// <summary>A frame as long as that many frames of 1/60 s (more than one: a stall).</summary>
+        internal static void Advance(double length)
         {
             frameCount++;
-            unscaledDeltaTime = FrameTime;
-            deltaTime = FrameTime * timeScale;
-            time += deltaTime;
-            unscaledTime += FrameTime;
-            realtimeSinceStartup += FrameTime;
+            frames += length;
+            scaledFrames += length * timeScale;
+            unscaledDeltaTime = (float)(length / 60);
+            deltaTime = unscaledDeltaTime * timeScale;
         }
     }
 

@@ -78,16 +78,19 @@ namespace Game.Tests
         public void M10_TheFreeDrawOpensWhenFourHoursHavePassedOnTheServerClock()
         {
             TestGame.Start();
-            Data.SetData(DataType.LastLotteryTime, Now - 4 * 3600 + 400);
-            // The server clock runs with the device's real-time clock: 400 s of it from now.
-            float due = Time.realtimeSinceStartup + 400.05f;
+            long open = Now + 400;
+            Data.SetData(DataType.LastLotteryTime, open - 4 * 3600);
             TestGame.Do("tap TableBar_Btn_Lottery", "wait 1");
             Assert.Contains("Free in 00:06:3", TestGame.Screen());
             Assert.DoesNotContain("rewarded video", TestGame.Do("tap Lottery_Btn_Free", "wait 390"));
-            while (Time.realtimeSinceStartup < due)
+            // The server clock runs with the device's real-time clock. A second has just begun with 4 to go; a frame
+            // stalls 3.4 s: 3 are added and 0.4 kept, so 0.8 s later the fourth is there.
+            while (Now < open - 4)
             {
-                TestGame.Do("wait 0.1");
+                TestGame.Do("wait 0.017");
             }
+            Engine.Step(3.4);
+            TestGame.Do("wait 0.8");
             Assert.Contains("Free draw ready", TestGame.Screen());
         }
 
