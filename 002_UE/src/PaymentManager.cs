@@ -5,15 +5,8 @@ using UnityEngine;
 /// StoreKitManager as PayBackSucess or PayBackError. Success sends "OnPaySuccess" (data = the
 /// PayType as int) or "OnRestoreSuccess".
 /// </summary>
-public class PaymentManager
+public class PaymentManager : SingletonClass<PaymentManager>
 {
-    static PaymentManager instance = new PaymentManager();
-
-    public static PaymentManager Instance
-    {
-        get { return instance; }
-    }
-
     /// <summary>
     /// Whether StoreKitManager sets up native payment.
     /// </summary>

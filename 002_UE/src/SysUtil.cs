@@ -1,5 +1,5 @@
-using System;
 using System.Security.Cryptography;
+using System.Text;
 
 namespace GameUtil
 {
@@ -10,7 +10,16 @@ namespace GameUtil
         /// </summary>
         public static string GetMD5(byte[] data)
         {
-            return Convert.ToHexStringLower(MD5.HashData(data));
+            using (MD5 md5 = MD5.Create())
+            {
+                byte[] hash = md5.ComputeHash(data);
+                StringBuilder sb = new StringBuilder();
+                for (int i = 0; i < hash.Length; i++)
+                {
+                    sb.Append(hash[i].ToString("x2"));
+                }
+                return sb.ToString();
+            }
         }
     }
 }
