@@ -72,7 +72,7 @@ public static class TimeServerHost
             }
             catch (Exception)
             {
-                return; // stopped
+                return; // the listener closed
             }
             try
             {
