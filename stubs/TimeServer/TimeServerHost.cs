@@ -1,7 +1,7 @@
 // Stand-in for the internet time service that NetTime asks: a loopback HTTP server (127.0.0.1, a
 // free port) answering every GET with the device's current local time as "yyyy-MM-dd HH:mm:ss",
 // a form NetTime.SplitTime's Convert.ToDateTime reads. Local time, like NetTime's own fallback.
-// Started and stopped by the host, which points NetTime.timeURL at the returned address.
+// Started by the host, which points NetTime.timeURL at the returned address.
 using System;
 using System.Globalization;
 using System.Net;
@@ -51,19 +51,6 @@ public static class TimeServerHost
         }
     }
 
-    public static void Stop()
-    {
-        lock (gate)
-        {
-            if (listener != null)
-            {
-                listener.Close();
-                listener = null;
-                url = null;
-            }
-        }
-    }
-
     static int FreePort()
     {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -85,7 +72,7 @@ public static class TimeServerHost
             }
             catch (Exception)
             {
-                return; // stopped
+                return; // the listener closed
             }
             try
             {

@@ -12,7 +12,7 @@ namespace UnityEngine
     public static class Engine
     {
         internal class SceneDef { public int index; public string name; public Action build; }
-        class InvokeItem { public MonoBehaviour owner; public string method; public float at; public float repeat; }
+        class InvokeItem { public MonoBehaviour owner; public string method; public float at; }
         class DestroyItem { public Object obj; public float at; }
 
         static readonly List<SceneDef> scenes = new List<SceneDef>();
@@ -54,9 +54,10 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- frames
 
-        public static void Step()
+        /// <summary>One frame; a longer one is a stall (the clocks jump by it in one frame).</summary>
+        public static void Step(double seconds = 1.0 / 60)
         {
-            Time.Advance();
+            Time.Advance(seconds * 60);
             Input.BeginFrame();
             RunStarts();
             Safe(Physics.Step, null);
@@ -98,13 +99,20 @@ namespace UnityEngine
                 pendingStart.Clear();
                 foreach (var b in now)
                 {
-                    if (b.started || b.destroyed || !b.isActiveAndEnabled) { if (!b.started && !b.destroyed) pendingStart.Add(b); continue; }
+                    if (b.started || b.destroyed || DestroyDue(b)) continue;
+                    if (!b.isActiveAndEnabled) { pendingStart.Add(b); continue; }
                     b.started = true;
                     object r = Call(b, "Start");
                     if (r is IEnumerator) StartCoroutine(b, (IEnumerator)r, "Start");
                 }
                 if (pendingStart.All(b => !b.isActiveAndEnabled)) break;
             }
+        }
+
+        /// <summary>Destroyed (it or its object) before its first frame: as in Unity, it gets no Start.</summary>
+        static bool DestroyDue(MonoBehaviour b)
+        {
+            return destroys.Any(d => (d.obj == (object)b || d.obj == (object)b.gameObject) && d.at <= Time.time + 1e-6f);
         }
 
         // ---------------------------------------------------------------- registry and lifecycle
@@ -359,9 +367,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new InvokeItem { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+            invokes.Add(new InvokeItem { owner = owner, method = method, at = Time.time + time });
         }
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
@@ -376,8 +384,8 @@ namespace UnityEngine
         {
             foreach (var i in invokes.Where(i => i.at <= Time.time + 1e-5f).ToArray())
             {
-                if (i.owner.destroyed) { invokes.Remove(i); continue; }
-                if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
+                invokes.Remove(i);
+                if (i.owner.destroyed) continue;
                 var m = FindMethod(i.owner.GetType(), i.method);
                 if (m == null) { Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called."); continue; }
                 Safe(() => m.Invoke(i.owner, null), i.owner);
