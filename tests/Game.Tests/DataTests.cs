@@ -66,6 +66,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachMapLevelsViewHoldsTheEnemiesItsKillChallengesAsk()
+        {
+            // Levels 1-1 to 1-5 run on their map views at map 0's speed; an enemy can be shot as it appears, so the
+            // kills of a combo come at most a combo window apart and N kills in T seconds within T seconds' run.
+            float speed = CSVDataInfo.GetCurMap(0).move_forwardSpeed;
+            foreach (C_LVL lvl in CSVDataInfo.MC_LVL.Where(l => l.id <= 4))
+            {
+                string n = "1_" + (lvl.id + 1);
+                List<float> z = new[] { "Ground_Map_" + n, "Map" + (lvl.id + 1) + "/Ground_Map_" + n + "_Enemy" }
+                    .Select(v => Resources.Load<GameObject>("Prefabs/Terrain/" + v)).Where(v => v != null)
+                    .SelectMany(v => v.GetComponentsInChildren<MapObject>(true)).Where(m => m.objName.ToString().StartsWith("Enemy"))
+                    .Select(m => m.transform.localPosition.z).OrderBy(d => d).ToList();
+                foreach (C_TaskGroup t in CSVDataInfo.GetTaskGroups(lvl.taskGroupID).Where(t => new[] { 1, 4, 7, 8, 9, 14 }.Contains(t.requireID)))
+                {
+                    float span = t.requireID == 4 ? t.targetTime * speed : t.requireID == 14 ? CSVDataInfo.GetKillEnemy(1).time * speed : 1e6f;
+                    bool met = Enumerable.Range(0, Mathf.Max(0, z.Count - t.targetNum + 1)).Any(i =>
+                        Enumerable.Range(i + 1, t.targetNum - 1).All(j => (t.requireID == 14 ? z[j] - z[j - 1] : z[j] - z[i]) <= span));
+                    Assert.True(met, "level " + lvl.id + " require " + t.requireID + ": " + t.targetNum + " of " + z.Count);
+                }
+            }
+        }
+
+        [Fact]
         public void EndlessAndStreamedMapGroupsNameTerrainsAndEnemiesThatExist()
         {
             var groups = CSVDataInfo.MapGroup.Select(g => new { g.mapIds, g.enemyMapIds })

@@ -258,34 +258,41 @@ namespace Game.Tests
         [Fact]
         public void G6_MapTriggersBringEachKindWithItsHpTheyComeAtThePlayerAndArePooledOncePassed()
         {
-            // Level 1-5's triggers: Enemy1 50, Enemy5 90, Enemy3 120, Enemy4 170, Enemy2 210 (35 past each trigger).
+            // Level 1-5's triggers: Enemy1 50-70, Enemy5 90, Enemy3 120, Enemy4 170, Enemy2 210 (35 past each trigger),
+            // Enemy1s between them, the machine-gun crate at 140.
             EnterLevel(4, DataType.Pistol, DataType.Shotgun);
-            // Per enemy: hp and distance ahead when it appears, where it appeared, where it was last seen.
-            var seen = new Dictionary<EnemyBase, float[]>();
+            // Per appearance (a pooled enemy comes back further on): hp and distance ahead when it appears, where it
+            // appeared, where it was last seen, x off the player's line, whether it died.
+            var now = new Dictionary<EnemyBase, float[]>();
+            var seen = new List<KeyValuePair<string, float[]>>();
             Assert.True(FightUntil(() =>
             {
                 foreach (var e in Enemies())
                 {
-                    if (!seen.ContainsKey(e))
+                    float[] r;
+                    if (!now.TryGetValue(e, out r) || e.transform.position.z > r[3] + 5)
                     {
-                        seen[e] = new[] { e.mHp, e.transform.position.z - Z, e.transform.position.z, 0 };
+                        r = now[e] = new[] { e.mHp, e.transform.position.z - Z, e.transform.position.z, 0, e.transform.position.x - Player.transform.position.x, 0 };
+                        seen.Add(new KeyValuePair<string, float[]>(e.name, r));
                     }
-                    seen[e][3] = e.transform.position.z;
+                    r[3] = e.transform.position.z;
+                    r[5] = e.IsDied ? 1 : 0;
                 }
                 return Z > 212;
             }, 30));
             var info = new Dictionary<string, float> { { "Enemy1", 50 }, { "Enemy2", 100 }, { "Enemy3", 150 }, { "Enemy4", 200 }, { "Enemy5", 50 } };
-            Assert.Equal(info.Keys, seen.Keys.Select(e => e.name).OrderBy(n => n));
+            Assert.Equal(info.Keys, seen.Select(kv => kv.Key).Distinct().OrderBy(n => n));
+            Assert.True(seen.Count > now.Count, "no enemy came back from the pool");
             foreach (var kv in seen)
             {
-                Assert.Equal(info[kv.Key.name], kv.Value[0]);
+                Assert.Equal(info[kv.Key], kv.Value[0]);
                 Assert.InRange(kv.Value[1], 35, 37);
-                Assert.False(kv.Key.gameObject.activeSelf);
             }
-            // The two on the line were shot as they came; the others walked at the player until passed.
-            Assert.Equal(new[] { "Enemy1", "Enemy5" }, seen.Keys.Where(e => e.IsDied).Select(e => e.name));
-            Assert.Equal(2, Gm.killEnemyNum);
-            Assert.All(seen.Where(kv => !kv.Key.IsDied), kv => Assert.True(kv.Value[3] < kv.Value[2] - 2, kv.Key.name));
+            // Those on the line were shot as they came; the others walked at the player.
+            var line = seen.Where(kv => Mathf.Abs(kv.Value[4]) < 0.5f).ToList();
+            Assert.All(line, kv => Assert.Equal(1, kv.Value[5]));
+            Assert.Equal(line.Count, Gm.killEnemyNum);
+            Assert.All(seen.Except(line).Where(kv => kv.Value[2] < 200), kv => Assert.True(kv.Value[3] < kv.Value[2] - 2, kv.Key));
         }
 
         [Fact]
