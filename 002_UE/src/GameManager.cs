@@ -810,6 +810,8 @@ public class GameManager : SingletonClass<GameManager>
         lastExitSide = TerrainBase.TerrainSide.Forward;
         killEnemyNum = 0;
         killEnemyNumContinue = 0;
+        runMaxDis_notShoot_temp = 0;
+        runMaxDis_notShoot = 0;
         powerNow = 0;
         IsRunningFireTime = false;
 

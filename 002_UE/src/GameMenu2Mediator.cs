@@ -1333,6 +1333,7 @@ public partial class GameMenu2Mediator : UIMediator
         if (tp.num >= oldPromptNumDic[id])
         {
             oldPromptNumDic[id] += cTaskGroup.promptInteral;
+            RefreshTaskDetail();
             StartCoroutine(ShowPromptTask(id));
         }
         // The refresh is delayed so that several task changes arriving in the same moment are

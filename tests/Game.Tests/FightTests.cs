@@ -444,6 +444,25 @@ namespace Game.Tests
             TestGame.Do("tap Button_Continue_Detail");
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(GameState.Start, Gm.gameState);
+
+            // Level 1-2's "Kills 10" is prompted every 5 kills, with the count that raised it.
+            EnterLevel(1, DataType.Shotgun);
+            Assert.True(FightUntil(() => Gm.killEnemyNum == 5, 20));
+            hud = TestGame.Screen();
+            Assert.Contains("Desc \"Kills 10\"\n        Num \"5/10\"", hud.Substring(hud.IndexOf("Inside_Clg_Type_0")));
+        }
+
+        [Fact]
+        public void G9_TheNoShotDistanceIsMeasuredFromTheRunsStart()
+        {
+            // Level 1-4's "No shots 100 m": a run with a longer gap first, then one whose first shot comes after 105 m.
+            EnterLevel(3, DataType.Pistol);
+            Assert.True(Until(() => Gm.Score > 125, 20));
+            Tap();
+            EnterLevel(3, DataType.Pistol);
+            Assert.True(Until(() => Gm.Score > 105, 20));
+            Tap();
+            Assert.Contains("Desc \"No shots 100 m\"\n          Done\n            Num \"100/100\"", TestGame.Screen());
         }
 
         [Fact]
