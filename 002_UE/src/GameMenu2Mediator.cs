@@ -1333,7 +1333,6 @@ public partial class GameMenu2Mediator : UIMediator
         if (tp.num >= oldPromptNumDic[id])
         {
             oldPromptNumDic[id] += cTaskGroup.promptInteral;
-            RefreshTaskDetail();
             StartCoroutine(ShowPromptTask(id));
         }
         // The refresh is delayed so that several task changes arriving in the same moment are
@@ -1347,6 +1346,7 @@ public partial class GameMenu2Mediator : UIMediator
     /// </summary>
     IEnumerator ShowPromptTask(int id)
     {
+        RefreshTaskDetail();
         TaskItemInGame taskItem = taskItemsInGame_details[tps.Keys.ToList().IndexOf(id)];
         taskDetailItems.Show(taskItem.decsText.text, taskItem.processText.text, taskItem.processImg.sprite);
         taskDetailItems.gameObject.SetActive(true);
@@ -1372,7 +1372,6 @@ public partial class GameMenu2Mediator : UIMediator
     {
         int requeID = (int)e.data;
         CheckTaskSingItemsState();
-        RefreshTaskDetail();
         StartCoroutine(ShowPromptTask(requeID));
     }
 
