@@ -45,7 +45,8 @@ public class ADManager : SingletonClass<ADManager>
 
     public void showVideoAD()
     {
-        IronSourceEvents.Instance.showVideoAD();
+        if (IronSourceEvents.Instance != null)
+            IronSourceEvents.Instance.showVideoAD();
     }
 
     /// <summary>

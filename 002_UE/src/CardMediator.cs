@@ -133,6 +133,8 @@ public class CardMediator : UIMediator
         {
             cards[ii].transform.localPosition = cardPosArr[ii];
             cards[ii].back.localEulerAngles = showV;
+            cards[ii].back.gameObject.SetActive(true);
+            cards[ii].front.gameObject.SetActive(false);
             cards[ii].gameObject.SetActive(true);
             cards[ii].anim.SetActive(true);
         }

@@ -42,8 +42,17 @@ public static class CommonTools
     public static T DeepCopy<T>(this T obj)
     {
         if (obj is string || obj.GetType().IsValueType) return obj;
+        // An array has no parameterless constructor: it is cloned and its items copied one by one.
+        Array array = obj as Array;
+        if (array != null)
+        {
+            Array copy = (Array)array.Clone();
+            for (int i = 0; i < copy.Length; i++) copy.SetValue(DeepCopy(array.GetValue(i)), i);
+            return (T)(object)copy;
+        }
         object retval = Activator.CreateInstance(obj.GetType());
-        FieldInfo[] fields = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+        // Static fields are shared by every instance, so they are not copied.
+        FieldInfo[] fields = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
         foreach (FieldInfo field in fields)
         {
             try { field.SetValue(retval, DeepCopy(field.GetValue(obj))); }

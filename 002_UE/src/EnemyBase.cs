@@ -300,8 +300,9 @@ public class EnemyBase : TriggerMoment
                 /// a.判断在目标的前后，还是其他... b.以目标为中心，根据没远1把缩小系数+1 c.计算坐标
                 float d1 = Mathf.Abs(transform.position.z - target.position.z);
                 // Marker is pulled toward the target by aimDis_Icon / z distance, e.g. 0.2 / 10
-                // moves it 2% of the way. At equal z, d1 is zero and the ratio is infinite.
-                float beisu = aimDis_Icon / d1;
+                // moves it 2% of the way. The z distance counts as at least aimDis_Icon, so at
+                // equal z the ratio stays 1 instead of infinite.
+                float beisu = aimDis_Icon / Mathf.Max(d1, aimDis_Icon);
                 Vector3 p0 = new Vector3(transform.position.x, 0, transform.position.z);
                 Vector3 p1 = new Vector3(target.position.x, 0, target.position.z);
                 float d = Vector3.Distance(p0, p1);
@@ -470,6 +471,7 @@ public class EnemyBase : TriggerMoment
         isAtking = false;
         isAtk_Over = false;
         isDied = false;
+        isMovePath = false;
         SetBoxState(true);
         isPlayAim = false;
         aimAR.gameObject.SetActive(false);

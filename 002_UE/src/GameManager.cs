@@ -69,13 +69,13 @@ public class GameManager : SingletonClass<GameManager>
     {
         get
         {
-            // The getter returns the stored score plus 4, cut to a whole number. For example, a
-            // stored 10.7 reads as 14.
-            return (int)(score + 4f);
+            // The getter returns the stored score cut to a whole number. For example, a stored
+            // 10.7 reads as 10.
+            return (int)score;
         }
         set
         {
-            // Writing Score stores the raw value without the +4 and then raises RefreshScore.
+            // Writing Score stores the raw value and then raises RefreshScore.
             score = value;
             EventMgr.Instance.SendEvent(new GameEvent { eventName = "RefreshScore" });
         }

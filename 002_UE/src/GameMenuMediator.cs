@@ -489,12 +489,12 @@ public partial class GameMenuMediator : UIMediator
     }
 
     /// <summary>
-    /// Only a video requested from this end screen pays out. The flag is cleared first, so repeated
+    /// Only a video requested from an end screen pays out. The flag is cleared first, so repeated
     /// success events never pay twice.
     /// </summary>
     private void OnViewVideoSuccess(GameEvent e)
     {
-        if (endObj.gameObject.activeSelf && isToViewVideo)
+        if ((endObj.gameObject.activeSelf || endLVLObj.gameObject.activeSelf) && isToViewVideo)
         {
             isToViewVideo = false;
             StartCoroutine(ToAddGoldForVideo());
@@ -504,7 +504,7 @@ public partial class GameMenuMediator : UIMediator
     }
 
     /// <summary>
-    /// Plays the rewarded-video payout for the endless end screen. The base reward was already
+    /// Plays the rewarded-video payout for either end screen. The base reward was already
     /// credited when the screen opened, so only twice that amount is added here. For example, 10
     /// kills give 50 gold: the label counts from 50 to 150 over about one second, and 100 more is
     /// credited.

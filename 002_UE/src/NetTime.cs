@@ -31,12 +31,12 @@ public class NetTime : Singleton<NetTime>
     }
     public void GetNowTime(System.Action<TimePar> callBack)
     {
-        // Only the latest callback is kept; a second call before the first finishes replaces it.
-        this.callBack = callBack;
-        StartCoroutine(GetTime());
+        // Each request keeps its own callback, so a second call before the first finishes does
+        // not take the first one's answer.
+        StartCoroutine(GetTime(callBack));
     }
 
-    IEnumerator GetTime()
+    IEnumerator GetTime(System.Action<TimePar> callBack)
     {
         WWW www = new WWW(timeURL);
         // The loop waits until the request finishes.
@@ -44,7 +44,9 @@ public class NetTime : Singleton<NetTime>
         {
             yield return www;
         }
+        this.callBack = callBack;
         SplitTime(www.text);        
+        www.Dispose();
     }
 
     void SplitTime(string dateTime)

@@ -2049,7 +2049,11 @@ public class PlayerControl : MonoBehaviour {
     void OnClickSwitchWeap(GameEvent e)
     {
         // Switches to the first start weapon that is not the current one; with a single start
-        // weapon nothing happens.
+        // weapon, or none held, nothing happens.
+        if (personType == PersonType.None)
+        {
+            return;
+        }
         int sid = -1;
         List<int> ids = SingletonClass<GameManager>.Instance.GetStartWeap();
         for (int i = 0; i < ids.Count; i++)
@@ -2098,9 +2102,10 @@ public class PlayerControl : MonoBehaviour {
             float changeTime = curWeapLvl.changeBulletTime;
             float total = curWeap.animStart + curWeap.animEnd;
 
-            // Speeds up the animator to fit the reload time. With animStart + animEnd = 1 and
-            // changeTime 0.5, speed is 2. With changeTime 1.5, speed stays 1 and another 0.5 s is
-            // waited.
+            // Speeds up the animator to fit the reload time, and the clip waits with it. With
+            // animStart + animEnd = 1 and changeTime 0.5, speed is 2 and each clip takes half its
+            // time. With changeTime 1.5, speed stays 1 and another 0.5 s is waited. Speed is back
+            // to 1 once the rounds are in.
             if (changeTime < total)
             {
                 person[(int)personType].ar.speed = total / changeTime;
@@ -2110,7 +2115,7 @@ public class PlayerControl : MonoBehaviour {
                 person[(int)personType].ar.speed = 1;
             }
             PlayAnimationModel(personType, FireAnimationType.end.ToString());
-            yield return new WaitForSeconds(curWeap.animEnd);
+            yield return new WaitForSeconds(curWeap.animEnd / person[(int)personType].ar.speed);
 
             if (changeTime > total)
             {//行为时间太长，补足时间
@@ -2118,7 +2123,8 @@ public class PlayerControl : MonoBehaviour {
             }
 
             PlayAnimationModel(personType, FireAnimationType.start.ToString());
-            yield return new WaitForSeconds(curWeap.animStart);
+            yield return new WaitForSeconds(curWeap.animStart / person[(int)personType].ar.speed);
+            person[(int)personType].ar.speed = 1;
             SingletonClass<GameManager>.Instance.ToEquWeapWalletBullet(person[(int)personType].dataType);
             SingletonClass<EventMgr>.Instance.SendEvent(new GameEvent() { eventName = "ToEquWeapWalletBulletCompleted" });
         }

@@ -155,8 +155,9 @@ public class PlayerData : SingletonClass<PlayerData>
         SingletonClass<EventMgr>.Instance.SendEvent(new GameEvent { eventName = "RefreshWeapDataInfo" });
     }
     /// <summary>
-    /// A missing key gives level 0, or level 1 when IsOpenAll is set. A stored value without "|" is
-    /// treated as an unlocked weapon: it is rewritten as a full record at level 1.
+    /// A missing key gives level 0, or level 1 when IsOpenAll is set. A stored plain zero is a
+    /// locked weapon; any other value without "|" is treated as an unlocked weapon: it is
+    /// rewritten as a full record at level 1.
     /// </summary>
     public WeapData GetWeapData(DataType dt)
     {
@@ -165,7 +166,7 @@ public class PlayerData : SingletonClass<PlayerData>
             return new WeapData { key = dt.ToString(), lvl = PlayerData.IsOpenAll ? 1 : 0 };
         }
         string v = GetData(dt.ToString());
-        if (!v.Contains("|"))
+        if (!v.Contains("|") && v != "0")
         {
             WeapData wd1 = new WeapData();
             wd1.key = dt.ToString();

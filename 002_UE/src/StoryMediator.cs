@@ -17,8 +17,8 @@ public class StoryMediator : UIMediator
 
     private List<C_Chapter> chapters;
     /// <summary>
-    /// Also sizes nightArs and the flag loop, and every chapter up to this count is read from the
-    /// chapter table.
+    /// Also sizes nightArs and the flag loop; a chapter up to this count is read from the chapter
+    /// table when the table holds it.
     /// </summary>
     private int showChapterNum = 3;
     private int chapter_count = 3;
@@ -62,9 +62,8 @@ public class StoryMediator : UIMediator
         int offset = 0;
         for (int i = 0; i < showChapterNum; i++)
         {
-            string[] lvls = chapters[i].lvl.Split('|');
-            // A chapter beyond the table's count gets no flags, but chapters[i] above is still
-            // read for it.
+            // A chapter beyond the table's count gets no flags, and is not read from it.
+            string[] lvls = chapter_count > i ? chapters[i].lvl.Split('|') : new string[0];
             int lvl_count = chapter_count > i ? lvls.Length : 0;
             MChapterInfo mChapterInfo = new MChapterInfo();
             mChapterInfo.chapterId = i;

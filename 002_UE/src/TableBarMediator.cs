@@ -73,7 +73,7 @@ public class TableBarMediator : UIMediator
 	public override void OnOpen()
 	{
 		base.OnOpen();
-		transform.localPosition = new Vector3(transform.position.x, transform.position.y, -10f);
+		transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, -10f);
 		bars[0].conText.text = SingletonClass<PlayerData>.Instance.GetData(DataType.GoldBest).ToString();
 		bars[1].conText.text = SingletonClass<PlayerData>.Instance.GetData(DataType.Gold).ToString();
 		// Tag must be an object[] whose first element is a boxed int; anything else throws here.

@@ -69,6 +69,8 @@ public class Typewriter : MonoBehaviour
     public bool isOnStart;
     public void ToPrinter(string conText, System.Action ac = null)
     {
+        // A line still being typed is stopped first, so only the new one types and calls back.
+        StopAll();
         con = conText;
         this.ac = ac;
         StartCoroutine(StartWrite());

@@ -31,10 +31,10 @@ public class UIImageProcess : MonoBehaviour
 		get{
             if (max== min)
             {
-                // A zero range reports full progress instead of dividing by zero.
+                // A zero range reports full progress.
                 return 1f;
             }
-		    return v / (max - min);
+		    return v;
 		}
 	}
     private float oldV;

@@ -32,18 +32,19 @@ public class WeapItemManager : MonoBehaviour
         {
             num_ = showMaxNum;
         }
-        // Existing cells are refilled; cells are only added, never removed, so a smaller count
-        // leaves extra cells visible.
-        if (num != 0)
+        // Existing cells are refilled and those beyond the new count hidden; cells are only added,
+        // never removed, so a larger count shows hidden ones again before adding more.
+        if (wList.Count != 0)
         {
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < wList.Count; i++)
             {
+                wList[i].gameObject.SetActive(i < num_);
                 wList[i].up.SetActive(true);
             }
         }
 
-        for (int i =num; i < num_; i++)
+        for (int i = wList.Count; i < num_; i++)
         {
             WPItem it = Instantiate(item);
             it.transform.SetParent(transform);

@@ -138,7 +138,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET (blocking, at most a few seconds), done when constructed.</summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
         public string url { get; private set; }
@@ -156,5 +156,7 @@ namespace UnityEngine
             isDone = true;
         }
         public override bool keepWaiting { get { return !isDone; } }
+        /// <summary>The answer is read whole when constructed, so nothing is held to release.</summary>
+        public void Dispose() { }
     }
 }

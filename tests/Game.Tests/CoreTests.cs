@@ -25,5 +25,16 @@ namespace Game.Tests
             PlayerPrefs.Reload();
             Assert.Equal(1234, SingletonClass<PlayerData>.Instance.GetData(DataType.Gold, 0));
         }
+
+        [Fact]
+        public void AWeaponKeyHoldingAPlainZeroIsLockedAndAnyOtherPlainNumberUnlocksLevelOne()
+        {
+            TestGame.Start();
+            var data = SingletonClass<PlayerData>.Instance;
+            data.SetData(DataType.M16, 0);
+            Assert.False(data.IsUnLockWeap(DataType.M16));
+            data.SetData(DataType.M16, 1);
+            Assert.Equal(1, data.GetWeapData(DataType.M16).lvl);
+        }
     }
 }

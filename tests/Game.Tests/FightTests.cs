@@ -324,6 +324,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void G6_AnEnemyPassedOnItsPathWalksAgainWhenAWaveTakesItFromThePool()
+        {
+            // Level 2-1 with its waves held back: a map trigger sends an Enemy1 along a path to the side, and the
+            // player passes it while it walks there.
+            EnterLevel(5, DataType.Pistol, DataType.Shotgun);
+            Player.isProduceEnemy = false;
+            var trigger = new GameObject("Trigger");
+            trigger.transform.position = new Vector3(Player.transform.position.x + 6, 0, Z + 15);
+            var box = trigger.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = new Vector3(-6, 1, -13);
+            box.size = new Vector3(4, 4, 1);
+            var mo = trigger.AddComponent<MapObject>();
+            mo.objName = ObjName.Enemy1;
+            mo.isRun_H = true;
+            var point = new GameObject("Point");
+            point.transform.SetParent(trigger.transform);
+            point.transform.position = trigger.transform.position + Vector3.right * 30;
+            Assert.True(Until(() => Enemies().Count == 1, 2));
+            var enemy = Enemies()[0];
+            Assert.True(Until(() => !enemy.gameObject.activeSelf, 5));
+
+            // The waves' first Enemy1 is that one, from the pool: it walks at the player.
+            Player.isProduceEnemy = true;
+            Assert.True(Until(() => enemy.gameObject.activeSelf, 20));
+            float z = enemy.transform.position.z;
+            TestGame.Do("wait 0.4");
+            Assert.True(enemy.transform.position.z < z - 0.5f, "the enemy stands still");
+        }
+
+        [Fact]
         public void G6_TwoKillsInsideTheComboWindowCountACombo()
         {
             // Level 1-1 brings its first Enemy1 to 50; a second trigger beside it brings one to 47, as a map places a pair.

@@ -75,7 +75,8 @@ namespace Game.Tests
             Vector3 b = Player.transform.position;
             Assert.InRange(b.z - a.z, 9.5f, 10.5f);
             Assert.Equal(a.x, b.x, 3);
-            Assert.Contains("Text_Score \"" + (300 - Gm.Score), TestGame.Screen());
+            // The HUD counts down from the level's 300 m by the distance run from z 0.
+            Assert.Contains("Text_Score \"" + (300 - (int)b.z) + "\"", TestGame.Screen());
 
             TestGame.Do("joy -1", "wait 1");
             Vector3 c = Player.transform.position;
