@@ -95,6 +95,20 @@ namespace Game.Tests
 
         static float Z { get { return Player.transform.position.z; } }
 
+        /// <summary>A map's Enemy1 trigger at pos, entered by the player where its 4 x 4 box sits (center, from pos).</summary>
+        static MapObject PlaceEnemy1Trigger(Vector3 pos, Vector3 center)
+        {
+            var trigger = new GameObject("Trigger");
+            trigger.transform.position = pos;
+            var box = trigger.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = center;
+            box.size = new Vector3(4, 4, 1);
+            var mo = trigger.AddComponent<MapObject>();
+            mo.objName = ObjName.Enemy1;
+            return mo;
+        }
+
         [Fact]
         public void G3_ATapShootsTheAimedEnemyWithThePistolsAttackAndTheRoundLeavesTheMagazine()
         {
@@ -330,18 +344,11 @@ namespace Game.Tests
             // player passes it while it walks there.
             EnterLevel(5, DataType.Pistol, DataType.Shotgun);
             Player.isProduceEnemy = false;
-            var trigger = new GameObject("Trigger");
-            trigger.transform.position = new Vector3(Player.transform.position.x + 6, 0, Z + 15);
-            var box = trigger.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.center = new Vector3(-6, 1, -13);
-            box.size = new Vector3(4, 4, 1);
-            var mo = trigger.AddComponent<MapObject>();
-            mo.objName = ObjName.Enemy1;
+            var mo = PlaceEnemy1Trigger(new Vector3(Player.transform.position.x + 6, 0, Z + 15), new Vector3(-6, 1, -13));
             mo.isRun_H = true;
             var point = new GameObject("Point");
-            point.transform.SetParent(trigger.transform);
-            point.transform.position = trigger.transform.position + Vector3.right * 30;
+            point.transform.SetParent(mo.transform);
+            point.transform.position = mo.transform.position + Vector3.right * 30;
             Assert.True(Until(() => Enemies().Count == 1, 2));
             var enemy = Enemies()[0];
             Assert.True(Until(() => !enemy.gameObject.activeSelf, 5));
@@ -359,13 +366,7 @@ namespace Game.Tests
         {
             // Level 1-1 brings its first Enemy1 to 50; a second trigger beside it brings one to 47, as a map places a pair.
             EnterLevel(0, DataType.Pistol, DataType.Shotgun);
-            var trigger = new GameObject("Trigger");
-            trigger.transform.position = new Vector3(Player.transform.position.x, 0, 47);
-            var box = trigger.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.center = new Vector3(0, 1, -35);
-            box.size = new Vector3(4, 4, 1);
-            trigger.AddComponent<MapObject>().objName = ObjName.Enemy1;
+            PlaceEnemy1Trigger(new Vector3(Player.transform.position.x, 0, 47), new Vector3(0, 1, -35));
             Assert.True(Until(() => Enemies().Count == 2, 2));
             Tap();
             Assert.Equal(1, Gm.killEnemyNum);
