@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Facebook.Unity;
-using TestLib;
 
 /// <summary>
 /// 游戏管理类，管理游戏中的流程、系统资源等
