@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The data tables the jobs rest on: they load through CSVDataInfo and their cross references resolve.</summary>
+    /// <summary>The data tables the game rests on: they load through CSVDataInfo and their cross references resolve.</summary>
     public class DataTests
     {
         static IEnumerable<int> Ids(string list)

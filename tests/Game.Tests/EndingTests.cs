@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>How a run ends: the level win, death, endless results, reward cards and pause (G10-G14).</summary>
+    /// <summary>How a run ends: the level win, death, endless results, reward cards and pause.</summary>
     public class EndingTests : System.IDisposable
     {
         public void Dispose()
@@ -71,7 +71,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G10_ReachingTheHouseSaysTheEndStoryPaysAndSavesTheLevelThenNextOpensCards()
+        public void ReachingTheHouseSaysTheEndStoryPaysAndSavesTheLevelThenNextOpensCards()
         {
             EnterLevel();
             TestGame.Do("tap Button_skip", "tap Window_Double_Btn_YES", "wait 1");
@@ -94,7 +94,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Mend10_ALevelWinCountsOneResultScreenForInterstitials()
+        public void ALevelWinCountsOneResultScreenForInterstitials()
         {
             EnterLevel(save => save.SaveChapterLVL(0));
             int before = Gm.loseGameTimes;
@@ -104,7 +104,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G11_DyingInALevelShowsTheFailPanelAndHomeReturnsToTheMenu()
+        public void DyingInALevelShowsTheFailPanelAndHomeReturnsToTheMenu()
         {
             EnterLevel(save => save.SaveChapterLVL(5), 1, 5);
             TestGame.Do("wait 2");
@@ -122,7 +122,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G11_DyingInAnEndlessRunWithNoKillsOffersRestartWhichReopensChooseWeapons()
+        public void DyingInAnEndlessRunWithNoKillsOffersRestartWhichReopensChooseWeapons()
         {
             TestGame.Start(save => save.SetData(DataType.FirstClickStartBtn, 1));
             Enter(GameModel.Infinite);
@@ -136,7 +136,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G12_EndlessResultsPayFiveSilverAKillTheVideoTriplesItAndTheBestsAreSaved()
+        public void EndlessResultsPayFiveSilverAKillTheVideoTriplesItAndTheBestsAreSaved()
         {
             TestGame.Start();
             Enter(GameModel.Infinite);
@@ -168,7 +168,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G12_AWorseRunKeepsTheBestsAndAddsToTheTotals()
+        public void AWorseRunKeepsTheBestsAndAddsToTheTotals()
         {
             TestGame.Start(save =>
             {
@@ -204,7 +204,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G13_OneCardIsFreeTheSecondComesAfterAVideoTheThirdForTwentyGold()
+        public void OneCardIsFreeTheSecondComesAfterAVideoTheThirdForTwentyGold()
         {
             OpenCards(4, 30);
             Assert.Contains("Care_Btn_Restart_Text \"Restart\"", TestGame.Do("tap Card_Bottom_1", "wait 1", "tap Card_Bottom_2", "tap Button_TAPCON", "wait 0.5", "show"));
@@ -226,7 +226,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G13_WithTooLittleGoldTheThirdCardOpensTheShopAndStaysShut()
+        public void WithTooLittleGoldTheThirdCardOpensTheShopAndStaysShut()
         {
             OpenCards(1, 0);
             TestGame.Do("tap Card_Bottom_1", "wait 1", "tap Button_TAPCON", "tap Card_AD_Btn", "wait 1.5",
@@ -252,7 +252,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G13_EachCardPaysWhatItShowsSilverByKillsGoldTwentyFiveToThirtyPartsTwoToFive()
+        public void EachCardPaysWhatItShowsSilverByKillsGoldTwentyFiveToThirtyPartsTwoToFive()
         {
             OpenCards(6, 20);
             int silver = Data.GetData(DataType.Gold), gold = Data.GetData(DataType.GoldBest);
@@ -275,7 +275,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G13_RestartFromTheCardsAfterAWinReopensTheNextLevelsMission()
+        public void RestartFromTheCardsAfterAWinReopensTheNextLevelsMission()
         {
             EnterLevel(save => save.SaveChapterLVL(0));
             RunToTheHouse();
@@ -286,7 +286,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G14_PauseStopsTheRunItsSwitchesAreSavedResumeGoesOnBackLeaves()
+        public void PauseStopsTheRunItsSwitchesAreSavedResumeGoesOnBackLeaves()
         {
             EnterLevel(save => save.SaveChapterLVL(0));
             TestGame.Do("tap button_zanting");

@@ -110,7 +110,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G3_ATapShootsTheAimedEnemyWithThePistolsAttackAndTheRoundLeavesTheMagazine()
+        public void ATapShootsTheAimedEnemyWithThePistolsAttackAndTheRoundLeavesTheMagazine()
         {
             EnterLevel(0, DataType.Pistol, DataType.Shotgun);
             Assert.True(Until(() => Enemies().Count == 1, 3));
@@ -129,7 +129,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G3_TapsInsideThePistolsFireIntervalAreIgnored()
+        public void TapsInsideThePistolsFireIntervalAreIgnored()
         {
             EnterEndless(false);
             Tap();
@@ -141,7 +141,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G3_AHitTakesTheWeaponLevelsAttackFromTheEnemysHp()
+        public void AHitTakesTheWeaponLevelsAttackFromTheEnemysHp()
         {
             // Level 1-4: the Enemy3 at 170 (hp 150) stands on the player's line; the pistol takes 50 a shot.
             EnterLevel(3, DataType.Pistol, DataType.Shotgun);
@@ -163,7 +163,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G3_TheShotgunsConeHitsEnemiesBesideTheLineThatThePistolMisses()
+        public void TheShotgunsConeHitsEnemiesBesideTheLineThatThePistolMisses()
         {
             // Level 1-3: Enemy2 (hp 100) walks 2 left of the line, Enemy3 (hp 150) 2 right.
             EnterLevel(2, DataType.Pistol, DataType.Shotgun);
@@ -181,7 +181,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G4_TheHudButtonAndAnEmptyMagazineReloadFromTheCarriedRoundsThroughTheArmsReloadStates()
+        public void TheHudButtonAndAnEmptyMagazineReloadFromTheCarriedRoundsThroughTheArmsReloadStates()
         {
             // The pistol's 60 start rounds: a full magazine of 12, the rest carried.
             EnterLevel(0, DataType.Pistol);
@@ -213,7 +213,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G4_M5_APartShotgunReloadLoadsShellByShellAsManyAsAreCarried()
+        public void APartShotgunReloadLoadsShellByShellAsManyAsAreCarried()
         {
             EnterEndless(false);
             TestGame.Do("tap Button_switch");
@@ -233,7 +233,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G5_TheSwitchButtonSwapsWeaponsOnceEveryHalfSecondAndAnEmptyWeaponSwitchesByItself()
+        public void TheSwitchButtonSwapsWeaponsOnceEveryHalfSecondAndAnEmptyWeaponSwitchesByItself()
         {
             EnterEndless(false);
             TestGame.Do("tap Button_switch");
@@ -261,7 +261,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G5_M4_ASlotButtonTakesThatWeaponAndTheHudHighlightsIt()
+        public void ASlotButtonTakesThatWeaponAndTheHudHighlightsIt()
         {
             EnterEndless(false);
             TestGame.Do("tap weapItem2_Btn");
@@ -273,7 +273,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G6_MapTriggersBringEachKindWithItsHpTheyComeAtThePlayerAndArePooledOncePassed()
+        public void MapTriggersBringEachKindWithItsHpTheyComeAtThePlayerAndArePooledOncePassed()
         {
             // Level 1-5's triggers: Enemy1 50-70, Enemy5 90, Enemy3 120, Enemy4 170, Enemy2 210 (35 past each trigger),
             // Enemy1s between them, the machine-gun crate at 140.
@@ -315,7 +315,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G6_WavesComeAheadWithTheirMapGroupsHpTimesAndWalkAtTheirSpeed()
+        public void WavesComeAheadWithTheirMapGroupsHpTimesAndWalkAtTheirSpeed()
         {
             // Level 2-1 (streamed): waves from MapEnemy row 1 (Enemy1-3), hp times its map group's 1.2.
             EnterLevel(5, DataType.Pistol, DataType.Shotgun);
@@ -338,7 +338,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G6_AnEnemyPassedOnItsPathWalksAgainWhenAWaveTakesItFromThePool()
+        public void AnEnemyPassedOnItsPathWalksAgainWhenAWaveTakesItFromThePool()
         {
             // Level 2-1 with its waves held back: a map trigger sends an Enemy1 along a path to the side, and the
             // player passes it while it walks there.
@@ -362,7 +362,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G6_TwoKillsInsideTheComboWindowCountACombo()
+        public void TwoKillsInsideTheComboWindowCountACombo()
         {
             // Level 1-1 brings its first Enemy1 to 50; a second trigger beside it brings one to 47, as a map places a pair.
             EnterLevel(0, DataType.Pistol, DataType.Shotgun);
@@ -382,7 +382,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G7_ACrateOnTheWayAddsItsRoundsToOneOfTheRunsWeaponsAndTheSlotGlows()
+        public void ACrateOnTheWayAddsItsRoundsToOneOfTheRunsWeaponsAndTheSlotGlows()
         {
             // Level 1-1's crate at 95 lies on the player's line: pistol (24) or shotgun (12) rounds, on top of the
             // carried start rounds (48 and 24).
@@ -401,7 +401,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G7_TheMachineGunCrateGivesTheMachineGunForItsTimeThenThePistolReturns()
+        public void TheMachineGunCrateGivesTheMachineGunForItsTimeThenThePistolReturns()
         {
             // Level 1-5's machine-gun crate lies on the line at 140.
             EnterLevel(4, DataType.Pistol, DataType.Shotgun);
@@ -421,7 +421,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G8_AJumpPlaysABlockShakesAndPushesASideWallForcesASidestep()
+        public void AJumpPlaysABlockShakesAndPushesASideWallForcesASidestep()
         {
             EnterEndless(false);
             // The first tile's three obstacle variants, all switched on: Jump at 19, Block at 43, Side at 51.
@@ -449,7 +449,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G9_M2_M3_ChallengeRowsCountTheTasksAndACompletedOneIsPromptedAndSigned()
+        public void ChallengeRowsCountTheTasksAndACompletedOneIsPromptedAndSigned()
         {
             // Level 1-1's challenges: keep ammo (req 5), kill 5 (req 1), switch weapons twice (req 10).
             EnterLevel(0, DataType.Pistol, DataType.Shotgun);
@@ -485,7 +485,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G9_TheNoShotDistanceIsMeasuredFromTheRunsStart()
+        public void TheNoShotDistanceIsMeasuredFromTheRunsStart()
         {
             // Level 1-4's "No shots 100 m": a run with a longer gap first, then one whose first shot comes after 105 m.
             EnterLevel(3, DataType.Pistol);
@@ -498,7 +498,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M11_RunningStraightOnMovesTheEndlessRunToTheNextMapGroup()
+        public void RunningStraightOnMovesTheEndlessRunToTheNextMapGroup()
         {
             EnterEndless(false);
             // Tile 3 starts map group 1 (tiles 3-7), whose waves come from MapEnemy row 1: a pooled tile placed

@@ -27,7 +27,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G1_ALevelsFirstEntryLoadsItsMapThenTheStartDialogueThenTheHud()
+        public void ALevelsFirstEntryLoadsItsMapThenTheStartDialogueThenTheHud()
         {
             EnterLevel(0);
             Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
@@ -45,7 +45,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G1_AClearedLevelStartsWithoutItsDialogue()
+        public void AClearedLevelStartsWithoutItsDialogue()
         {
             EnterLevel(0, GameEnvironment.Day, save => save.SaveChapterLVL(0));
             string screen = TestGame.Screen();
@@ -54,7 +54,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G1_EndlessTerrainStreamsAheadAndIsRemovedBehind()
+        public void EndlessTerrainStreamsAheadAndIsRemovedBehind()
         {
             TestGame.Start();
             TestGame.EnterRun(GameModel.Infinite, DataType.Pistol, DataType.Shotgun);
@@ -67,7 +67,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G2_ThePlayerRunsAtTheMapSpeedAndTheJoystickSteers()
+        public void ThePlayerRunsAtTheMapSpeedAndTheJoystickSteers()
         {
             EnterLevel(2);
             Vector3 a = Player.transform.position;
@@ -86,7 +86,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G2_InTouchModeTheScreenEdgesSteerAndTheMiddleRunsStraight()
+        public void InTouchModeTheScreenEdgesSteerAndTheMiddleRunsStraight()
         {
             EnterLevel(2);
             Player.operateType = PlayerOperateType.Touch;
@@ -102,7 +102,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G15_ANightLevelTakesTheNightSkyColours()
+        public void ANightLevelTakesTheNightSkyColours()
         {
             EnterLevel(2, GameEnvironment.Night);
             var sky = Resources.Load<SkyColorData>("ColorData/Sky_Night");
@@ -117,7 +117,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G15_ADayLevelTakesTheDaySkyColours()
+        public void ADayLevelTakesTheDaySkyColours()
         {
             EnterLevel(2);
             var sky = Resources.Load<SkyColorData>("ColorData/Sky_Day");
@@ -131,7 +131,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M17_ALineIsTypedOutATapFinishesItAndTheNextTapGoesOn()
+        public void ALineIsTypedOutATapFinishesItAndTheNextTapGoesOn()
         {
             EnterLevel(0);
             TestGame.Do("wait 0.5");
@@ -148,7 +148,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M17_StoryThreeAsksTheNameAndGreetsWithIt()
+        public void StoryThreeAsksTheNameAndGreetsWithIt()
         {
             EnterLevel(1);
             for (int i = 0; i < 3; i++)
@@ -161,7 +161,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M16_SkipAsksFirstCancelKeepsTheStoryConfirmEndsIt()
+        public void SkipAsksFirstCancelKeepsTheStoryConfirmEndsIt()
         {
             EnterLevel(0);
             TestGame.Do("tap Button_skip");

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Story map, briefing, armory, weapon detail and the upgrade guide (jobs M6–M9, M15).</summary>
+    /// <summary>Story map, briefing, armory, weapon detail and the upgrade guide.</summary>
     public class MenuMapArmoryTests
     {
         static PlayerData Save { get { return SingletonClass<PlayerData>.Instance; } }
@@ -45,7 +45,7 @@ namespace Game.Tests
         static string Cell(string name) { return Block(TestGame.Screen(), "Name \"" + name + "\""); }
 
         [Fact]
-        public void M6_StoryMapMovesByArrowsAndDragSwitchesToNightAndAFlagOpensTheBriefing()
+        public void StoryMapMovesByArrowsAndDragSwitchesToNightAndAFlagOpensTheBriefing()
         {
             StartStory(p => { p.SaveChapterLVL(0); p.SaveChapterLVL(1); });
             Assert.Contains("Story_CPT_Num \"Chapter 1\"", TestGame.Screen());
@@ -91,7 +91,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M7_BriefingShowsTasksAndProgressNextStartsTheLevelBackReturnsToTheMap()
+        public void BriefingShowsTasksAndProgressNextStartsTheLevelBackReturnsToTheMap()
         {
             StartStory(p =>
             {
@@ -113,7 +113,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M8_ArmoryShowsLockedUnlockableAndUpgradableWeaponsAndACellOpensItsDetail()
+        public void ArmoryShowsLockedUnlockableAndUpgradableWeaponsAndACellOpensItsDetail()
         {
             StartStory(p =>
             {
@@ -134,7 +134,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M9_UnlockAndUpgradeSpendPartsAndSilverAndShowThePopup()
+        public void UnlockAndUpgradeSpendPartsAndSilverAndShowThePopup()
         {
             StartStory(p =>
             {
@@ -210,7 +210,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M15_GuideLeadsFromTheTabBarThroughTheArmoryToTheUpgrade()
+        public void GuideLeadsFromTheTabBarThroughTheArmoryToTheUpgrade()
         {
             StartStory(p => { Weap(p, DataType.Pistol, 1, 10, 500); p.SetData(DataType.GuidWeap, 1); });
             Assert.Contains("Guide_1_Step_1", TestGame.Screen());

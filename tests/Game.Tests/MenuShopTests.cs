@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The menu's shops from the tab bar: lottery and parts (M10), silver (M11), gold (M12), options (M13), tools (M14).</summary>
+    /// <summary>The menu's shops from the tab bar: lottery and parts, silver, gold, options, tools.</summary>
     public class MenuShopTests
     {
         static PlayerData Data { get { return SingletonClass<PlayerData>.Instance; } }
@@ -18,7 +18,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M10_A200GoldDrawRevealsFourCardsThenTheirSumAndDrawsAgain()
+        public void A200GoldDrawRevealsFourCardsThenTheirSumAndDrawsAgain()
         {
             TestGame.Start(save => save.SetData(DataType.GoldBest, 500));
             TestGame.Do("tap TableBar_Btn_Lottery", "wait 1", "tap Lottery_Btn_20", "wait 0.5");
@@ -39,7 +39,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M10_An800GoldDrawGivesTwentyCardsAndTooLittleGoldOpensTheGoldShop()
+        public void An800GoldDrawGivesTwentyCardsAndTooLittleGoldOpensTheGoldShop()
         {
             TestGame.Start(save => save.SetData(DataType.GoldBest, 900));
             TestGame.Do("tap TableBar_Btn_Lottery", "wait 1", "tap Lottery_Btn_100", "wait 0.5");
@@ -57,7 +57,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M10_TheFirstFreeDrawPlaysAnAdGivesTwoCardsOneOfM16PartsAndStartsTheFourHours()
+        public void TheFirstFreeDrawPlaysAnAdGivesTwoCardsOneOfM16PartsAndStartsTheFourHours()
         {
             TestGame.Start();
             TestGame.Do("tap TableBar_Btn_Lottery", "wait 1");
@@ -75,7 +75,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M10_TheFreeDrawOpensWhenFourHoursHavePassedOnTheServerClock()
+        public void TheFreeDrawOpensWhenFourHoursHavePassedOnTheServerClock()
         {
             TestGame.Start();
             long open = Now + 400;
@@ -95,7 +95,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M11_SilverExchangeTradesGoldForTheChosenTier()
+        public void SilverExchangeTradesGoldForTheChosenTier()
         {
             TestGame.Start(save => save.SetData(DataType.GoldBest, 120));
             TestGame.Do("tap TableBar_Btn_Silver", "wait 1", "tap Silver_C_Gold_Plus", "tap Silver_C_Silver_C_Btn");
@@ -105,7 +105,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M11_TiersStopAtBothEndsAndTooLittleGoldOpensTheGoldShop()
+        public void TiersStopAtBothEndsAndTooLittleGoldOpensTheGoldShop()
         {
             TestGame.Start(save => save.SetData(DataType.GoldBest, 60));
             TestGame.Do("tap TableBar_Btn_Silver", "wait 1", "tap Silver_C_Gold_Minus");
@@ -128,7 +128,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M11_InGameExchangeWithTooLittleGoldOpensTheInGameGoldShop()
+        public void InGameExchangeWithTooLittleGoldOpensTheInGameGoldShop()
         {
             TestGame.Start();
             Singleton<UIManager>.Instance.OpenUI("Silver_Inside_UI");
@@ -141,7 +141,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M12_TheGoldShopsVideoPaysFourHundredSilver()
+        public void TheGoldShopsVideoPaysFourHundredSilver()
         {
             TestGame.Start();
             TestGame.Do("tap TableBar_Btn_Gold", "wait 1", "tap Pay_AD_Btn", "wait 1.5");
@@ -150,7 +150,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M13_OptionsSwitchLanguageMusicSoundAndPushAndBackClosesThem()
+        public void OptionsSwitchLanguageMusicSoundAndPushAndBackClosesThem()
         {
             TestGame.Start();
             try
@@ -176,7 +176,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M13_ANameIsRefusedWhenEmptyTooLongOrOddAndAGoodOneIsSaved()
+        public void ANameIsRefusedWhenEmptyTooLongOrOddAndAGoodOneIsSaved()
         {
             TestGame.Start();
             TestGame.Do("tap TableBar_Btn_Option", "wait 1", "tap Change_Name", "wait 0.5");
@@ -191,7 +191,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M14_ToolsAddTheTypedNumberToPartsGoldOrSilver()
+        public void ToolsAddTheTypedNumberToPartsGoldOrSilver()
         {
             TestGame.Start();
             TestGame.Do("tap TableBar_Btn_Play", "wait 1", "tap Button_AddTools", "wait 0.5", "type InputField 25", "tap AK47", "tap GoldBest", "tap Gold");

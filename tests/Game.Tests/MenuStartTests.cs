@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The start, the tab bar, the endless start screen, the tutorial and the weapon choice (M1-M5).</summary>
+    /// <summary>The start, the tab bar, the endless start screen, the tutorial and the weapon choice.</summary>
     public class MenuStartTests
     {
         static PlayerData Data { get { return SingletonClass<PlayerData>.Instance; } }
