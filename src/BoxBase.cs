@@ -37,14 +37,14 @@ public class BoxBase :TriggerMoment
             Vector3 srcP = new Vector3(transform.position.x, 0, transform.position.z);
             Vector3 targetP = new Vector3(target.position.x, 0, target.position.z);
             var srcP_PlayLen = Vector3.Distance(srcP, targetP);
-            Vector3 tRos = Vector3.Normalize(srcP - targetP);
-            var num = (targetP + tRos * srcP_PlayLen * ratio);//最终的新坐标
+            Vector3 dir = Vector3.Normalize(srcP - targetP);
+            var newPos = (targetP + dir * srcP_PlayLen * ratio);//最终的新坐标
             // Once the box is on the target's side of the occluder, the icon returns to its local
             // origin.
             if (transform.position.z > OcclusionTran.position.z)
             {
-                num.y = icon.transform.position.y;
-                icon.transform.position = num;
+                newPos.y = icon.transform.position.y;
+                icon.transform.position = newPos;
             }
             else
             {

@@ -6,13 +6,13 @@ using UnityEngine;
 /// </summary>
 public class MoveTargertCure : MonoBehaviour
 {
-    Vector3 v1;
-    Vector3 v2;
-    Vector3 vv;
+    Vector3 startPos;
+    Vector3 endPos;
+    Vector3 sideDir;
     float speed;
     bool isMove;
     float time;
-    float tt = 20;
+    float timeLimit = 20;
     System.Action acn;
     // Use this for initialization
     void Start()
@@ -27,13 +27,13 @@ public class MoveTargertCure : MonoBehaviour
         {
             return;
         }
-        transform.Translate(vv*Time.smoothDeltaTime*speed);
-        // Ends once time reaches 2.3 or catches up with tt, which shrinks from 20, so the callback
-        // always fires.
+        transform.Translate(sideDir*Time.smoothDeltaTime*speed);
+        // Ends once time reaches 2.3 or catches up with timeLimit, which shrinks from 20, so the
+        // callback always fires.
         time += Time.smoothDeltaTime*1.8f;
-        tt -= Time.smoothDeltaTime*3;
-        transform.position = Vector3.Slerp(transform.position, v2, time / tt);
-        if (time>=2.3f ||  time>= tt)
+        timeLimit -= Time.smoothDeltaTime*3;
+        transform.position = Vector3.Slerp(transform.position, endPos, time / timeLimit);
+        if (time>=2.3f ||  time>= timeLimit)
         {
             isMove = false;
             if (acn!=null)
@@ -46,15 +46,15 @@ public class MoveTargertCure : MonoBehaviour
 
     public void Move(Vector3 start,Vector3 end,System.Action ac,int sign=0)
     {
-        v1 = start;
-        v2 = end;
+        startPos = start;
+        endPos = end;
         acn = ac;
         Vector3 normalDir = Vector3.Normalize(end - start);
-        vv = Vector3.zero;
+        sideDir = Vector3.zero;
         // Produces a unit vector at right angles to the travel direction.
-        Vector3.OrthoNormalize(ref normalDir, ref vv);
+        Vector3.OrthoNormalize(ref normalDir, ref sideDir);
         // A non-zero sign fixes the side of the curve; zero picks a side at random.
-        vv = vv * (sign!=0?sign:(Random.Range(0, 2) == 0 ? 1 : -1));
+        sideDir = sideDir * (sign!=0?sign:(Random.Range(0, 2) == 0 ? 1 : -1));
         speed = Random.Range(1f, 4f);
         transform.position = start;
         isMove = true;

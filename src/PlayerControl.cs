@@ -832,8 +832,7 @@ public class PlayerControl : MonoBehaviour {
     {
         // The machine gun takes priority whenever it has ammo; CheckPersonType and the touch
         // tracking both use this check.
-        bool isMach = SingletonClass<GameManager>.Instance.IsEnoughWeap(DataType.MachineGun);
-        return isMach;
+        return SingletonClass<GameManager>.Instance.IsEnoughWeap(DataType.MachineGun);
     }
     /// <summary>
     /// 查询当前要使用的枪械类型 带人物自身动画
@@ -1121,8 +1120,7 @@ public class PlayerControl : MonoBehaviour {
         if (soundPlayTime > 15)
         {
             soundPlayTime = 0;
-            int i = UnityEngine.Random.Range(0, 2);
-            if (i == 0)
+            if (UnityEngine.Random.Range(0, 2) == 0)
             {
                 Singleton<SoundManager>.Instance.PlayOneShoot("L_huanjing");
 
@@ -1134,8 +1132,7 @@ public class PlayerControl : MonoBehaviour {
         if (soundPlayZTime > 2)
         {
             soundPlayZTime = 0;
-            int i = UnityEngine.Random.Range(0, 2);
-            if (i == 0)
+            if (UnityEngine.Random.Range(0, 2) == 0)
             {
                 Singleton<SoundManager>.Instance.PlayZ();
             }
@@ -1360,8 +1357,7 @@ public class PlayerControl : MonoBehaviour {
             {
                 if (hitInfo.transform.gameObject.name.Contains(ObjName.Enemy.ToString()))
                 {
-                    EnemyBase bf = hitInfo.transform.GetComponent<EnemyBase>();
-                    enL.Add(bf);
+                    enL.Add(hitInfo.transform.GetComponent<EnemyBase>());
                 }
             }
 
@@ -1372,8 +1368,7 @@ public class PlayerControl : MonoBehaviour {
                 {
                     if (hitInfo.transform.gameObject.name.Contains(ObjName.Enemy.ToString()))
                     {
-                        EnemyBase bf = hitInfo.transform.GetComponent<EnemyBase>();
-                        enL.Add(bf);
+                        enL.Add(hitInfo.transform.GetComponent<EnemyBase>());
                     }
                 }
             }
@@ -1557,15 +1552,15 @@ public class PlayerControl : MonoBehaviour {
         // The main point and each extra point fire their own ray. Kills are added up, and one hit
         // on any ray counts the shot as a hit.
         ShootInfo info = RayFormObj(person[(int)personType].shootPoint);
-        int r1Num = person[(int)personType].shootPointsOther.Count;
-        for (int i = 0; i < r1Num; i++)
+        int otherNum = person[(int)personType].shootPointsOther.Count;
+        for (int i = 0; i < otherNum; i++)
         {
-            ShootInfo r1 = RayFormObj(person[(int)personType].shootPointsOther[i]);
+            ShootInfo otherInfo = RayFormObj(person[(int)personType].shootPointsOther[i]);
             if (!info.isRay)
             {
-                info.isRay = r1.isRay;
+                info.isRay = otherInfo.isRay;
             }
-            info.num += r1.num;
+            info.num += otherInfo.num;
         }
         // A machine gun miss spawns a puff at a random X spread in front of the player, removed
         // after 5 s.
@@ -1618,11 +1613,10 @@ public class PlayerControl : MonoBehaviour {
             if (hitInfo.transform.gameObject.name.Contains(ObjName.Enemy.ToString()))
             {
                 hitInfo.transform.gameObject.GetComponent<EnemyBase>();
-                EnemyBase bf = hitInfo.transform.gameObject.GetComponent<EnemyBase>();
-                if (bf != null)
+                EnemyBase en = hitInfo.transform.gameObject.GetComponent<EnemyBase>();
+                if (en != null)
                 {
-                    bool result = bf.ByShooted(GetBoolObj(), curWeapLvl.atk);
-                    if (result)
+                    if (en.ByShooted(GetBoolObj(), curWeapLvl.atk))
                     {
                         info.num++;
                     }
@@ -1664,13 +1658,13 @@ public class PlayerControl : MonoBehaviour {
     /// 射击
     /// </summary>
     void ShotgunShoot() {
-        // Hits every living enemy inside the range and cone. num counts kills and denN counts all
+        // Hits every living enemy inside the range and cone. num counts kills and hitN counts all
         // hits.
         int num = 0;
         List<EnemyBase> enTemL = SingletonClass<GameManager>.Instance.GetAllLiveEnemy();
 
         int enN = enTemL.Count;
-        int denN = 0;
+        int hitN = 0;
         Vector3 sPos = new Vector3(person[(int)personType].shootPoint.position.x, 0, person[(int)personType].shootPoint.position.z);
         for (int i = 0; i < enN; i++)
         {
@@ -1685,12 +1679,11 @@ public class PlayerControl : MonoBehaviour {
 
             if (angle < curWeapLvl.shootAngle)
             {
-                bool result = enTemL[i].ByShooted(GetBoolObj(), curWeapLvl.atk);
-                if (result)
+                if (enTemL[i].ByShooted(GetBoolObj(), curWeapLvl.atk))
                 {
                     num++;
                 }
-                denN++;
+                hitN++;
             }
         }
         if (num != 0)
@@ -1699,7 +1692,7 @@ public class PlayerControl : MonoBehaviour {
             SingletonClass<GameManager>.Instance.KillEnemyForWeap(curWeap, num);
         }
 
-        if (denN == 0)
+        if (hitN == 0)
         {
             ShowEmptyShootEffect();
         }
@@ -1794,7 +1787,7 @@ public class PlayerControl : MonoBehaviour {
     /// <param name="pos"></param>
     public void Supply_BoxJiatelin(Vector3 pos)
     {
-        ShowBox(DataType.MachineGun, CSVDataInfo.GetWeapInfo(1).box_low_num, ObjName.Box1, pos);
+        ShowBox(DataType.MachineGun, CSVDataInfo.GetWeapInfo((int)DataType.MachineGun).box_low_num, ObjName.Box1, pos);
     }
 
     public void Supply_Box(Vector3 pos) {
@@ -1809,7 +1802,7 @@ public class PlayerControl : MonoBehaviour {
     void ProduceBoxJiatelin()
     {
         //特殊 嘉特林
-        ShowBox(DataType.MachineGun, CSVDataInfo.GetWeapInfo(1).box_low_num, ObjName.Box1);
+        ShowBox(DataType.MachineGun, CSVDataInfo.GetWeapInfo((int)DataType.MachineGun).box_low_num, ObjName.Box1);
         jiaTeLinTimes++;
     }
     /// <summary>
@@ -1841,28 +1834,27 @@ public class PlayerControl : MonoBehaviour {
     {
         List<WeapInfo> l_wep = SingletonClass<GameManager>.Instance.GetLowBoxWeap();
         int wepN = l_wep.Count;
-        int rN = 0;
+        int totalP = 0;
         for (int i = 0; i < wepN; i++)
         {
-            rN += l_wep[i].box_low_p;
+            totalP += l_wep[i].box_low_p;
         }
 
-        int randY = UnityEngine.Random.Range(0, rN);
-        int temW = 0;
-        int curT = 0;
+        int randP = UnityEngine.Random.Range(0, totalP);
+        int sumP = 0;
+        int selIndex = 0;
         for (int i = 0; i < wepN; i++)
         {
-            temW += l_wep[i].box_low_p;
-            if (randY < temW)
+            sumP += l_wep[i].box_low_p;
+            if (randP < sumP)
             {
-                curT = i;
+                selIndex = i;
                 break;
             }
         }
-        if (curT < wepN)
+        if (selIndex < wepN)
         {
-            WeapInfo dt = l_wep[curT];
-            return dt;
+            return l_wep[selIndex];
         }
         return null;
 
@@ -1911,8 +1903,7 @@ public class PlayerControl : MonoBehaviour {
     /// </summary>
     public static Vector3 RotateRound(Vector3 dir, Vector3 axis, float angle) {
         // Rotates dir by angle degrees around axis.
-        Vector3 v = Quaternion.AngleAxis(angle, axis) * dir;
-        return v;
+        return Quaternion.AngleAxis(angle, axis) * dir;
     }
 
 

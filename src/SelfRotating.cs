@@ -13,7 +13,7 @@ public class SelfRotating : MonoBehaviour
     public float speed = 10;
     public RotateType rotate = RotateType.Z;
 	float startSpeed;
-    float startTime;
+    float frameTime;
     public float Y_Angle = 30;
     
     void Start()
@@ -37,10 +37,10 @@ public class SelfRotating : MonoBehaviour
                 if (transform.localEulerAngles.y < Y_Angle)
                 {
                     transform.Rotate(Vector3.up * startSpeed,Space.World);
-                    startTime = Time.deltaTime;
-                    if (startSpeed - startTime > 0.2f)
+                    frameTime = Time.deltaTime;
+                    if (startSpeed - frameTime > 0.2f)
                     {
-                        startSpeed -= startTime;
+                        startSpeed -= frameTime;
                     }
                 }
                 break;
@@ -53,6 +53,6 @@ public class SelfRotating : MonoBehaviour
     {
         // Resets the Y slowdown each time the object is enabled.
         startSpeed = speed;
-        startTime = 0;
+        frameTime = 0;
     }
 }
