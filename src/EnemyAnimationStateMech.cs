@@ -11,15 +11,15 @@ public class EnemyAnimationStateMech : StateMachineBehaviour
         if (stateInfo.IsName("Choose"))
         {
             // Idle 0 means walking, 1 picks Idle01, and any other value picks Idle02.
-            int idd=animator.GetInteger("Idle");
-            if (idd == 0)
+            int idleAnim=animator.GetInteger("Idle");
+            if (idleAnim == 0)
             {
-                int models = animator.GetInteger("Walk");
-                if (models == 1)
+                int walkAnim = animator.GetInteger("Walk");
+                if (walkAnim == 1)
                 {
                     animator.Play(AnimationNameEnemyNew.Walk01);
                 }
-                else if (models == 2)
+                else if (walkAnim == 2)
                 {
                     animator.Play(AnimationNameEnemyNew.Walk02);
                 }
@@ -28,7 +28,7 @@ public class EnemyAnimationStateMech : StateMachineBehaviour
                     animator.Play(AnimationNameEnemyNew.Walk03);
                 }
             }
-            else if (idd == 1)
+            else if (idleAnim == 1)
             {
                 animator.Play(AnimationNameEnemyNew.Idle01);
             }

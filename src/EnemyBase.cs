@@ -298,11 +298,11 @@ public class EnemyBase : TriggerMoment
             if (aimAR != null && aimAR.gameObject.activeSelf)
             {
                 /// a.判断在目标的前后，还是其他... b.以目标为中心，根据没远1把缩小系数+1 c.计算坐标
-                float d1 = Mathf.Abs(transform.position.z - target.position.z);
+                float absDisZ = Mathf.Abs(transform.position.z - target.position.z);
                 // Marker is pulled toward the target by aimDis_Icon / z distance, e.g. 0.2 / 10
                 // moves it 2% of the way. The z distance counts as at least aimDis_Icon, so at
                 // equal z the ratio stays 1 instead of infinite.
-                float beisu = aimDis_Icon / Mathf.Max(d1, aimDis_Icon);
+                float beisu = aimDis_Icon / Mathf.Max(absDisZ, aimDis_Icon);
                 Vector3 p0 = new Vector3(transform.position.x, 0, transform.position.z);
                 Vector3 p1 = new Vector3(target.position.x, 0, target.position.z);
                 float d = Vector3.Distance(p0, p1);
@@ -584,8 +584,7 @@ public class EnemyBase : TriggerMoment
 
     protected virtual AnimationSpeedInfo GetAnimationSpeedInfo(string animName)
     {
-        AnimationSpeedInfo s = speedInfo.Find(it => it.animName == animName);
-        return s;
+        return speedInfo.Find(it => it.animName == animName);
     }
     /// <summary>
     /// 播放动画

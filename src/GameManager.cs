@@ -303,7 +303,7 @@ public class GameManager : SingletonClass<GameManager>
         long SpaceTime = Singleton<GameServerTime>.Instance.CurTime - Last;
         // The free box is available once 14400 has passed since the last lottery time, measured in
         // the units of GameServerTime.CurTime.
-        if (SpaceTime >= 14400L)
+        if (SpaceTime >= PlayerData.timeInteral)
         {
             return true;
         }
@@ -316,8 +316,7 @@ public class GameManager : SingletonClass<GameManager>
 	public void InitWeap()
     {
         curWeapLvlsDic.Clear();
-        var mweapL = CSVDataInfo.MweapL;
-        foreach (var item in mweapL)
+        foreach (var item in CSVDataInfo.MweapL)
         {
             WeapData wd = PlayerData.Instance.GetWeapData((DataType)item.Key);
             // A weapon level of 0 or less is read as level 1, so the level lookup always gets a
@@ -406,7 +405,7 @@ public class GameManager : SingletonClass<GameManager>
 	public float GetPowerProcess()
     {
         // If powerTotal is 0, this division gives Infinity or NaN.
-        return (float)((float)powerNow / (float)powerTotal);
+        return (float)powerNow / (float)powerTotal;
     }
 
     /// <summary>
@@ -425,8 +424,7 @@ public class GameManager : SingletonClass<GameManager>
     public List<WeapLevel> GetUnLockWeaps()
     {
         List<WeapLevel> wls = new List<WeapLevel>();
-        var mweapL = CSVDataInfo.MweapL;
-        foreach (var item in mweapL)
+        foreach (var item in CSVDataInfo.MweapL)
         {
             if (IsUnLockWeap((DataType)item.Key))
             {
@@ -445,11 +443,10 @@ public class GameManager : SingletonClass<GameManager>
 	public List<WeapLevel> GetLockWeaps()
     {
         List<WeapLevel> wls = new List<WeapLevel>();
-        var mweapL = CSVDataInfo.MweapL;
-        foreach (var item in mweapL)
+        foreach (var item in CSVDataInfo.MweapL)
         {
             // Weapon id 1 is never listed as locked.
-            if (!IsUnLockWeap((DataType)item.Key) && item.Key != 1)
+            if (!IsUnLockWeap((DataType)item.Key) && item.Key != (int)DataType.MachineGun)
             {
                 wls.Add(CSVDataInfo.GetWPInfo(item.Key, 1));
             }
@@ -474,7 +471,7 @@ public class GameManager : SingletonClass<GameManager>
     {
         // Only the starting weapons are offered, and id 1 (the knife, per the comment) is left
         // out.
-        return CSVDataInfo.MWeapInfo.FindAll(it => startWeapId.Contains(it.id) && it.id != 1);//匕首武器除外
+        return CSVDataInfo.MWeapInfo.FindAll(it => startWeapId.Contains(it.id) && it.id != (int)DataType.MachineGun);//匕首武器除外
     }
 
     #endregion
@@ -897,12 +894,12 @@ public class GameManager : SingletonClass<GameManager>
         ChangeTaskState(RequrementType.req_1, killEnemyNum, false);
         // Requirement 4 counts kills inside a target2-second window. Once that window has ended,
         // the next kill restarts it.
-        if (curC_Req.ContainsKey(4) && curC_Req[4].complete == 0)
+        if (curC_Req.ContainsKey((int)RequrementType.req_4) && curC_Req[(int)RequrementType.req_4].complete == 0)
         {
             if (timer_KillEnemyInTimes == null)
             {
                 timer_KillEnemyInTimes = Timer.createTimer("timer_KillEnemyInTimes");
-                timer_KillEnemyInTimes.startTiming(curC_Req[4].target2, OnKillInTimesEnd);
+                timer_KillEnemyInTimes.startTiming(curC_Req[(int)RequrementType.req_4].target2, OnKillInTimesEnd);
             }
             if (timer_KillEnemyInTimes.IsTimer)
             {
@@ -984,8 +981,7 @@ public class GameManager : SingletonClass<GameManager>
         }
         // The entry point is compared with the current tile's left, right and forward boxes. Left
         // or right together with past forward counts as a corner.
-        EnterArea area = GetArea(otherPos);
-        switch (area)
+        switch (GetArea(otherPos))
         {
             case EnterArea.center:
                 break;
@@ -1016,27 +1012,27 @@ public class GameManager : SingletonClass<GameManager>
     /// <summary>
     /// 出入区域
     /// </summary>
-    /// <param name="v1"></param>
+    /// <param name="pos"></param>
     /// <returns></returns>
-    EnterArea GetArea(Vector3 v1)
+    EnterArea GetArea(Vector3 pos)
     {
-        if (v1.x < curTerrain.box_left.position.x)
+        if (pos.x < curTerrain.box_left.position.x)
         {
-            if (v1.z > curTerrain.box_forward.position.z)
+            if (pos.z > curTerrain.box_forward.position.z)
             {
                 return EnterArea.left_forward;
             }
             return EnterArea.left;
         }
-        else if (v1.x > curTerrain.box_right.position.x)
+        else if (pos.x > curTerrain.box_right.position.x)
         {
-            if (v1.z > curTerrain.box_forward.position.z)
+            if (pos.z > curTerrain.box_forward.position.z)
             {
                 return EnterArea.right_forward;
             }
             return EnterArea.right;
         }
-        else if (v1.z > curTerrain.box_forward.position.z)
+        else if (pos.z > curTerrain.box_forward.position.z)
         {
             return EnterArea.forward;
         }
@@ -1063,60 +1059,60 @@ public class GameManager : SingletonClass<GameManager>
             return;
         }
 
-        Map curMap1 = null;
-        int curMapGroupIndex = 0;
-        MapGroup curMapGroup1 = null;
-        MapEnemy curMapEnemy1 = null;
-        C_MapGroup c_mapGroup1 = null;
+        Map newMap = null;
+        int newMapGroupIndex = 0;
+        MapGroup newMapGroup = null;
+        MapEnemy newMapEnemy = null;
+        C_MapGroup newC_MapGroup = null;
         // Side tiles (Left and Right) keep the current map group. Forward tiles, corners included,
         // move on to the next group index.
         if (side == TerrainBase.TerrainSide.Left || side == TerrainBase.TerrainSide.Right)
         {
-            curMap1 = curMap;
-            curMapGroupIndex = curTerrain.mapGroupIndex;
-            curMapGroup1 = curTerrain.mMapGroup;
-            c_mapGroup1 = curTerrain.c_mMapGroup;
-            curMapEnemy1 = curTerrain.mMapEnemy;
+            newMap = curMap;
+            newMapGroupIndex = curTerrain.mapGroupIndex;
+            newMapGroup = curTerrain.mMapGroup;
+            newC_MapGroup = curTerrain.c_mMapGroup;
+            newMapEnemy = curTerrain.mMapEnemy;
         }
         else
         {
-            curMapGroupIndex = curTerrain.mapGroupIndex + 1;
+            newMapGroupIndex = curTerrain.mapGroupIndex + 1;
             if (gameModel == GameModel.Infinite)
             {
-                curMapGroup1 = CSVDataInfo.GetGroupMapIndex(curMapGroupIndex);
-                curMap1 = CSVDataInfo.GetCurMap(curMapGroup1.GetGroupMapIndex());
-                curMapEnemy1 = CSVDataInfo.GetCurMapEnemy(curMapGroup1.GetEnemyMapIndex());
+                newMapGroup = CSVDataInfo.GetGroupMapIndex(newMapGroupIndex);
+                newMap = CSVDataInfo.GetCurMap(newMapGroup.GetGroupMapIndex());
+                newMapEnemy = CSVDataInfo.GetCurMapEnemy(newMapGroup.GetEnemyMapIndex());
             }
             else
             {
-                c_mapGroup1 = GetCur_C_MapGroup(curMapGroupIndex);
-                curMap1 = CSVDataInfo.GetCurMap(c_mapGroup1.GetGroupMapIndex());
-                curMapEnemy1 = CSVDataInfo.GetCurMapEnemy(c_mapGroup1.GetEnemyMapIndex());
+                newC_MapGroup = GetCur_C_MapGroup(newMapGroupIndex);
+                newMap = CSVDataInfo.GetCurMap(newC_MapGroup.GetGroupMapIndex());
+                newMapEnemy = CSVDataInfo.GetCurMapEnemy(newC_MapGroup.GetEnemyMapIndex());
             }
         }
-        GameObject go = LoadObj("Prefabs/Terrain/", curMap1.GetModelName());
+        GameObject go = LoadObj("Prefabs/Terrain/", newMap.GetModelName());
         TerrainBase tb = go.GetComponent<TerrainBase>();
         tb.SetPos(side, oldPos);
-        tb.mMap = curMap1;
-        tb.mMapGroup = curMapGroup1;
-        tb.c_mMapGroup = c_mapGroup1;
+        tb.mMap = newMap;
+        tb.mMapGroup = newMapGroup;
+        tb.c_mMapGroup = newC_MapGroup;
         // The current tile records the enemy table of the tile that follows it. nextMapEnemy in
         // Infinite mode reads this value, and the placed tile's own table until one follows it.
-        this.curTerrain.nextMapEnemy = curMapEnemy1;
-        tb.mMapEnemy = curMapEnemy1;
+        this.curTerrain.nextMapEnemy = newMapEnemy;
+        tb.mMapEnemy = newMapEnemy;
         tb.nextMapEnemy = null;
-        tb.Init(curMapGroupIndex);
+        tb.Init(newMapGroupIndex);
         // The tile's own position after SetPos can differ from the exit point checked above, so a
         // second check is made. A duplicate is returned to the pool instead of being registered.
-        string id2 = GetMapID(tb.GetSelfPos());
-        if (allTerrianDic.ContainsKey(id2) && allTerrianDic[id2] != null)
+        string selfId = GetMapID(tb.GetSelfPos());
+        if (allTerrianDic.ContainsKey(selfId) && allTerrianDic[selfId] != null)
         {
             PushObj(go);
             Debug.Log("already exist !");
             return;
         }
         tb.target = playerTran;
-        allTerrianDic[id2] = tb;
+        allTerrianDic[selfId] = tb;
     }
 
 
@@ -1126,8 +1122,7 @@ public class GameManager : SingletonClass<GameManager>
     /// <param name="tb"></param>
     public void RemoveTerr(TerrainBase tb)
     {
-        string key = GetMapID(tb.GetSelfPos());
-        RemoveTerr(key);
+        RemoveTerr(GetMapID(tb.GetSelfPos()));
     }
 
 
@@ -1326,10 +1321,10 @@ public class GameManager : SingletonClass<GameManager>
         }
         //1777:1000
         //1920:1080
-        float a = 1.7777778f;
-        float b = (float)Screen.width / Screen.height;
+        float designAspect = 1.7777778f;
+        float screenAspect = (float)Screen.width / Screen.height;
         //得到比例差
-        _curScreenScale = b / a;
+        _curScreenScale = screenAspect / designAspect;
         return _curScreenScale;
     }
     #endregion
@@ -1398,20 +1393,20 @@ public class GameManager : SingletonClass<GameManager>
     /// <summary>
     /// 取随机索引
     /// </summary>
-    /// <param name="list3"></param>
+    /// <param name="weights"></param>
     /// <returns></returns>
-    public int GetRandIndex(List<int> list3)
+    public int GetRandIndex(List<int> weights)
     {
-        int sum = list3.Sum();
+        int sum = weights.Sum();
         int newSum = 0;
         // Picks an index with probability proportional to its weight. For example, weights [1, 3]
         // give index 1 three times in four. If the list is empty or all weights are 0, the result
         // is 0.
         int p = UnityEngine.Random.Range(0, sum);
         int index = 0;
-        for (int i = 0; i < list3.Count; i++)
+        for (int i = 0; i < weights.Count; i++)
         {
-            newSum += list3[i];
+            newSum += weights[i];
             if (p < newSum)
             {
                 index = i;
@@ -1475,10 +1470,10 @@ public class GameManager : SingletonClass<GameManager>
             case RequrementType.req_13://购买MP5后连续x米没有射击
                 // Only the gap since the last recorded value is measured. A new maximum is saved
                 // only when that gap beats the best seen so far.
-                int nn = num - runMaxDis_notShoot_temp;
-                if (nn > runMaxDis_notShoot)
+                int notShootDis = num - runMaxDis_notShoot_temp;
+                if (notShootDis > runMaxDis_notShoot)
                 {
-                    runMaxDis_notShoot = nn;
+                    runMaxDis_notShoot = notShootDis;
                     SaveReqData(rt, runMaxDis_notShoot, isAdd);
                 }
                 runMaxDis_notShoot_temp = num;
@@ -1722,8 +1717,7 @@ public class GameManager : SingletonClass<GameManager>
 
     public SkyColorData GetSCData(string name)
     {
-        SkyColorData sc = Resources.Load<SkyColorData>("ColorData/"+name);
-        return sc;
+        return Resources.Load<SkyColorData>("ColorData/"+name);
     }
 
     public ResourceRequest GetSCDataAsync(string name)

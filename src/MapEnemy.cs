@@ -109,13 +109,13 @@ public class MapEnemy
         }
         else
         {
-            int temp = UnityEngine.Random.Range(0, sum);//0~总和随机数
+            int rand = UnityEngine.Random.Range(0, sum);//0~总和随机数
             int p = 0;
             for (int i = 0; i < length; i++)
             {
                 p += pArr[i];//每次随机出来的几率增加
 
-                if (temp < p)
+                if (rand < p)
                 {
                     return tars[i];
                 }

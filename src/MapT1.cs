@@ -53,21 +53,21 @@ public class MapT1:MapTerrainBase
     /// </summary>
     public static List<string> GetObs()
     {
-        List<string> ss = new List<string> { };
+        List<string> names = new List<string> { };
         int length = grassNames.Length;
         for (int i = 0; i < length; i++)
         {
             if (grassNames[i] != string.Empty)
             {
-                ss.Add(grassNames[i]);
+                names.Add(grassNames[i]);
             }
         }
         length = obsNames.Length;
         for (int i = 0; i < length; i++)
         {
-            ss.Add(obsNames[i]);
+            names.Add(obsNames[i]);
         }
-        return ss;
+        return names;
     }
     /// <summary>
     /// Fills the base class fields before base.Init, which lays out the tiles using them.

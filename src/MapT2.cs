@@ -13,13 +13,13 @@ public class MapT2 : MapTerrainBase
     };
     public static List<string> GetObs()
     {
-        List<string> ss = new List<string> { };
+        List<string> names = new List<string> { };
         int length = obsNames.Length;
         for (int i = 0; i < length; i++)
         {
-            ss.Add(obsNames[i]);
+            names.Add(obsNames[i]);
         }
-        return ss;
+        return names;
     }
     public override void Init(Transform tar)
     {

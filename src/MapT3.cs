@@ -50,22 +50,22 @@ public class MapT3:MapTerrainBase
     };
     public static List<string> GetObs()
     {
-        List<string> ss = new List<string> { };
+        List<string> names = new List<string> { };
         int length = grassNames.Length;
         for (int i = 0; i < length; i++)
         {
             // Empty slots are not preloaded; their layout positions are still kept.
             if(grassNames[i]!=string.Empty)
             {
-                ss.Add(grassNames[i]);
+                names.Add(grassNames[i]);
             }
         }
         length = obsNames.Length;
         for (int i = 0; i < length; i++)
         {
-            ss.Add(obsNames[i]);
+            names.Add(obsNames[i]);
         }
-        return ss;
+        return names;
     }
     public override void Init(Transform tar)
     {
