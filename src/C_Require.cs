@@ -29,7 +29,7 @@ public class C_Require
 
     [CSVColumnAttributer("iconName")]
     public string iconName;
-    public Sprite ponto;
+    public Sprite icon;
 
 
 }

@@ -93,8 +93,7 @@ public class CardMediator : UIMediator
         cardSigns = new CardSignItem[cardNum];
         for (int i = 0; i < cardNum; i++)
         {
-            var card = FindComponet<CardSignItem>("Card_Result_" + (i + 1));
-            cardSigns[i] = card;
+            cardSigns[i] = FindComponet<CardSignItem>("Card_Result_" + (i + 1));
         }
 
         Card_Panel_LB = FindComponet<Transform>("Card_Panel_LB");
@@ -129,14 +128,14 @@ public class CardMediator : UIMediator
 
         // Must run before the loop below, which reads cardData[i] for the result labels.
         InitCard();
-        for (int ii = 0; ii < cardNum; ii++)
+        for (int i = 0; i < cardNum; i++)
         {
-            cards[ii].transform.localPosition = cardPosArr[ii];
-            cards[ii].back.localEulerAngles = showV;
-            cards[ii].back.gameObject.SetActive(true);
-            cards[ii].front.gameObject.SetActive(false);
-            cards[ii].gameObject.SetActive(true);
-            cards[ii].anim.SetActive(true);
+            cards[i].transform.localPosition = cardPosArr[i];
+            cards[i].back.localEulerAngles = showV;
+            cards[i].back.gameObject.SetActive(true);
+            cards[i].front.gameObject.SetActive(false);
+            cards[i].gameObject.SetActive(true);
+            cards[i].anim.SetActive(true);
         }
         for (int i = 0; i < cardNum; i++)
         {
@@ -318,8 +317,7 @@ public class CardMediator : UIMediator
     List<int> showRandList = new List<int>();
     private void ShowCardData()
     {
-        int indexR = GetIndex(showRandList);
-        ShowCardDataIndex(indexR);
+        ShowCardDataIndex(GetIndex(showRandList));
     }
     public class FramInfo
     {
@@ -444,8 +442,7 @@ public class CardMediator : UIMediator
         {
             return;
         }
-        int index = (int)obj;
-        ToLookCard(index);
+        ToLookCard((int)obj);
         // Set after ToLookCard; the flag is cleared only when the last tween completes, blocking
         // further clicks until then.
         isLooking = true;
@@ -471,43 +468,43 @@ public class CardMediator : UIMediator
 
 
     /// <summary>
-    /// Weights choosing a row of list2 and list2Type: 20/100, 60/100, 5/100, 15/100.
+    /// Weights choosing a row of cardWeightRows and cardTypeRows: 20/100, 60/100, 5/100, 15/100.
     /// </summary>
-    List<int> arr1 = new List<int> { 20, 60, 5, 15 };
+    List<int> rowWeights = new List<int> { 20, 60, 5, 15 };
 
     /// <summary>
     /// Per-row draw weights of the three cards, in slot order.
     /// </summary>
-    List<List<int>> list2 = new List<List<int>>() {
+    List<List<int>> cardWeightRows = new List<List<int>>() {
             new List<int> { 3, 3, 1},
             new List<int> { 8, 1, 1 },
             new List<int> { 3, 3, 3 },
             new List<int> { 20, 2, 2 } };
     /// <summary>
-    /// Card type per slot, cast to CardType; each row pairs with the same row of list2.
+    /// Card type per slot, cast to CardType; each row pairs with the same row of cardWeightRows.
     /// </summary>
-    List<List<int>> list2Type = new List<List<int>>() {
+    List<List<int>> cardTypeRows = new List<List<int>>() {
             new List<int> { 0, 0, 1},
             new List<int> { 0, 1, 1 },
             new List<int> { 1, 1, 1 },
             new List<int> { 0, 1,  2} };
 
     /// <summary>
-    /// Fragment amounts 2 to 5, drawn with weights arr4P (20/50/20/10).
+    /// Fragment amounts 2 to 5, drawn with weights fragmentNumWeights (20/50/20/10).
     /// </summary>
-    List<int> arr4 = new List<int> { 2, 3, 4, 5 };
-    List<int> arr4P = new List<int> { 20, 50, 20, 10 };
+    List<int> fragmentNums = new List<int> { 2, 3, 4, 5 };
+    List<int> fragmentNumWeights = new List<int> { 20, 50, 20, 10 };
 
     private void InitCard()
     {
         cardData.Clear();
         // Zero kills count as one, so silver never rounds to 0 and the kill ranges still match.
         int killEnemyNum = GameManager.Instance.killEnemyNum == 0 ? 1 : GameManager.Instance.killEnemyNum;
-        int indexZ = GetIndex(arr1);
-        showRandList = new List<int>(list2[indexZ]);
+        int rowIndex = GetIndex(rowWeights);
+        showRandList = new List<int>(cardWeightRows[rowIndex]);
         for (int i = 0; i < cardNum; i++)
         {
-            CardType ct = (CardType)list2Type[indexZ][i];
+            CardType ct = (CardType)cardTypeRows[rowIndex][i];
 
             MCard card = new MCard();
             card.type = (int)ct;
@@ -516,8 +513,7 @@ public class CardMediator : UIMediator
                 int silverBase = 5 * killEnemyNum;
                 // Silver is 1.5x, 1x or 0.5x of 5 per kill, rounded up: 7 kills give 53, 35 or 18.
                 int[] silverNumArray = { Mathf.CeilToInt(silverBase * 1.5f), Mathf.CeilToInt(silverBase * 1f), Mathf.CeilToInt(silverBase * 0.5f) };
-                int indexy = UnityEngine.Random.Range(0, 3);
-                card.num = silverNumArray[indexy];
+                card.num = silverNumArray[UnityEngine.Random.Range(0, 3)];
                 card.card = CSVDataInfo.GetCards((int)ct)[0];
             }
             else if (ct == CardType.goldBest)
@@ -528,8 +524,7 @@ public class CardMediator : UIMediator
             }
             else if (ct == CardType.fragment)
             {
-                int indexq = GetIndex(arr4P);
-                card.num = arr4[indexq];
+                card.num = fragmentNums[GetIndex(fragmentNumWeights)];
 
                 List<CardWeap> cw = CSVDataInfo.GetAllCardWeap();
                 var cwMin = cw[0];
@@ -540,14 +535,14 @@ public class CardMediator : UIMediator
                 {
                     c = cw[cw.Count - 1];
                 }
-                List<int> list3;
+                List<int> wRow;
                 // Weights come from the kill-range row, but the fragment id is read from the first
                 // row at the same position, so ids come from cw[0] and only the odds change with
                 // kills.
-                list3 = new List<int> { c.w0, c.w2, c.w3, c.w4, c.w5, c.w6, c.w7 };
-                int indexh = GetIndex(list3);
-                list3 = new List<int> { cwMin.w0, cwMin.w2, cwMin.w3, cwMin.w4, cwMin.w5, cwMin.w6, cwMin.w7 };
-                int cardId = list3[indexh];
+                wRow = new List<int> { c.w0, c.w2, c.w3, c.w4, c.w5, c.w6, c.w7 };
+                int wIndex = GetIndex(wRow);
+                wRow = new List<int> { cwMin.w0, cwMin.w2, cwMin.w3, cwMin.w4, cwMin.w5, cwMin.w6, cwMin.w7 };
+                int cardId = wRow[wIndex];
                 card.card = CSVDataInfo.GetAllCard().Find(it => it.fragmentId == cardId);
             }
             card.index = i;
@@ -556,20 +551,20 @@ public class CardMediator : UIMediator
     }
 
     /// <summary>
-    /// Weighted pick: returns i with probability list3[i] / sum. For {20,60,5,15}, a roll of 0-19
+    /// Weighted pick: returns i with probability weights[i] / sum. For {20,60,5,15}, a roll of 0-19
     /// gives 0 and 20-79 gives 1. An empty list or an all-zero sum returns 0.
     /// </summary>
-    public int GetIndex(List<int> list3)
+    public int GetIndex(List<int> weights)
     {
-        int zongzhi = list3.Sum();
+        int zongzhi = weights.Sum();
 
         int suibanteLocation = 0;
         int suiji = UnityEngine.Random.Range(0, zongzhi);
 
         int j = 0;
-        for (int i = 0; i < list3.Count; i++)
+        for (int i = 0; i < weights.Count; i++)
         {
-            suibanteLocation += list3[i];
+            suibanteLocation += weights[i];
             if (suiji < suibanteLocation)
             {
                 j = i;

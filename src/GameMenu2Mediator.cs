@@ -144,8 +144,7 @@ public partial class GameMenu2Mediator : UIMediator
 
         for (int i = 0; i < 3; i++)
         {
-            TaskItemInGame newTaskItem_Details = FindComponet<TaskItemInGame>("Inside_Clg_Total_"+(i+1));
-            taskItemsInGame_details.Add(newTaskItem_Details);
+            taskItemsInGame_details.Add(FindComponet<TaskItemInGame>("Inside_Clg_Total_"+(i+1)));
         }
 
         MapGroupIndexText = FindComponet<Text>("MapGroupIndexText");
@@ -358,8 +357,8 @@ public partial class GameMenu2Mediator : UIMediator
         {
             // Returns early when the machine-gun slot is already shown, so repeated refreshes
             // during the timed weapon do not reset the bar.
-            bool isMachineGun = isHaveMachine && SingletonClass<GameManager>.Instance.IsEnoughWeap(DataType.MachineGun) && weapItems[2].obj.gameObject.activeSelf;
-            if (isMachineGun)
+            bool isMachineGunShown = isHaveMachine && SingletonClass<GameManager>.Instance.IsEnoughWeap(DataType.MachineGun) && weapItems[2].obj.gameObject.activeSelf;
+            if (isMachineGunShown)
                 return;
 
             weapItems[2].obj.gameObject.SetActive(true);
@@ -546,16 +545,16 @@ public partial class GameMenu2Mediator : UIMediator
         // The video bonus triples the shown reward: the counter runs from endGold_get to three
         // times that amount and two times the base is added, since the base was already granted.
         // With 35 silver the text goes to 105 and 70 is added.
-        int addGold = endGold_get * 3, add = endGold_get * 2;
+        int totalGold = endGold_get * 3, add = endGold_get * 2;
         // With no kills there is nothing to triple, so the ad button stays visible and no silver
         // is added.
-        if (addGold != 0)
+        if (totalGold != 0)
         {
             float time = 0;
             while (time < 1)
             {
                 time += Time.deltaTime;
-                float s = Mathf.Lerp(endGold_get, addGold, time);
+                float s = Mathf.Lerp(endGold_get, totalGold, time);
                 End_Num_Gold.text = ((int)s).ToString();
                 Story_Sliver_Num.text = ((int)s).ToString();
                 yield return null;
@@ -640,14 +639,13 @@ public partial class GameMenu2Mediator : UIMediator
         {
             // In level mode the score shows distance left to the house, clamped to 0..houseDis; it
             // shakes once when under a quarter left, e.g. below 250 of 1000.
-            float s = SingletonClass<GameManager>.Instance.cur_Lvl.houseDis - SingletonClass<GameManager>.Instance.Score;
-            s = Mathf.Clamp(s, 0, SingletonClass<GameManager>.Instance.cur_Lvl.houseDis);
-            score.text = s.ToString();
+            float distance = SingletonClass<GameManager>.Instance.cur_Lvl.houseDis - SingletonClass<GameManager>.Instance.Score;
+            distance = Mathf.Clamp(distance, 0, SingletonClass<GameManager>.Instance.cur_Lvl.houseDis);
+            score.text = distance.ToString();
 
             if (!isShakeScore)
             {
-                float ss = SingletonClass<GameManager>.Instance.cur_Lvl.houseDis * 0.25f;
-                if (s < ss)
+                if (distance < SingletonClass<GameManager>.Instance.cur_Lvl.houseDis * 0.25f)
                 {
                     isShakeScore = true;
                     ToShakeScore();
@@ -780,20 +778,20 @@ public partial class GameMenu2Mediator : UIMediator
         fail_title.text = $"{SingletonClass<GameManager>.Instance.curChapterId + 1}-{(SingletonClass<GameManager>.Instance.curLvlId % 5) + 1} "
             + SingletonClass<GameManager>.Instance.GetText(SingletonClass<GameManager>.Instance.cur_Lvl.nameIndex);
 
-        List<int> indexInt = new List<int>();
+        List<int> pickedTips = new List<int>();
         // Picks three different tips. A repeated pick undoes the step and draws again, so the tip
         // pool must hold at least three distinct indices or this loop never ends.
         for (int i = 0; i < 3; i++)
         {
             int randIndex = SingletonClass<GameManager>.Instance.GetRandIndex(TipsData.tipsP);
             int index = TipsData.tipsIndex[randIndex];
-            if (indexInt.Contains(index))
+            if (pickedTips.Contains(index))
             {
                 i--;
             }
             else
             {
-                indexInt.Add(index);
+                pickedTips.Add(index);
                 fail_tips[i].text = SingletonClass<GameManager>.Instance.GetText(index);
             }
         }
@@ -837,9 +835,9 @@ public partial class GameMenu2Mediator : UIMediator
 
             // The reward is five silver per kill, rounded up. Since kills are an integer the float
             // is always whole and the increment never fires; with 7 kills the reward is 35.
-            float f = SingletonClass<GameManager>.Instance.killEnemyNum * 5;
-            endGold_get = (int)f;
-            if (f > endGold_get)
+            float getGold = SingletonClass<GameManager>.Instance.killEnemyNum * 5;
+            endGold_get = (int)getGold;
+            if (getGold > endGold_get)
             {
                 endGold_get++;
             }
@@ -1007,8 +1005,8 @@ public partial class GameMenu2Mediator : UIMediator
             t += Time.deltaTime;
             // t passes 1 on the last frame and Lerp clamps it, so the final text is always exactly
             // end.
-            int len = (int)Mathf.Lerp(start, end, t / 1);
-            text.text = len.ToString();
+            int n = (int)Mathf.Lerp(start, end, t / 1);
+            text.text = n.ToString();
             yield return null;
         }
         if (ac != null)
@@ -1023,9 +1021,9 @@ public partial class GameMenu2Mediator : UIMediator
         endObj.gameObject.SetActive(true);
         endScore.text = SingletonClass<GameManager>.Instance.killEnemyNum.ToString();
 
-        float f = SingletonClass<GameManager>.Instance.killEnemyNum * 5;
-        endGold_get = (int)f;
-        if (f > endGold_get)
+        float getGold = SingletonClass<GameManager>.Instance.killEnemyNum * 5;
+        endGold_get = (int)getGold;
+        if (getGold > endGold_get)
         {
             endGold_get++;
         }
@@ -1078,8 +1076,8 @@ public partial class GameMenu2Mediator : UIMediator
         {
             Umeng.Analytics.Event("S_02_Die_After300Before500");
         }
-        double dd = Math.Round(SingletonClass<GameManager>.Instance.GetShootByPickUpWeap(), 2);
-        Umeng.Analytics.Event("Fire_Rate", dd.ToString());
+        double fireRate = Math.Round(SingletonClass<GameManager>.Instance.GetShootByPickUpWeap(), 2);
+        Umeng.Analytics.Event("Fire_Rate", fireRate.ToString());
 
         SingletonClass<PlayerData>.Instance.ChangeDataLong(DataType.AllRunDis, (long)SingletonClass<GameManager>.Instance.Score);
         SingletonClass<PlayerData>.Instance.ChangeDataLong(DataType.AllKillNum, SingletonClass<GameManager>.Instance.killEnemyNum);
@@ -1246,8 +1244,7 @@ public partial class GameMenu2Mediator : UIMediator
 
     void OnClickPause_Langauge()
     {
-        int getlan = (int)SingletonClass<GameManager>.Instance.curLanguageType;
-        int lan = getlan + 1;
+        int lan = (int)SingletonClass<GameManager>.Instance.curLanguageType + 1;
 
         // The language cycles through values 1 to 7 and wraps back to 1.
         if (lan >= 8)
@@ -1314,7 +1311,7 @@ public partial class GameMenu2Mediator : UIMediator
         TaskProcess tp = SingletonClass<GameManager>.Instance.GetTaskProcess(id);
         // taskGroups is set only in level mode by OnOpen, so a task event in endless mode would
         // hit a null list here.
-        C_TaskGroup cTaskGroup = taskGroups.Find((TaskGroup) => TaskGroup.requireID == id);
+        C_TaskGroup cTaskGroup = taskGroups.Find((it) => it.requireID == id);
         if (cTaskGroup == null)
         {
             Debug.Log("error !");
@@ -1352,13 +1349,13 @@ public partial class GameMenu2Mediator : UIMediator
         taskDetailItems.gameObject.SetActive(true);
         taskDetailItems.transform.DOScale(Vector3.one, 0.5f);
         Image progress = taskDetailItems.transform.Find("progress").GetComponent<Image>();
-        var targetScal = new Color(1,1,1,0);
-        var targetScal_ = new Color(0, 1, 0, 0.19f);
+        var clearColor = new Color(1,1,1,0);
+        var greenColor = new Color(0, 1, 0, 0.19f);
 
         yield return new WaitForSeconds(0.2f);
-        progress.DOColor(targetScal_, 0.5f).OnComplete(()=>
+        progress.DOColor(greenColor, 0.5f).OnComplete(()=>
         {
-            progress.DOColor(targetScal, 0.5f).OnComplete(() =>
+            progress.DOColor(clearColor, 0.5f).OnComplete(() =>
             {
                 taskDetailItems.transform.DOScale(Vector3.zero, 0.5f).OnComplete(() =>
                 {

@@ -329,9 +329,9 @@ public partial class GameMenuMediator : UIMediator
         {
             // The early return leaves other slots untouched while the machine-gun slot is already
             // active.
-            bool b = isEnoughtMachineGun && (SingletonClass<GameManager>.Instance.IsEnoughWeap(DataType.MachineGun) && weapItems[weapNum - 1].obj.gameObject.activeSelf);
+            bool isMachineGunShown = isEnoughtMachineGun && (SingletonClass<GameManager>.Instance.IsEnoughWeap(DataType.MachineGun) && weapItems[weapNum - 1].obj.gameObject.activeSelf);
 
-            if (b)
+            if (isMachineGunShown)
             {
                 return;
             }
@@ -375,8 +375,8 @@ public partial class GameMenuMediator : UIMediator
                 wNum++;
             }
             // The equipped weapon's icon is fully opaque and the others are drawn at 25% alpha.
-            float alS = (int)SingletonClass<GameManager>.Instance.curPersonDataType == weaps[i] ? 1 : 0.25f;
-            weapItems[i].icon.color = new Color(weapItems[i].icon.color.r, weapItems[i].icon.color.g, weapItems[i].icon.color.b, alS);
+            float alpha = (int)SingletonClass<GameManager>.Instance.curPersonDataType == weaps[i] ? 1 : 0.25f;
+            weapItems[i].icon.color = new Color(weapItems[i].icon.color.r, weapItems[i].icon.color.g, weapItems[i].icon.color.b, alpha);
             weapItems[i].icon.texture = SingletonClass<GameManager>.Instance.LoadTex("Tex/UI/", CSVDataInfo.GetWeapInfo(weaps[i]).iconScene).texture;
             weapItems[i].numText.text = num.ToString();
             weapItems[i].obj.gameObject.SetActive(true);
@@ -451,11 +451,11 @@ public partial class GameMenuMediator : UIMediator
                 //player icon way
                 List<int> weaps = SingletonClass<GameManager>.Instance.GetStartWeap();
                 int index = weaps.IndexOf((int)data);
-                var icon = weapItems[index];
+                var weapItem = weapItems[index];
 
-                if (icon != null)
+                if (weapItem != null)
                 {
-                    var g = SingletonClass<GameManager>.Instance.LoadObj("Prefabs/Effect/", ObjName.Eff_CollectAmmo.ToString(), icon.effectPoint);
+                    var g = SingletonClass<GameManager>.Instance.LoadObj("Prefabs/Effect/", ObjName.Eff_CollectAmmo.ToString(), weapItem.effectPoint);
                     g.transform.localPosition = Vector3.zero;
                     g.transform.localScale = Vector3.one;
                 }
@@ -511,17 +511,17 @@ public partial class GameMenuMediator : UIMediator
     /// </summary>
     IEnumerator ToAddGoldForVideo()
     {
-        int addGold = endGold_get * 3;
+        int totalGold = endGold_get * 3;
         int add = endGold_get * 2;
         // With a zero base reward nothing is animated or credited, and the ad buttons stay
         // visible.
-        if (addGold != 0)
+        if (totalGold != 0)
         {
             float time = 0;
             while (time < 1)
             {
                 time += Time.deltaTime;
-                float s = Mathf.Lerp(endGold_get, addGold, time);
+                float s = Mathf.Lerp(endGold_get, totalGold, time);
                 End_Num_Gold.text = ((int)s).ToString();
                 Story_Sliver_Num.text = ((int)s).ToString();
                 yield return null;
@@ -639,8 +639,7 @@ public partial class GameMenuMediator : UIMediator
                 // The score shake starts once when under a quarter of the level remains. For
                 // example, with houseDis 400 it starts when fewer than 100 remain. isShakeScore
                 // keeps it from restarting on later updates.
-                float b = SingletonClass<GameManager>.Instance.cur_Lvl.houseDis * 0.25f;
-                if (distance < b)
+                if (distance < SingletonClass<GameManager>.Instance.cur_Lvl.houseDis * 0.25f)
                 {
                     isShakeScore = true;
                     ToShakeScore();
@@ -750,19 +749,19 @@ public partial class GameMenuMediator : UIMediator
         // Picks three different tip ids by weighted random index. A duplicate decrements i and
         // draws again, so the tip table must contain at least three distinct ids or this loop
         // never ends.
-        List<int> selfPs = new List<int>();
+        List<int> pickedTips = new List<int>();
         for (int i = 0; i < 3; i++)
         {
             int index = SingletonClass<GameManager>.Instance.GetRandIndex(TipsData.tipsP);
             int id = TipsData.tipsIndex[index];
-            if (selfPs.Contains(id))
+            if (pickedTips.Contains(id))
             {
                 i--;
                 continue;
             }
             else
             {
-                selfPs.Add(id);
+                pickedTips.Add(id);
                 fail_tips[i].text = SingletonClass<GameManager>.Instance.GetText(id);
             }
         }
@@ -871,13 +870,13 @@ public partial class GameMenuMediator : UIMediator
 
                     // %d and %e in the localized text are replaced with the task's first and
                     // second targets.
-                    var take = SingletonClass<GameManager>.Instance.GetText(cq.nameIndex).Replace("%d", tp.target.ToString()).Replace("%e", tp.target2.ToString());
+                    var desc = SingletonClass<GameManager>.Instance.GetText(cq.nameIndex).Replace("%d", tp.target.ToString()).Replace("%e", tp.target2.ToString());
                     if (requireProcess.complete == 1)
                     {
                         taskItems[i].objs[0].SetActive(true);
                         taskItems[i].objs[1].SetActive(false);
                         taskItems[i].objs[2].SetActive(false);
-                        taskItems[i].descTexts[0].text = take;
+                        taskItems[i].descTexts[0].text = desc;
                     }
 
                     else if (tp == null || tp.complete == 0)
@@ -885,14 +884,14 @@ public partial class GameMenuMediator : UIMediator
                         taskItems[i].objs[0].SetActive(false);
                         taskItems[i].objs[1].SetActive(false);
                         taskItems[i].objs[2].SetActive(true);
-                        taskItems[i].descTexts[2].text = take;
+                        taskItems[i].descTexts[2].text = desc;
                     }
                     else
                     {
                         taskItems[i].objs[0].SetActive(false);
                         taskItems[i].objs[1].SetActive(true);
                         taskItems[i].objs[2].SetActive(false);
-                        taskItems[i].descTexts[1].text = take;
+                        taskItems[i].descTexts[1].text = desc;
 
                         taskItems[i].addSliverText.text = taskGroups[i].gold.ToString();
                         gold += taskGroups[i].gold;
@@ -1057,8 +1056,8 @@ public partial class GameMenuMediator : UIMediator
             Umeng.Analytics.Event("S_02_Die_After300Before500");
         }
 
-        double oi = System.Math.Round(SingletonClass<GameManager>.Instance.GetShootByPickUpWeap(), 2);
-        Umeng.Analytics.Event("Fire_Rate", oi.ToString());
+        double fireRate = System.Math.Round(SingletonClass<GameManager>.Instance.GetShootByPickUpWeap(), 2);
+        Umeng.Analytics.Event("Fire_Rate", fireRate.ToString());
         SingletonClass<PlayerData>.Instance.ChangeDataLong(DataType.AllRunDis, (long)SingletonClass<GameManager>.Instance.Score);
         SingletonClass<PlayerData>.Instance.ChangeDataLong(DataType.AllKillNum, SingletonClass<GameManager>.Instance.killEnemyNum);
 
@@ -1261,20 +1260,19 @@ public partial class GameMenuMediator : UIMediator
     /// </summary>
     private void OnClickPause_Langauge()
     {
-        int n = (int)SingletonClass<GameManager>.Instance.curLanguageType;
-        int nts = n + 1;
-        if (nts >= 8)
+        int lan = (int)SingletonClass<GameManager>.Instance.curLanguageType + 1;
+        if (lan >= 8)
         {
-            nts = 1;
+            lan = 1;
         }
-        SingletonClass<GameManager>.Instance.curLanguageType = (LanguageType)(nts);
-        Language_Select_Text.text = PlayerData.languageTexts[nts - 1];
+        SingletonClass<GameManager>.Instance.curLanguageType = (LanguageType)(lan);
+        Language_Select_Text.text = PlayerData.languageTexts[lan - 1];
     }
 
     private void OnClickPause_Music()
     {
-        int v_m = SingletonClass<PlayerData>.Instance.GetData(DataType.Music, 1);
-        if (v_m != 0)
+        int music = SingletonClass<PlayerData>.Instance.GetData(DataType.Music, 1);
+        if (music != 0)
         {
             SingletonClass<PlayerData>.Instance.SetData(DataType.Music, 0);
             SetMusicState(false);
@@ -1290,8 +1288,8 @@ public partial class GameMenuMediator : UIMediator
 
     private void OnClickPause_Sound()
     {
-        int v_s = SingletonClass<PlayerData>.Instance.GetData(DataType.Sound, 1);
-        if (v_s != 0)
+        int sound = SingletonClass<PlayerData>.Instance.GetData(DataType.Sound, 1);
+        if (sound != 0)
         {
             SingletonClass<PlayerData>.Instance.SetData(DataType.Sound, 0);
             SetSoundState(false);
@@ -1371,15 +1369,14 @@ public partial class GameMenuMediator : UIMediator
         Mission_Task.part_complete.gameObject.SetActive(false);
         Mission_Task.part_process.gameObject.SetActive(true);
 
-        string txt = SingletonClass<GameManager>.Instance.GetText(cr.nameIndex).Replace("%d", tp.target.ToString()).Replace("%e", tp.target2.ToString());
-        Mission_Task.processDestcText.text = txt;
+        Mission_Task.processDestcText.text = SingletonClass<GameManager>.Instance.GetText(cr.nameIndex).Replace("%d", tp.target.ToString()).Replace("%e", tp.target2.ToString());
         // The count is clamped to the target so overshoot shows as the target. For example, 12
         // against a target of 10 shows "10/10".
         int num = Mathf.Clamp(tp.num, 0, tp.target);
         Mission_Task.processText.text = string.Format("{0}/{1}", num, tp.target);
         // A sprite already held by the requirement is preferred. Otherwise the sprite is loaded by
         // icon name from Resources.
-        Mission_Task.icon.sprite = cr.ponto != null ? cr.ponto : Resources.Load<Sprite>("Textures/UI/" + cr.iconName); ;
+        Mission_Task.icon.sprite = cr.icon != null ? cr.icon : Resources.Load<Sprite>("Textures/UI/" + cr.iconName); ;
         Mission_Task.GuidText.gameObject.SetActive(false);
         ShowPromptTaskCount++;
     }
@@ -1429,14 +1426,14 @@ public partial class GameMenuMediator : UIMediator
         Umeng.Analytics.Event("St_Clg_Check");
 
         Mission_Task.gameObject.SetActive(false);
-        List<TaskProcess> tas = tps.Values.ToList();
+        List<TaskProcess> tasks = tps.Values.ToList();
 
         for (int i = 0; i < taskItems_details.Count; i++)
         {
             taskItems_details[i].gameObject.SetActive(false);
         }
 
-        int count = tas.Count;
+        int count = tasks.Count;
         for (int i = 0; i < count; i++)
         {
             if (i >= taskItems_details.Count)
@@ -1448,10 +1445,10 @@ public partial class GameMenuMediator : UIMediator
                 taskItems_details.Add(t);
             }
 
-            TaskProcess task = tas[i];
+            TaskProcess task = tasks[i];
             TaskProcess taskp = SingletonClass<PlayerData>.Instance.GetTaskProcess(task.lvl, (RequrementType)task.id);
             var cq = CSVDataInfo.GetC_Require(taskGroups[i].requireID);
-            string tase = SingletonClass<GameManager>.Instance.GetText(cq.nameIndex).Replace("%d", task.target.ToString()).Replace("%e", task.target2.ToString());
+            string desc = SingletonClass<GameManager>.Instance.GetText(cq.nameIndex).Replace("%d", task.target.ToString()).Replace("%e", task.target2.ToString());
 
             if (task.complete == 1)
             {
@@ -1472,13 +1469,13 @@ public partial class GameMenuMediator : UIMediator
                     taskItems_details[i].completeProcessText.text = string.Format("{0}/{1}", task.target, task.target);
                 }
 
-                taskItems_details[i].completeDescText.text = tase;
+                taskItems_details[i].completeDescText.text = desc;
             }
             else
             {
                 taskItems_details[i].part_complete.gameObject.SetActive(false);
                 taskItems_details[i].part_process.gameObject.SetActive(true);
-                taskItems_details[i].processDestcText.text = tase;
+                taskItems_details[i].processDestcText.text = desc;
                 taskItems_details[i].processText.text = string.Format("{0}/{1}", Mathf.Clamp(task.num, 0, task.target), task.target);
             }
 

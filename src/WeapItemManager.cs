@@ -50,9 +50,9 @@ public class WeapItemManager : MonoBehaviour
             it.transform.SetParent(transform);
             it.transform.localScale = Vector3.one;
             // With maxNum 15, cell 17 goes to row 1, column 2.
-            int lastNum = i / maxNum;
-            int curNum = i % maxNum;
-            it.transform.localPosition = new Vector3(-curNum * (spacing.x + cellSize.x), -lastNum * (spacing.y + cellSize.y), 0);
+            int row = i / maxNum;
+            int col = i % maxNum;
+            it.transform.localPosition = new Vector3(-col * (spacing.x + cellSize.x), -row * (spacing.y + cellSize.y), 0);
             it.gameObject.SetActive(true);
             it.up.SetActive(true);
             wList.Add(it);
