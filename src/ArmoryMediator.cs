@@ -52,7 +52,7 @@ public class ArmoryMediator : UIMediator
     {
         base.OnOpen();
         // Shows unlocked count over shown count, e.g. "3/8".
-        UnlockedText.text = string.Format("{0}/{1}",GetWeapUnlockDes(),itemNum);
+        UnlockedText.text = string.Format("{0}/{1}",GetWeapUnlockCount(),itemNum);
         GoldNum.text = SingletonClass<PlayerData>.Instance.GetData(DataType.Gold, 0).ToString();
         ShowWeapInfo();
     }
@@ -103,7 +103,7 @@ public class ArmoryMediator : UIMediator
         ToCloseMenu();
     }
 
-    public int GetWeapUnlockDes()
+    public int GetWeapUnlockCount()
     {
        // Counts only shown weapons whose id, cast to DataType, reads as unlocked.
        return showWeaps.Count(it => SingletonClass<GameManager>.Instance.IsUnLockWeap((DataType)it.id));
@@ -190,7 +190,7 @@ public class ArmoryMediator : UIMediator
     public void RefreshBtnState(int index, bool state)
     {
         // Recounts unlocks, so it must run after SetData has marked the weapon.
-        UnlockedText.text = string.Format("{0}/{1}",GetWeapUnlockDes(),itemNum);
+        UnlockedText.text = string.Format("{0}/{1}",GetWeapUnlockCount(),itemNum);
         allItems[index].btn.gameObject.SetActive(state);
     }
 }

@@ -73,31 +73,31 @@ public class ChooseWeapMediator : UIMediator
         // The slot array is built by hand with exactly two entries. OnClickPlayBtn reads
         // cwitems[0] and cwitems[1] directly, so this array must never hold fewer than two slots.
         cwitems = new ChooseWeapItem[2];
-        ChooseWeapItem one = new ChooseWeapItem();
-        ChooseWeapItem another = new ChooseWeapItem();
+        ChooseWeapItem mainItem = new ChooseWeapItem();
+        ChooseWeapItem backupItem = new ChooseWeapItem();
 
-        one.btn = FindComponet<Button>("Choose_Btn_Main");
-        one.Choose_Btn_Main_ON = FindComponet<Transform>("Choose_Btn_Main_ON");
-        one.Choose_Btn_Main_OFF = FindComponet<Transform>("Choose_Btn_Main_OFF");
-        one.Choose_Btn_Main_ON_Progress_Full= FindComponet<Transform>("Choose_Btn_Main_ON_Progress_Full");
-        one.Choose_Btn_Main_ON_Progress_ON = FindComponet<UIImageProcess>("Choose_Btn_Main_ON_Progress_ON");
-        another.Choose_Btn_Main_ON = FindComponet<Transform>("Choose_Btn_Backup_ON");
-        another.Choose_Btn_Main_OFF = FindComponet<Transform>("Choose_Btn_Backup_OFF");
-        another.Choose_Btn_Main_ON_Progress_Full = FindComponet<Transform>("Choose_Btn_Backup_ON_Progress_Full");
-        another.Choose_Btn_Main_ON_Progress_ON = FindComponet<UIImageProcess>("Choose_Btn_Backup_ON_Progress_ON");
+        mainItem.btn = FindComponet<Button>("Choose_Btn_Main");
+        mainItem.Choose_Btn_Main_ON = FindComponet<Transform>("Choose_Btn_Main_ON");
+        mainItem.Choose_Btn_Main_OFF = FindComponet<Transform>("Choose_Btn_Main_OFF");
+        mainItem.Choose_Btn_Main_ON_Progress_Full= FindComponet<Transform>("Choose_Btn_Main_ON_Progress_Full");
+        mainItem.Choose_Btn_Main_ON_Progress_ON = FindComponet<UIImageProcess>("Choose_Btn_Main_ON_Progress_ON");
+        backupItem.Choose_Btn_Main_ON = FindComponet<Transform>("Choose_Btn_Backup_ON");
+        backupItem.Choose_Btn_Main_OFF = FindComponet<Transform>("Choose_Btn_Backup_OFF");
+        backupItem.Choose_Btn_Main_ON_Progress_Full = FindComponet<Transform>("Choose_Btn_Backup_ON_Progress_Full");
+        backupItem.Choose_Btn_Main_ON_Progress_ON = FindComponet<UIImageProcess>("Choose_Btn_Backup_ON_Progress_ON");
 
-        another.btn = FindComponet<Button>("Choose_Btn_Backup");
-        SetBtnFunc(one.btn, OnClickSelectUpWeap,0);
-        SetBtnFunc(another.btn, OnClickSelectUpWeap, 1);
+        backupItem.btn = FindComponet<Button>("Choose_Btn_Backup");
+        SetBtnFunc(mainItem.btn, OnClickSelectUpWeap,0);
+        SetBtnFunc(backupItem.btn, OnClickSelectUpWeap, 1);
 
-        one.Choose_Btn_Main_ON_IMG = FindComponet<Image>("Choose_Btn_Main_ON_IMG");
-        one.Choose_Btn_Main_ON_WPName = FindComponet<Text>("Choose_Btn_Main_ON_WPName");
-        one.Choose_Btn_Main_ON_WPLvNum = FindComponet<Text>("Choose_Btn_Main_ON_WPLvNum");
-        another.Choose_Btn_Main_ON_IMG = FindComponet<Image>("Choose_Btn_Backup_ON_IMG");
-        another.Choose_Btn_Main_ON_WPName = FindComponet<Text>("Choose_Btn_Backup_ON_WPName");
-        another.Choose_Btn_Main_ON_WPLvNum = FindComponet<Text>("Choose_Btn_Backup_ON_WPLvNum");
-        cwitems[0] = one;
-        cwitems[1] = another;
+        mainItem.Choose_Btn_Main_ON_IMG = FindComponet<Image>("Choose_Btn_Main_ON_IMG");
+        mainItem.Choose_Btn_Main_ON_WPName = FindComponet<Text>("Choose_Btn_Main_ON_WPName");
+        mainItem.Choose_Btn_Main_ON_WPLvNum = FindComponet<Text>("Choose_Btn_Main_ON_WPLvNum");
+        backupItem.Choose_Btn_Main_ON_IMG = FindComponet<Image>("Choose_Btn_Backup_ON_IMG");
+        backupItem.Choose_Btn_Main_ON_WPName = FindComponet<Text>("Choose_Btn_Backup_ON_WPName");
+        backupItem.Choose_Btn_Main_ON_WPLvNum = FindComponet<Text>("Choose_Btn_Backup_ON_WPLvNum");
+        cwitems[0] = mainItem;
+        cwitems[1] = backupItem;
 
         gridG = FindComponet<GridLayoutGroup>("Choose_Btn_Option");
         Choose_Btn_Option_WP = FindComponet<ArmoryItem>("Choose_Btn_Option_WP");
@@ -141,14 +141,14 @@ public class ChooseWeapMediator : UIMediator
         // A saved selection is restored only when both keys exist. A missing key gives -1 and the
         // restore is skipped. If a saved id is not among the unlocked weapons, FindIndex gives -1
         // and ToClickWeap will throw.
-        int s1w = SingletonClass<PlayerData>.Instance.HasKey(DataType.SelectWeap1.ToString()) ? SingletonClass<PlayerData>.Instance.GetData(DataType.SelectWeap1, 0) : -1;
-        int s2w = SingletonClass<PlayerData>.Instance.HasKey(DataType.SelectWeap2.ToString()) ? SingletonClass<PlayerData>.Instance.GetData(DataType.SelectWeap2, 0) : -1;
-        if (s1w != -1 && s2w != -1)
+        int savedWeap1 = SingletonClass<PlayerData>.Instance.HasKey(DataType.SelectWeap1.ToString()) ? SingletonClass<PlayerData>.Instance.GetData(DataType.SelectWeap1, 0) : -1;
+        int savedWeap2 = SingletonClass<PlayerData>.Instance.HasKey(DataType.SelectWeap2.ToString()) ? SingletonClass<PlayerData>.Instance.GetData(DataType.SelectWeap2, 0) : -1;
+        if (savedWeap1 != -1 && savedWeap2 != -1)
         {
             // Order matters here. The first call fills slot 0 because it is the first empty slot,
             // so the saved main weapon goes back into the main slot.
-            ToClickWeap(weaps.FindIndex(it => it.id == s1w));
-            ToClickWeap(weaps.FindIndex(it => it.id == s2w));
+            ToClickWeap(weaps.FindIndex(it => it.id == savedWeap1));
+            ToClickWeap(weaps.FindIndex(it => it.id == savedWeap2));
         }
 
         GoldNum.text = SingletonClass<PlayerData>.Instance.GetData(DataType.GoldBest, 0).ToString();
@@ -211,24 +211,24 @@ public class ChooseWeapMediator : UIMediator
         Pay_AD_Btn.transform.SetParent(gridG.transform.parent);
 
         weaps = SingletonClass<GameManager>.Instance.GetUnLockWeaps();
-        int wc = weaps.Count;
-        int ic = arItems.Count;
-        for (int i = 0; i < wc; i++)
+        int weapCount = weaps.Count;
+        int itemCount = arItems.Count;
+        for (int i = 0; i < weapCount; i++)
         {
-            if (i >= ic)
+            if (i >= itemCount)
             {
                 // Cells are only ever added, never removed. If the unlocked list ever shrank, the
                 // extra cells would keep showing stale data. Each new cell is bound to its grid
                 // index i, not to a weapon id.
-                ArmoryItem nic = Instantiate(Choose_Btn_Option_WP);
-                nic.transform.SetParent(gridG.transform);
+                ArmoryItem newItem = Instantiate(Choose_Btn_Option_WP);
+                newItem.transform.SetParent(gridG.transform);
                 // Only the depth is reset, so the clone sits at z = 0 in the grid. x and y are
                 // left to the layout group.
-                nic.transform.localPosition = new Vector3(nic.transform.localPosition.x, nic.transform.localPosition.y, 0);
-                nic.transform.localScale = Vector3.one;
-                nic.gameObject.SetActive(true);
-                SetBtnFunc(nic.btn, OnClickWeap, i);
-                arItems.Add(nic);
+                newItem.transform.localPosition = new Vector3(newItem.transform.localPosition.x, newItem.transform.localPosition.y, 0);
+                newItem.transform.localScale = Vector3.one;
+                newItem.gameObject.SetActive(true);
+                SetBtnFunc(newItem.btn, OnClickWeap, i);
+                arItems.Add(newItem);
             }
 
             // A weapon already in a slot keeps the equipped look.
@@ -265,8 +265,7 @@ public class ChooseWeapMediator : UIMediator
         {
             // Goes from a slot back to its grid index. Clicking a filled slot then deselects its
             // weapon, the same as clicking that weapon's grid cell.
-            int i = weaps.IndexOf(cwitems[index].wl);
-            ToClickWeap(i);
+            ToClickWeap(weaps.IndexOf(cwitems[index].wl));
         }
     }
 
@@ -299,12 +298,12 @@ public class ChooseWeapMediator : UIMediator
     {
         WeapLevel wl = weaps[index];
 
-        ChooseWeapItem two = cwitems.FirstOrDefault(it => it.wl == wl);
-        if (two != null)
+        ChooseWeapItem slot = cwitems.FirstOrDefault(it => it.wl == wl);
+        if (slot != null)
         {
-            two.wl = null;
-            two.Choose_Btn_Main_OFF.gameObject.SetActive(true);
-            two.Choose_Btn_Main_ON.gameObject.SetActive(false);
+            slot.wl = null;
+            slot.Choose_Btn_Main_OFF.gameObject.SetActive(true);
+            slot.Choose_Btn_Main_ON.gameObject.SetActive(false);
             // In the grid, unLockBg means the weapon is available and lockBg means it is equipped.
             // PromptAR depends on this when it picks which cells to highlight.
             arItems[index].unLockBg.gameObject.SetActive(true);
@@ -424,20 +423,20 @@ public class ChooseWeapMediator : UIMediator
         isShowAD = false;
 
         // 获得随机武器
-        List<WeapLevel> ws = SingletonClass<GameManager>.Instance.GetLockWeaps();
-        int wsc = ws.Count;
-        if (wsc > 0)
+        List<WeapLevel> lockWeaps = SingletonClass<GameManager>.Instance.GetLockWeaps();
+        int lockCount = lockWeaps.Count;
+        if (lockCount > 0)
         {
-            int wsi = Random.Range(0, wsc);
-            WeapLevel wsl = ws[wsi];
-            WeapData wsd = SingletonClass<PlayerData>.Instance.GetWeapData((DataType)wsl.id);
+            int randomIndex = Random.Range(0, lockCount);
+            WeapLevel wl = lockWeaps[randomIndex];
+            WeapData wd = SingletonClass<PlayerData>.Instance.GetWeapData((DataType)wl.id);
             // Setting level 1 is what unlocks the weapon. It is saved before RefreshWeaps runs, so
             // the refreshed list already includes it.
-            wsd.lvl = 1;
-            SingletonClass<PlayerData>.Instance.SetWeapData(wsd);
+            wd.lvl = 1;
+            SingletonClass<PlayerData>.Instance.SetWeapData(wd);
 
-            WeapInfo wsi1 = CSVDataInfo.GetWeapInfo(wsl.id);
-            weapIconImage.sprite = SingletonClass<GameManager>.Instance.LoadTex("Tex/UI/", wsi1.icon);
+            WeapInfo wi = CSVDataInfo.GetWeapInfo(wl.id);
+            weapIconImage.sprite = SingletonClass<GameManager>.Instance.LoadTex("Tex/UI/", wi.icon);
             Center_Obj.gameObject.SetActive(true);
 
             Umeng.Analytics.Event("ViewVideo_GetNewWeap");

@@ -21,7 +21,7 @@ public class GetPartsMediator : UIMediator
 
     private PartItem ItemPart;
 
-    private GetPartType gtt;
+    private GetPartType partType;
 
     public enum GetPartType
     {
@@ -73,9 +73,8 @@ public class GetPartsMediator : UIMediator
     public override void OnOpen()
     {
         base.OnOpen();
-        cards = CSVDataInfo.GetCards(1);
-        var pt = Tag as object[];
-        gtt = (GetPartType)(int)pt[0];
+        cards = CSVDataInfo.GetCards((int)CardType.fragment);
+        partType = (GetPartType)(int)(Tag as object[])[0];
 
         StartPlay();
     }
@@ -110,7 +109,7 @@ public class GetPartsMediator : UIMediator
         // fragments per card, and paid draws (5, 7) give 5 or 6.
         var minNum = 2;
         var maxNum = 4;
-        switch (gtt)
+        switch (partType)
         {
             case GetPartType.Free:
                 // Only while the FirstFreeBox key is absent does the first card come from the
@@ -120,7 +119,7 @@ public class GetPartsMediator : UIMediator
                 {
                     SingletonClass<PlayerData>.Instance.SetData(DataType.FirstFreeBox, 1);
                     var num = Random.Range(minNum, maxNum);
-                    var ci = cards.Find(it => it.fragmentId == 3);
+                    var ci = cards.Find(it => it.fragmentId == (int)DataType.M16);
                     AddFragme(ci, num);
                     // The count goes in here, but the card only goes into showCards further down.
                     // Both lists still end up in the same order, card i with count i.
@@ -275,22 +274,22 @@ public class GetPartsMediator : UIMediator
         ItemGrid.gameObject.SetActive(true);
         Button_ShowNext.gameObject.SetActive(false);
         GetParts_Btn_Back.gameObject.SetActive(true);
-        if (gtt == GetPartType.Free)
+        if (partType == GetPartType.Free)
         {
             GetParts_Btn_Again.gameObject.SetActive(false);
         }
         else
         {
             GetParts_Btn_Again.gameObject.SetActive(true);
-            if (gtt == GetPartType.Cost1)
+            if (partType == GetPartType.Cost1)
             {
                 // The Again button label shows the same price that OnClickGetParts_Btn_Again
                 // charges. The two must be changed together.
-                Lottery_Btn_100_Num.text = 200 + "";
+                Lottery_Btn_100_Num.text = PlayerData.boxCostGold1 + "";
             }
             else
             {
-                Lottery_Btn_100_Num.text = 800 + "";
+                Lottery_Btn_100_Num.text = PlayerData.boxCostGold2 + "";
             }
         }
 
@@ -336,9 +335,9 @@ public class GetPartsMediator : UIMediator
         foreach (var it in fragmentDic)
         {
             //增加碎片
-            var dt = SingletonClass<PlayerData>.Instance.GetWeapData((DataType)it.Key);
-            dt.fragmentCount += it.Value;
-            SingletonClass<PlayerData>.Instance.SetWeapData(dt);
+            var wd = SingletonClass<PlayerData>.Instance.GetWeapData((DataType)it.Key);
+            wd.fragmentCount += it.Value;
+            SingletonClass<PlayerData>.Instance.SetWeapData(wd);
         }
     }
 
@@ -351,11 +350,11 @@ public class GetPartsMediator : UIMediator
         CardInfo ci = null;
         var rateAll = (int)cards.Sum(it => it.p3);
         var rateTmp = 0;
-        var rad = Random.Range(0, rateAll);
+        var roll = Random.Range(0, rateAll);
         for (int i = 0; i < cards.Count; i++)
         {
             rateTmp += (int)(cards[i].p3);
-            if (rad < rateTmp)
+            if (roll < rateTmp)
             {
                 ci = cards[i];
                 break;
@@ -372,11 +371,11 @@ public class GetPartsMediator : UIMediator
         CardInfo ci = null;
         var rateAll = (int)cards.Sum(it => it.p2);
         var rateTmp = 0;
-        var rad = Random.Range(0, rateAll);
+        var roll = Random.Range(0, rateAll);
         for (int i = 0; i < cards.Count; i++)
         {
             rateTmp += (int)(cards[i].p2);
-            if (rad < rateTmp)
+            if (roll < rateTmp)
             {
                 ci = cards[i];
                 break;
@@ -394,13 +393,13 @@ public class GetPartsMediator : UIMediator
     private void OnClickGetParts_Btn_Again()
     {
         int unitPrice = 0;
-        if (gtt == GetPartType.Cost1)
+        if (partType == GetPartType.Cost1)
         {
-            unitPrice = 200;
+            unitPrice = PlayerData.boxCostGold1;
         }
         else
         {
-            unitPrice = 800;
+            unitPrice = PlayerData.boxCostGold2;
         }
 
         // Charges the price again only if the balance covers it. Otherwise it opens the pay screen

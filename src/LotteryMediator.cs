@@ -33,7 +33,7 @@ public class LotteryMediator : UIMediator
 
     private bool isToViewVideo = false;
 
-    private GetPartsMediator.GetPartType gtt;
+    private GetPartsMediator.GetPartType partType;
 
     public LotteryMediator()
     {
@@ -124,11 +124,11 @@ public class LotteryMediator : UIMediator
 
     private void OnClickLottery_Btn_20()
     {
-        if (SingletonClass<PlayerData>.Instance.GetData(DataType.GoldBest, 0) >= 200)
+        if (SingletonClass<PlayerData>.Instance.GetData(DataType.GoldBest, 0) >= PlayerData.boxCostGold1)
         {
             //扣除200金币
-            SingletonClass<PlayerData>.Instance.ChangeData(DataType.GoldBest, -200);
-            gtt = GetPartsMediator.GetPartType.Cost1;
+            SingletonClass<PlayerData>.Instance.ChangeData(DataType.GoldBest, -PlayerData.boxCostGold1);
+            partType = GetPartsMediator.GetPartType.Cost1;
             ShowLottery();
             Umeng.Analytics.Event("Gold_200_Lottery");
         }
@@ -144,11 +144,11 @@ public class LotteryMediator : UIMediator
 
     private void OnClickLottery_Btn_100()
     {
-        if (SingletonClass<PlayerData>.Instance.GetData(DataType.GoldBest, 0) >= 800)
+        if (SingletonClass<PlayerData>.Instance.GetData(DataType.GoldBest, 0) >= PlayerData.boxCostGold2)
         {
             //扣除800金币
-            SingletonClass<PlayerData>.Instance.ChangeData(DataType.GoldBest, -800);
-            gtt = GetPartsMediator.GetPartType.Cost2;
+            SingletonClass<PlayerData>.Instance.ChangeData(DataType.GoldBest, -PlayerData.boxCostGold2);
+            partType = GetPartsMediator.GetPartType.Cost2;
             ShowLottery();
             Umeng.Analytics.Event("Gold_800_Lottery");
         }
@@ -221,7 +221,7 @@ public class LotteryMediator : UIMediator
         SendEvent(new GameEvent() { eventName = "FreeGetBoxForVideo" });
         OnRefreshSeverTime(null);
 
-        gtt = GetPartsMediator.GetPartType.Free;
+        partType = GetPartsMediator.GetPartType.Free;
         ShowLottery();
 
         Umeng.Analytics.Event("AD_Lottery");
@@ -246,7 +246,7 @@ public class LotteryMediator : UIMediator
         var secLast = Singleton<GameServerTime>.Instance.CurTime - LastLotteryTime;
         // 4 × 3600 = 14400 seconds. For example, with 10000 seconds gone the label shows 4400
         // seconds as 01:13:20.
-        if (secLast >= 4 * 3600)
+        if (secLast >= PlayerData.timeInteral)
         {
             Lottery_Btn_Free_On.gameObject.SetActive(true);
             Lottery_Btn_20_Free_Time.text = SingletonClass<GameManager>.Instance.GetText(44);
@@ -254,7 +254,7 @@ public class LotteryMediator : UIMediator
         else
         {
             Lottery_Btn_Free_On.gameObject.SetActive(false);
-            Lottery_Btn_20_Free_Time.text = SingletonClass<GameManager>.Instance.GetText(86).Replace("%s", new TimeSpan(0, 0, (int)(4 * 3600 - secLast)).ToString());
+            Lottery_Btn_20_Free_Time.text = SingletonClass<GameManager>.Instance.GetText(86).Replace("%s", new TimeSpan(0, 0, (int)(PlayerData.timeInteral - secLast)).ToString());
         }
     }
 
@@ -273,6 +273,6 @@ public class LotteryMediator : UIMediator
         // The menu closes before the draw screen opens. OpenAgain is passed as the draw screen's
         // close callback.
         ToCloseMenu();
-        Singleton<UIManager>.Instance.OpenUI("GetParts_UI", "Prefabs/UI/", new object[] { gtt }, OpenAgain);
+        Singleton<UIManager>.Instance.OpenUI("GetParts_UI", "Prefabs/UI/", new object[] { partType }, OpenAgain);
     }
 }

@@ -105,7 +105,7 @@ public class MapDrag : MonoBehaviour, IDragHandler,IBeginDragHandler,IEndDragHan
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        System.Action a = () => {
+        System.Action onGlideEnd = () => {
             // Picks the last chapter whose next chapter's start point is still right of the centre
             // marker; if none is, the last chapter is taken.
             for (int i = 0; i < num - 1; i++)
@@ -128,28 +128,28 @@ public class MapDrag : MonoBehaviour, IDragHandler,IBeginDragHandler,IEndDragHan
 
         // The release speed is the last frame's delta only, so a finger held still before release
         // gives no glide.
-        StartCoroutine(CheckEnd(eventData.delta.x, a));
+        StartCoroutine(CheckEnd(eventData.delta.x, onGlideEnd));
     }
-    const float ssd = 1;
+    const float glideTime = 1;
 
     /// <summary>
-    /// Eases the release speed linearly to zero over ssd seconds, stopping early if the next step
-    /// would leave the map bounds, then runs the callback.
+    /// Eases the release speed linearly to zero over glideTime seconds, stopping early if the next
+    /// step would leave the map bounds, then runs the callback.
     /// </summary>
     IEnumerator CheckEnd(float drag_x,System.Action ac)
     {
-        float f = Mathf.Sign(drag_x);
-        float fv = Mathf.Abs(drag_x*speedP);
+        float sign = Mathf.Sign(drag_x);
+        float startSpeed = Mathf.Abs(drag_x*speedP);
         float t = 0;
         
         // A zero release delta skips the glide but still runs the callback.
-        while(fv>0&&drag_x != 0)
+        while(startSpeed>0&&drag_x != 0)
         {
             t += Time.smoothDeltaTime;
-            float p = t / ssd;
+            float p = t / glideTime;
             p = Mathf.Clamp(p,0,1);
-            float vvv = Mathf.Lerp(fv, 0, p);
-            Vector3 offsetV = rightDir * vvv * f;
+            float speed = Mathf.Lerp(startSpeed, 0, p);
+            Vector3 offsetV = rightDir * speed * sign;
             float lastX = dragTarget.localPosition.x+offsetV.x;
             if (lastX<LeftMaxX||lastX>0)
             {
@@ -212,7 +212,7 @@ public class MapDrag : MonoBehaviour, IDragHandler,IBeginDragHandler,IEndDragHan
         
     }
 
-    void gr()
+    void CheckCurChapter()
     {
         for (int i = 0; i < num - 1; i++)
         {

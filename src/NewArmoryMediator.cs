@@ -58,7 +58,7 @@ public class NewArmoryMediator: UIMediator
 	public override void OnOpen ()
 	{
 		base.OnOpen ();
-		UnlockedText.text = string.Format("{0}/{1}",GetWeapUnlockDes(),itemNum);
+		UnlockedText.text = string.Format("{0}/{1}",GetWeapUnlockCount(),itemNum);
 		GoldNum.text = SingletonClass<PlayerData>.Instance.GetData(DataType.Gold).ToString();
 		NewArmory_GoldBest_Num.text = SingletonClass<PlayerData>.Instance.GetData(DataType.GoldBest).ToString();
 		ShowWeapInfo();
@@ -145,7 +145,7 @@ public class NewArmoryMediator: UIMediator
 	{
 		ToCloseMenu();
 	}
-	public int GetWeapUnlockDes()
+	public int GetWeapUnlockCount()
 	{
 		return showWeaps.Count(it=>SingletonClass<GameManager>.Instance.IsUnLockWeap((DataType)it.id));
 	}
@@ -189,10 +189,10 @@ public class NewArmoryMediator: UIMediator
 		{
 			ArmoryItem item = allItems[i];
 			WeapInfo weapInfo = CSVDataInfo.GetWeapInfo(showWeaps[i].id);
-			bool nextUnlock = SingletonClass<GameManager>.Instance.IsUnLockWeap((DataType)showWeaps[i].id);
-            item.lockBg.SetActive(!nextUnlock);
-			item.lockObj.SetActive(!nextUnlock);
-			item.unLockBg.SetActive(nextUnlock);
+			bool isUnlocked = SingletonClass<GameManager>.Instance.IsUnLockWeap((DataType)showWeaps[i].id);
+            item.lockBg.SetActive(!isUnlocked);
+			item.lockObj.SetActive(!isUnlocked);
+			item.unLockBg.SetActive(isUnlocked);
 
 			WeapData wpData = SingletonClass<PlayerData>.Instance.GetWeapData((DataType)showWeaps[i].id);
 			item.lvlText.text = wpData.lvl.ToString();
@@ -207,18 +207,18 @@ public class NewArmoryMediator: UIMediator
 			// An unlocked weapon aims at the next level's fragment cost, and a locked one at its
 			// unlock cost. maxNum is a float, so 30 fragments of 60 fill to 0.5 instead of being
 			// cut to 0 by integer division.
-			float maxNum = nextUnlock?nextLevelWeapData.fragment:weapInfo.unlockFragment;
+			float maxNum = isUnlocked?nextLevelWeapData.fragment:weapInfo.unlockFragment;
 			item.processText.text = string.Format("{0}/{1}",wpData.fragmentCount,maxNum);
 			item.nameText.text = SingletonClass<GameManager>.Instance.GetText(CSVDataInfo.GetWeapInfo(showWeaps[i].id).nameIndex);
 			item.fillImage.fillAmount = wpData.fragmentCount/maxNum;
 
 			// True when enough fragments are held and the weapon is not at max level. A weapon at
 			// max level never lights up.
-			bool unEnough = wpData.fragmentCount>=maxNum&&!(maxWP.lvl == wpData.lvl);
-			item.lightObj.SetActive(unEnough);
+			bool isEnough = wpData.fragmentCount>=maxNum&&!(maxWP.lvl == wpData.lvl);
+			item.lightObj.SetActive(isEnough);
 			// Unlocking needs fragments only. Upgrading also needs Gold at least equal to the next
 			// level's silver cost.
-			bool canOper = unEnough&&(!nextUnlock ||(SingletonClass<PlayerData>.Instance.GetData(DataType.Gold)>=nextLevelWeapData.silver));
+			bool canOper = isEnough&&(!isUnlocked ||(SingletonClass<PlayerData>.Instance.GetData(DataType.Gold)>=nextLevelWeapData.silver));
 			// The marker stays hidden once the player has opened this weapon at its current
 			// fragment count. It comes back when the count changes.
 			item.sign_canOper.gameObject.SetActive(canOper&&!(wpData.clickFragmentCount==wpData.fragmentCount));
@@ -243,7 +243,7 @@ public class NewArmoryMediator: UIMediator
 	{
 		// The unlocked count is recomputed each time, because a button change can follow an
 		// unlock.
-		UnlockedText.text = string.Format("{0}/{1}",GetWeapUnlockDes(),itemNum);
+		UnlockedText.text = string.Format("{0}/{1}",GetWeapUnlockCount(),itemNum);
 		allItems[index].btn.gameObject.SetActive(state);
 	}
 }

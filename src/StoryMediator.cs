@@ -215,11 +215,11 @@ public class StoryMediator : UIMediator
 
         // Night stays selectable if it is already the active mode, even when level 0 is not
         // unlocked.
-        bool nightState = SingletonClass<PlayerData>.Instance.IsUnlockChapterLVL(0) || !daystate;
-        nightYes.gameObject.SetActive(nightState);
-        nightNo.gameObject.SetActive(!nightState);
+        bool nightSelectable = SingletonClass<PlayerData>.Instance.IsUnlockChapterLVL(0) || !daystate;
+        nightYes.gameObject.SetActive(nightSelectable);
+        nightNo.gameObject.SetActive(!nightSelectable);
 
-        if (nightState)
+        if (nightSelectable)
         {
             nightOn.gameObject.SetActive(!daystate);
             nightOff.gameObject.SetActive(daystate);
@@ -257,17 +257,17 @@ public class StoryMediator : UIMediator
                 C_LVL missionConfig = CSVDataInfo.GetC_LVL(chapterInfo.items[i].lvl);
                 List<C_TaskGroup> taskInfos = CSVDataInfo.GetTaskGroups(missionConfig.taskGroupID);
                 int taskCount = taskInfos.Count;
-                int taskTotalCount = 0;
+                int completedCount = 0;
                 for (int j = 0; j < taskCount; j++)
                 {
                     TaskProcess taskProcess = SingletonClass<PlayerData>.Instance.GetTaskProcess(chapterInfo.items[i].lvl, (RequrementType)taskInfos[j].requireID);
                     if (taskProcess.complete == 1)
                     {
-                        taskTotalCount++;
+                        completedCount++;
                     }
                 }
 
-                chapterInfo.items[i].lvl_curText.text = (taskTotalCount).ToString();
+                chapterInfo.items[i].lvl_curText.text = (completedCount).ToString();
                 chapterInfo.items[i].lvl_totalText.text = "/" + taskCount;
                 // With everything opened, every flag is shown and the lock and current-level
                 // handling is skipped.

@@ -55,13 +55,13 @@ public class TableBarMediator : UIMediator
         base.BindElement();
         // Array size must match the seven ShowType values and the seven buttons bound below.
         bars = new BarItem[7];
-        bars[0] = FindComponet<BarItem>("TableBar_Btn_Gold");
-        bars[1] = FindComponet<BarItem>("TableBar_Btn_Silver");
-        bars[2] = FindComponet<BarItem>("TableBar_Btn_Weapon");
-        bars[3] = FindComponet<BarItem>("TableBar_Btn_Lottery");
-        bars[4] = FindComponet<BarItem>("TableBar_Btn_Play");
-        bars[5] = FindComponet<BarItem>("TableBar_Btn_Option");
-        bars[6] = FindComponet<BarItem>("TableBar_Btn_Story");
+        bars[(int)ShowType.gold] = FindComponet<BarItem>("TableBar_Btn_Gold");
+        bars[(int)ShowType.silver] = FindComponet<BarItem>("TableBar_Btn_Silver");
+        bars[(int)ShowType.weapon] = FindComponet<BarItem>("TableBar_Btn_Weapon");
+        bars[(int)ShowType.lottery] = FindComponet<BarItem>("TableBar_Btn_Lottery");
+        bars[(int)ShowType.play] = FindComponet<BarItem>("TableBar_Btn_Play");
+        bars[(int)ShowType.option] = FindComponet<BarItem>("TableBar_Btn_Option");
+        bars[(int)ShowType.map] = FindComponet<BarItem>("TableBar_Btn_Story");
         for (int i = 0; i < bars.Length; i++)
 		{
 			// The loop index is passed through as the click argument, which OnClickBarBtn casts
@@ -74,8 +74,8 @@ public class TableBarMediator : UIMediator
 	{
 		base.OnOpen();
 		transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, -10f);
-		bars[0].conText.text = SingletonClass<PlayerData>.Instance.GetData(DataType.GoldBest).ToString();
-		bars[1].conText.text = SingletonClass<PlayerData>.Instance.GetData(DataType.Gold).ToString();
+		bars[(int)ShowType.gold].conText.text = SingletonClass<PlayerData>.Instance.GetData(DataType.GoldBest).ToString();
+		bars[(int)ShowType.silver].conText.text = SingletonClass<PlayerData>.Instance.GetData(DataType.Gold).ToString();
 		// Tag must be an object[] whose first element is a boxed int; anything else throws here.
 		ShowType showType = (ShowType)(int)(Tag as object[])[0];
 		curIndex = (int)showType;
@@ -89,7 +89,7 @@ public class TableBarMediator : UIMediator
         }
 		OnRefreshWeapDataInfo(null);
 		OnRefreshSeverTime(null);
-		bars[4].leaveObj.gameObject.SetActive(false);
+		bars[(int)ShowType.play].leaveObj.gameObject.SetActive(false);
 
         transform.SetAsLastSibling();
         isGuidWeap = false;
@@ -125,7 +125,7 @@ public class TableBarMediator : UIMediator
         if (isGuidWeap)
         {
             Singleton<UIManager>.Instance.OpenUI("Guide_UI", "Prefabs/UI/",
-                new object[] { bars[2].btn.targetGraphic, 1, 0 });
+                new object[] { bars[(int)ShowType.weapon].btn.targetGraphic, 1, 0 });
         }
     }
 
@@ -134,10 +134,9 @@ public class TableBarMediator : UIMediator
 		bool isHasWeapUp = false;
 		// A tab badge appears if any weapon except key 1 can be unlocked or levelled now; the
 		// first hit stops the scan.
-		Dictionary<int, List<WeapLevel>> mweapL = CSVDataInfo.MweapL;
-        foreach (KeyValuePair<int, List<WeapLevel>> item in mweapL)
+        foreach (KeyValuePair<int, List<WeapLevel>> item in CSVDataInfo.MweapL)
         {
-            if (item.Key == 1) continue;
+            if (item.Key == (int)DataType.MachineGun) continue;
             WeapData weapData = SingletonClass<PlayerData>.Instance.GetWeapData((DataType)item.Key);
             WeapInfo weapInfo = CSVDataInfo.GetWeapInfo(item.Key);
             if (weapData.lvl == 0)
@@ -169,13 +168,13 @@ public class TableBarMediator : UIMediator
                 }
             }
         }
-        bars[2].icon.gameObject.SetActive(isHasWeapUp);
+        bars[(int)ShowType.weapon].icon.gameObject.SetActive(isHasWeapUp);
 	}
 	private void OnRefreshSeverTime(GameEvent e)
 	{
 		// Free draw badge: shown once 14400 seconds (4 hours) have passed since the last draw,
 		// assuming both times are in seconds.
-		bars[3].icon.gameObject.SetActive(Singleton<GameServerTime>.Instance.CurTime - LastLotteryTime >= 14400L);
+		bars[(int)ShowType.lottery].icon.gameObject.SetActive(Singleton<GameServerTime>.Instance.CurTime - LastLotteryTime >= PlayerData.timeInteral);
 	}
 	private void OnFreeGetBoxForVideo(GameEvent e)
 	{
@@ -202,21 +201,21 @@ public class TableBarMediator : UIMediator
 		case "TableBar_UI":
 			return;
 		case "Pay_UI":
-			index = 0;
+			index = (int)ShowType.gold;
 			break;
 		case "Silver_UI":
-			index = 1;
+			index = (int)ShowType.silver;
 			break;
 		case "NewArmory_UI":
 		case "WPDetail_UI":
-			index = 2;
+			index = (int)ShowType.weapon;
 			break;
 		case "Lottery_UI":
-			index = 3;
+			index = (int)ShowType.lottery;
 			break;
 		case "Menu_Start_UI":
-			index = 4;
-			showLeaveObjDic[4] = false;
+			index = (int)ShowType.play;
+			showLeaveObjDic[(int)ShowType.play] = false;
 			break;
 		// These panels keep the current tab but mark the Play or Story tab, by game mode, as
 		// having an open sub-flow.
@@ -225,23 +224,23 @@ public class TableBarMediator : UIMediator
 		case "1stCharge_UI":
 			if (SingletonClass<GameManager>.Instance.gameModel == GameModel.Infinite)
 			{
-				showLeaveObjDic[4] = true;
+				showLeaveObjDic[(int)ShowType.play] = true;
 			}
 			else
 			{
-				showLeaveObjDic[6] = true;
+				showLeaveObjDic[(int)ShowType.map] = true;
 			}
 			break;
 		case "Option_UI":
-			index = 5;
+			index = (int)ShowType.option;
 			break;
 		case "Story_UI":
-			index = 6;
-			showLeaveObjDic[6] = false;
+			index = (int)ShowType.map;
+			showLeaveObjDic[(int)ShowType.map] = false;
 			break;
 		case "Mission_UI":
-			index = 6;
-			showLeaveObjDic[6] = true;
+			index = (int)ShowType.map;
+			showLeaveObjDic[(int)ShowType.map] = true;
 			break;
 		}
 		if (index != -1)
@@ -253,8 +252,8 @@ public class TableBarMediator : UIMediator
 		// remembered panel.
 		typeDic[curIndex] = e;
 		// A tab's marker is shown only while another tab is active.
-		bars[4].leaveObj.gameObject.SetActive(showLeaveObjDic.ContainsKey(4) && showLeaveObjDic[4] && curIndex != 4);
-		bars[6].leaveObj.gameObject.SetActive(showLeaveObjDic.ContainsKey(6) && showLeaveObjDic[6] && curIndex != 6);
+		bars[(int)ShowType.play].leaveObj.gameObject.SetActive(showLeaveObjDic.ContainsKey((int)ShowType.play) && showLeaveObjDic[(int)ShowType.play] && curIndex != (int)ShowType.play);
+		bars[(int)ShowType.map].leaveObj.gameObject.SetActive(showLeaveObjDic.ContainsKey((int)ShowType.map) && showLeaveObjDic[(int)ShowType.map] && curIndex != (int)ShowType.map);
 		// Moved to last sibling so the bar draws above the panel just opened.
 		SetLast();
 	}
@@ -298,26 +297,26 @@ public class TableBarMediator : UIMediator
 		{
 			switch (id)
 			{
-			case 0:
+			case (int)ShowType.gold:
 				OnClickTableBar_Btn_Gold();
 				break;
-			case 1:
+			case (int)ShowType.silver:
 				OnClickTableBar_Btn_Silver();
 				break;
-			case 2:
+			case (int)ShowType.weapon:
 				OnClickTableBar_Btn_Weapon();
 				break;
-			case 3:
+			case (int)ShowType.lottery:
 				OnClickTableBar_Btn_Lottery();
 				break;
-			case 4:
+			case (int)ShowType.play:
 				OnClickTableBar_Btn_Play();
                 SingletonClass<GameManager>.Instance.gameModel = GameModel.Infinite;
 				break;
-			case 5:
+			case (int)ShowType.option:
 				OnClickTableBar_Btn_Option();
 				break;
-			case 6:
+			case (int)ShowType.map:
 				OnClickTableBar_Btn_Map();
                 SingletonClass<GameManager>.Instance.gameModel = GameModel.Lvl;
                 break;
@@ -329,26 +328,26 @@ public class TableBarMediator : UIMediator
 	{
 		switch (index)
 		{
-		case 0:
+		case (int)ShowType.gold:
 			Umeng.Analytics.Event("Tap_Gold");
 			break;
-		case 1:
+		case (int)ShowType.silver:
 			Umeng.Analytics.Event("Tap_Silver");
 			break;
-		case 2:
+		case (int)ShowType.weapon:
 			Umeng.Analytics.Event("Tap_Armory");
 			break;
-		case 3:
+		case (int)ShowType.lottery:
 			Umeng.Analytics.Event("Tap_Parts");
 			break;
-		case 4:
+		case (int)ShowType.play:
 			Umeng.Analytics.Event("Tap_Play");
             SingletonClass<GameManager>.Instance.gameModel = GameModel.Infinite;
 			break;
-		case 5:
+		case (int)ShowType.option:
 			Umeng.Analytics.Event("Tap_Option");
 			break;
-		case 6:
+		case (int)ShowType.map:
 			Umeng.Analytics.Event("Tap_Stroy");
 			SingletonClass<GameManager>.Instance.gameModel = GameModel.Lvl;
 			break;
@@ -379,12 +378,12 @@ public class TableBarMediator : UIMediator
 
 	private void OnRefreshGold(GameEvent e)
 	{
-		bars[1].conText.text = SingletonClass<PlayerData>.Instance.GetData(DataType.Gold).ToString();		
+		bars[(int)ShowType.silver].conText.text = SingletonClass<PlayerData>.Instance.GetData(DataType.Gold).ToString();		
 	}
 
 	private void OnRefreshGoldBest(GameEvent e)
 	{
-		bars[0].conText.text = SingletonClass<PlayerData>.Instance.GetData(DataType.GoldBest).ToString();
+		bars[(int)ShowType.gold].conText.text = SingletonClass<PlayerData>.Instance.GetData(DataType.GoldBest).ToString();
 	}
 	
 	private void OnClickTableBar_Btn_Gold()

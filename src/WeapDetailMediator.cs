@@ -340,7 +340,7 @@ public class WeapDetailMediator : UIMediator
             curWL = CSVDataInfo.GetWPInfo(wpId, curWLD.lvl);
 
             processDamageText.text = string.Format("{0} / {1}", curWL.atk, wps[maxLvl - 1].atk);
-            processDamageImage.Process = curWL.atk / (float)wps[maxLvl - 1].atk;
+            processDamageImage.Process = curWL.atk / wps[maxLvl - 1].atk;
             processFireRateText.text = string.Format("{0} / {1}",
                 GetChangeV(curWL.fireOfInteral), GetChangeV(wps[maxLvl - 1].fireOfInteral));
             processFireRateImage.Process = GetChangeV(curWL.fireOfInteral) /

@@ -55,7 +55,7 @@ public class WeapPopUpMediator : UIMediator
 
     private Text GETWP_Turn_Text_1;
 
-    private PopUpType putype;
+    private PopUpType popUpType;
 
     private Button BackBtn;
 
@@ -131,18 +131,17 @@ public class WeapPopUpMediator : UIMediator
 
         object[] objs = this.Tag as object[];
 
-        putype = (PopUpType)(int)objs[0];
+        popUpType = (PopUpType)(int)objs[0];
 
         wpId = (int)objs[1];
         winfo = CSVDataInfo.GetWeapInfo(wpId);
 
         wps = CSVDataInfo.GetWPInfos(wpId);
 
-        int wpscount = wps.Count;
         // The last entry is taken as the top level, so the list must be in level order. An empty
         // list throws here.
-        WeapLevel wp1 = wps[wpscount - 1];
-        switch (putype)
+        WeapLevel wpMax = wps[wps.Count - 1];
+        switch (popUpType)
         {
             case PopUpType.lvlup:
                 GETWP_Turn_Text_1.gameObject.SetActive(false);
@@ -159,10 +158,10 @@ public class WeapPopUpMediator : UIMediator
                 WeapLevel wpend = CSVDataInfo.GetWPInfo(wpId, endLvl);
 
                 // Shows the value at the new level over the top-level value.
-                processDamageText.text = string.Format("{0}/{1}", wpend.atk, wp1.atk);
-                processFireRateText.text = string.Format("{0}/{1}", GetChangeV(wpend.fireOfInteral), GetChangeV(wp1.fireOfInteral));
-                processMagezineText.text = string.Format("{0}/{1}", wpend.showBullet, wp1.showBullet);
-                processReloadText.text = string.Format("{0}/{1}", GetChangeV(wpend.changeBulletTime), GetChangeV(wp1.changeBulletTime));
+                processDamageText.text = string.Format("{0}/{1}", wpend.atk, wpMax.atk);
+                processFireRateText.text = string.Format("{0}/{1}", GetChangeV(wpend.fireOfInteral), GetChangeV(wpMax.fireOfInteral));
+                processMagezineText.text = string.Format("{0}/{1}", wpend.showBullet, wpMax.showBullet);
+                processReloadText.text = string.Format("{0}/{1}", GetChangeV(wpend.changeBulletTime), GetChangeV(wpMax.changeBulletTime));
 
                 // The plus sign is always added, even when the gain is zero or negative.
                 processDamageTextAdd.text = string.Format("+{0}", wpend.atk - wp.atk);
@@ -173,15 +172,15 @@ public class WeapPopUpMediator : UIMediator
                 // The base bar fills to the start level's share of the top level. SetProcess below
                 // spans the start share to the end share. Example: attack 20 at start, 30 at end
                 // and 50 at top gives a base of 0.4 and a gain bar from 0.4 to 0.6.
-                processDamageImage.Process = (float)wp.atk / (float)wp1.atk;
-                processFireRateImage.Process = (float)GetChangeV(wp.fireOfInteral) / (float)GetChangeV(wp1.fireOfInteral);
-                processMagezineImage.Process = (float)wp.showBullet / (float)wp1.showBullet;
-                processReloadImage.Process = (float)GetChangeV(wp.changeBulletTime) / (float)GetChangeV(wp1.changeBulletTime);
+                processDamageImage.Process = wp.atk / wpMax.atk;
+                processFireRateImage.Process = GetChangeV(wp.fireOfInteral) / GetChangeV(wpMax.fireOfInteral);
+                processMagezineImage.Process = (float)wp.showBullet / (float)wpMax.showBullet;
+                processReloadImage.Process = GetChangeV(wp.changeBulletTime) / GetChangeV(wpMax.changeBulletTime);
 
-                processDamageImageUp.SetProcess((float)wp.atk / (float)wp1.atk, (float)wpend.atk / (float)wp1.atk);
-                processFireRateImageUp.SetProcess((float)GetChangeV(wp.fireOfInteral) / (float)GetChangeV(wp1.fireOfInteral), (float)GetChangeV(wpend.fireOfInteral) / (float)GetChangeV(wp1.fireOfInteral));
-                processMagezineImageUp.SetProcess((float)wp.showBullet / (float)wp1.showBullet, (float)wpend.showBullet / (float)wp1.showBullet);
-                processReloadImageUp.SetProcess((float)GetChangeV(wp.changeBulletTime) / (float)GetChangeV(wp1.changeBulletTime), (float)GetChangeV(wpend.changeBulletTime) / (float)GetChangeV(wp1.changeBulletTime));
+                processDamageImageUp.SetProcess(wp.atk / wpMax.atk, wpend.atk / wpMax.atk);
+                processFireRateImageUp.SetProcess(GetChangeV(wp.fireOfInteral) / GetChangeV(wpMax.fireOfInteral), GetChangeV(wpend.fireOfInteral) / GetChangeV(wpMax.fireOfInteral));
+                processMagezineImageUp.SetProcess((float)wp.showBullet / (float)wpMax.showBullet, (float)wpend.showBullet / (float)wpMax.showBullet);
+                processReloadImageUp.SetProcess(GetChangeV(wp.changeBulletTime) / GetChangeV(wpMax.changeBulletTime), GetChangeV(wpend.changeBulletTime) / GetChangeV(wpMax.changeBulletTime));
 
                 break;
             case PopUpType.unlock:
@@ -191,22 +190,22 @@ public class WeapPopUpMediator : UIMediator
                 // Unlock and resolve both show level 1 against the top level, with no gain text.
                 GETWP_Lv_Num_end.text = "1";
 
-                WeapLevel wpp11 = CSVDataInfo.GetWPInfo(wpId, 1);
+                WeapLevel unlockWp = CSVDataInfo.GetWPInfo(wpId, 1);
 
-                processDamageText.text = string.Format("{0}/{1}", wpp11.atk, wp1.atk);
-                processFireRateText.text = string.Format("{0}/{1}", GetChangeV(wpp11.fireOfInteral), GetChangeV(wp1.fireOfInteral));
-                processMagezineText.text = string.Format("{0}/{1}", wpp11.showBullet, wp1.showBullet);
-                processReloadText.text = string.Format("{0}/{1}", GetChangeV(wpp11.changeBulletTime), GetChangeV(wp1.changeBulletTime));
+                processDamageText.text = string.Format("{0}/{1}", unlockWp.atk, wpMax.atk);
+                processFireRateText.text = string.Format("{0}/{1}", GetChangeV(unlockWp.fireOfInteral), GetChangeV(wpMax.fireOfInteral));
+                processMagezineText.text = string.Format("{0}/{1}", unlockWp.showBullet, wpMax.showBullet);
+                processReloadText.text = string.Format("{0}/{1}", GetChangeV(unlockWp.changeBulletTime), GetChangeV(wpMax.changeBulletTime));
 
                 processDamageTextAdd.text = string.Empty;
                 processFireRateTextAdd.text = string.Empty;
                 processMagezineTextAdd.text = string.Empty;
                 processReloadTextAdd.text = string.Empty;
 
-                processDamageImage.Process = (float)wpp11.atk / (float)wp1.atk;
-                processFireRateImage.Process = (float)GetChangeV(wpp11.fireOfInteral) / (float)GetChangeV(wp1.fireOfInteral);
-                processMagezineImage.Process = (float)wpp11.showBullet / (float)wp1.showBullet;
-                processReloadImage.Process = (float)GetChangeV(wpp11.changeBulletTime) / (float)GetChangeV(wp1.changeBulletTime);
+                processDamageImage.Process = unlockWp.atk / wpMax.atk;
+                processFireRateImage.Process = GetChangeV(unlockWp.fireOfInteral) / GetChangeV(wpMax.fireOfInteral);
+                processMagezineImage.Process = (float)unlockWp.showBullet / (float)wpMax.showBullet;
+                processReloadImage.Process = GetChangeV(unlockWp.changeBulletTime) / GetChangeV(wpMax.changeBulletTime);
 
                 // Zero hides the gain bar left over from an earlier lvlup open.
                 processDamageImageUp.Process = 0;
@@ -222,12 +221,12 @@ public class WeapPopUpMediator : UIMediator
 				GETWP_Lv_Arrow.gameObject.SetActive(false);
                 GETWP_Lv_Num_end.text = "1";
 
-                WeapLevel wpp12 = CSVDataInfo.GetWPInfo(wpId, 1);
+                WeapLevel resolveWp = CSVDataInfo.GetWPInfo(wpId, 1);
 
-                processDamageText.text = string.Format("{0}/{1}", wpp12.atk, wp1.atk);
-                processFireRateText.text = string.Format("{0}/{1}", GetChangeV(wpp12.fireOfInteral), GetChangeV(wp1.fireOfInteral));
-                processMagezineText.text = string.Format("{0}/{1}", wpp12.showBullet, wp1.showBullet);
-                processReloadText.text = string.Format("{0}/{1}", GetChangeV(wpp12.changeBulletTime), GetChangeV(wp1.changeBulletTime));
+                processDamageText.text = string.Format("{0}/{1}", resolveWp.atk, wpMax.atk);
+                processFireRateText.text = string.Format("{0}/{1}", GetChangeV(resolveWp.fireOfInteral), GetChangeV(wpMax.fireOfInteral));
+                processMagezineText.text = string.Format("{0}/{1}", resolveWp.showBullet, wpMax.showBullet);
+                processReloadText.text = string.Format("{0}/{1}", GetChangeV(resolveWp.changeBulletTime), GetChangeV(wpMax.changeBulletTime));
 
 
                 processDamageTextAdd.text = string.Empty;
@@ -235,10 +234,10 @@ public class WeapPopUpMediator : UIMediator
                 processMagezineTextAdd.text = string.Empty;
                 processReloadTextAdd.text = string.Empty;
 
-                processDamageImage.Process = (float)wpp12.atk / (float)wp1.atk;
-                processFireRateImage.Process = (float)GetChangeV(wpp12.fireOfInteral) / (float)GetChangeV(wp1.fireOfInteral);
-                processMagezineImage.Process = (float)wpp12.showBullet / (float)wp1.showBullet;
-                processReloadImage.Process = (float)GetChangeV(wpp12.changeBulletTime) / (float)GetChangeV(wp1.changeBulletTime);
+                processDamageImage.Process = resolveWp.atk / wpMax.atk;
+                processFireRateImage.Process = GetChangeV(resolveWp.fireOfInteral) / GetChangeV(wpMax.fireOfInteral);
+                processMagezineImage.Process = (float)resolveWp.showBullet / (float)wpMax.showBullet;
+                processReloadImage.Process = GetChangeV(resolveWp.changeBulletTime) / GetChangeV(wpMax.changeBulletTime);
 
                 processDamageImageUp.Process = 0;
                 processFireRateImageUp.Process = 0;
