@@ -84,36 +84,36 @@ public class C_MapGroup
         else
         {
             obsIdsArr = obsIds.Split(new char[] { '|' });
-            string[] opArr = obsP.Split('|');
-            lengthOp = opArr.Length;
+            string[] opStrs = obsP.Split('|');
+            lengthOp = opStrs.Length;
             this.opArr = new int[lengthOp];
             for (int i = 0; i < lengthOp; i++)
             {
-                this.opArr[i] = int.Parse(opArr[i]);
+                this.opArr[i] = int.Parse(opStrs[i]);
                 sumOp += this.opArr[i];
             }
         }
 
 
         mapIdsArr = mapIds.Split(new char[] { '|' });
-        string[] mapPArr = mapP.Split('|');
-        lengthMapp = mapPArr.Length;
+        string[] mapPStrs = mapP.Split('|');
+        lengthMapp = mapPStrs.Length;
         this.mapPArr = new int[lengthMapp];
         for (int i = 0; i < lengthMapp; i++)
         {
-            this.mapPArr[i] = int.Parse(mapPArr[i]);
+            this.mapPArr[i] = int.Parse(mapPStrs[i]);
             sumMapP += this.mapPArr[i];
         }
 
 
 
         enemyIdsArr = enemyMapIds.Split(new char[] { '|' });
-        string[] enemyPArr = enemyMapP.Split('|');
-        lengthEMp = enemyPArr.Length;
+        string[] enemyPStrs = enemyMapP.Split('|');
+        lengthEMp = enemyPStrs.Length;
         this.enemyPArr = new int[lengthEMp];
         for (int i = 0; i < lengthEMp; i++)
         {
-            this.enemyPArr[i] = int.Parse(enemyPArr[i]);
+            this.enemyPArr[i] = int.Parse(enemyPStrs[i]);
             sumEMP += this.enemyPArr[i];
         }
     }
@@ -139,8 +139,8 @@ public class C_MapGroup
     {
         Init();
         //地图
-        string mapIds = GetTarget(sumMapP, lengthMapp, mapPArr, mapIdsArr, "0");
-        return int.Parse(mapIds);
+        string mapId = GetTarget(sumMapP, lengthMapp, mapPArr, mapIdsArr, "0");
+        return int.Parse(mapId);
     }
 
 
@@ -152,13 +152,13 @@ public class C_MapGroup
         }
         else
         {
-            int temp = UnityEngine.Random.Range(0, sum);//0~总和随机数
+            int rate = UnityEngine.Random.Range(0, sum);//0~总和随机数
             int p = 0;
             for (int i = 0; i < length; i++)
             {
                 p += pArr[i];//每次随机出来的几率增加
                  
-                if (temp < p)
+                if (rate < p)
                 {
                     return tars[i];
                 }

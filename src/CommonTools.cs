@@ -12,25 +12,20 @@ public static class CommonTools
     /// <returns></returns>
     public static string ColorToHex(Color color)
     {
-        int trint = Mathf.RoundToInt(color.r * 255);
-        int tgint = Mathf.RoundToInt(color.g * 255);
-        int tbint = Mathf.RoundToInt(color.b * 255);
-        int taint = Mathf.RoundToInt(color.a * 255);
-        string trstr = string.Format("{0:X2}{1:X2}{2:X2}{3:X2}", trint, tgint, tbint, taint);
-        return trstr;
+        int r = Mathf.RoundToInt(color.r * 255);
+        int g = Mathf.RoundToInt(color.g * 255);
+        int b = Mathf.RoundToInt(color.b * 255);
+        int a = Mathf.RoundToInt(color.a * 255);
+        return string.Format("{0:X2}{1:X2}{2:X2}{3:X2}", r, g, b, a);
     }
 
     public static Color HexToColor(string hex)
     {
-        byte t1 = byte.Parse(hex.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
-        byte t2 = byte.Parse(hex.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
-        byte t3 = byte.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
-        byte t4 = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
-        float v11 = t1 / 255.0f;
-        float v22 = t2 / 255.0f;
-        float v33 = t3 / 255.0f;
-        float v44 = t4 / 255.0f;
-        return new Color(v11, v22, v33, v44);
+        byte r = byte.Parse(hex.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
+        byte g = byte.Parse(hex.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
+        byte b = byte.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
+        byte a = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
+        return new Color(r / 255.0f, g / 255.0f, b / 255.0f, a / 255.0f);
     }
 
     /// <summary>

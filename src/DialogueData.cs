@@ -17,9 +17,9 @@ public class DialogueData : MonoBehaviour
     }
     public static int GetIndexEndDialog()
     {
-        int rand = EndDialogs.Length;
+        int count = EndDialogs.Length;
         // The integer Random.Range excludes the max, so each of the five ids can be picked.
-        int i = Random.Range(0, rand);
+        int i = Random.Range(0, count);
         return EndDialogs[i];
     }
 

@@ -49,8 +49,8 @@ public class EncryptDecipherTool
         rDel.Mode = CipherMode.ECB;
         rDel.Padding = PaddingMode.PKCS7;
         ICryptoTransform cTransform = rDel.CreateDecryptor();
-        byte[] toEncryptArray = System.Convert.FromBase64String(content);
-        byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+        byte[] toDecipherArray = System.Convert.FromBase64String(content);
+        byte[] resultArray = cTransform.TransformFinalBlock(toDecipherArray, 0, toDecipherArray.Length);
         return Encoding.UTF8.GetString(resultArray);
     }
 }

@@ -13,7 +13,7 @@ public class LoadPrefabsPre : MonoBehaviour {
 
 	}
 
-    private System.Action aon;
+    private System.Action onComplete;
 
     public void ToStartLoad(System.Action ac)
     {
@@ -25,7 +25,7 @@ public class LoadPrefabsPre : MonoBehaviour {
         }
         else
         {
-            aon = ac;
+            onComplete = ac;
             StartCoroutine(Load());
         }
     }
@@ -44,7 +44,7 @@ public class LoadPrefabsPre : MonoBehaviour {
 
         // ObjName.ToString gives the member name, so each name must match a prefab under the paths
         // set below.
-        List<string> res1 = new List<string>() {
+        List<string> effectRes = new List<string>() {
                 ObjName.Blood7_3.ToString(),
 				ObjName.ZiDan_Effect.ToString(),
 				ObjName.ZiDan_Effect_shouqiang.ToString(),
@@ -53,68 +53,68 @@ public class LoadPrefabsPre : MonoBehaviour {
 				ObjName.Eff_shoot_null.ToString(),
 				ObjName.PistolFire.ToString()
         };
-        List<string> res2 = new List<string>() {
+        List<string> enemyRes = new List<string>() {
                 ObjName.Enemy1.ToString(),
                 ObjName.Enemy2.ToString(),
         ObjName.Enemy3.ToString(),
         ObjName.Enemy4.ToString(),
         ObjName.Enemy5.ToString(),
         };
-        List<string> res3 = new List<string>() {
+        List<string> boxRes = new List<string>() {
                 ObjName.Box.ToString(),
                 ObjName.Box1.ToString(),
                 ObjName.Box_topBox.ToString(),
         };
 		// Sound clips are named by plain strings rather than ObjName.
-		List<string> res4 = new List<string>() {
+		List<string> soundRes = new List<string>() {
 			"S_GLOCK17",
 				"S_M870",
 		};
-		List<string> res5 = new List<string>() {
+		List<string> modeRes = new List<string>() {
 			ObjName.House.ToString(),
 		};
 
         List<ResInfo> resL = new List<ResInfo>();
-        for (int i = 0; i < res1.Count; i++)
+        for (int i = 0; i < effectRes.Count; i++)
         {
             ResInfo ri = new ResInfo();
             ri.path = "Prefabs/Effect/";
-            ri.name = res1[i].ToString();
+            ri.name = effectRes[i].ToString();
             resL.Add(ri);
         }
-        for (int i = 0; i < res2.Count; i++)
+        for (int i = 0; i < enemyRes.Count; i++)
         {
             ResInfo ri = new ResInfo();
             ri.path = "Prefabs/Enemy/";
-            ri.name = res2[i].ToString();
+            ri.name = enemyRes[i].ToString();
             resL.Add(ri);
         }
-        for (int i = 0; i < res3.Count; i++)
+        for (int i = 0; i < boxRes.Count; i++)
         {
             ResInfo ri = new ResInfo();
             ri.path = "Prefabs/Box/";
-            ri.name = res3[i].ToString();
+            ri.name = boxRes[i].ToString();
             resL.Add(ri);
         }
-        for (int i = 0; i<res4.Count; i++)
+        for (int i = 0; i<soundRes.Count; i++)
         {
             ResInfo ri = new ResInfo();
             ri.path = "Sound/";
-            ri.name = res4[i].ToString();
+            ri.name = soundRes[i].ToString();
             // Only sounds set resType. The other entries keep ResInfo's default.
             ri.resType = ResInfo.ResType.Sound;
             resL.Add(ri);
         }
-        for (int i = 0; i < res5.Count; i++)
+        for (int i = 0; i < modeRes.Count; i++)
         {
             ResInfo ri = new ResInfo();
             ri.path = "Prefabs/Mode/";
-            ri.name = res5[i].ToString();
+            ri.name = modeRes[i].ToString();
             resL.Add(ri);
         }
 
 
-        Loading.Instance.StartLoading(resL,aon,-1);
+        Loading.Instance.StartLoading(resL,onComplete,-1);
         // StartCoroutine runs this method synchronously up to its first yield, so the flag is
         // already set when ToStartLoad returns. It is set before Loading finishes.
         isLoaded = true;

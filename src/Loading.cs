@@ -79,7 +79,7 @@ public class Loading : MonoBehaviour
         if (asyn != null)
         {
             // Progress while loading assets is the number of finished assets over totalIndex.
-            curProcess = (float)curIndex / (float)totalIndex;
+            curProcess = curIndex / totalIndex;
             RefreshProcess();
         }
 
@@ -87,14 +87,14 @@ public class Loading : MonoBehaviour
         // the load can finish.
         if (asynScene != null && loadingSceneIndex != -1)
         {
-            float assy = asynScene.progress;
+            float sceneProgress = asynScene.progress;
             if (asynScene.progress >= 0.9f)
             {
                 asynScene.allowSceneActivation = true;
             }
             // Scene progress adds up to 0.1 on top of the asset share; with totalIndex = n ×
             // 1.1111112 the assets fill about 90%.
-            curProcess = ((float)curIndex / (float)totalIndex) + assy * 0.1f;
+            curProcess = (curIndex / totalIndex) + sceneProgress * 0.1f;
             RefreshProcess();
         }
 
@@ -180,7 +180,7 @@ public class Loading : MonoBehaviour
                 float p = t / time;
                 p = Mathf.Clamp(p, 0, 1);
                 curIndex = Mathf.Lerp(0, lengthRes, p);
-                curProcess = ((float)curIndex / (float)totalIndex);
+                curProcess = (curIndex / totalIndex);
                 RefreshProcess();
                 if (p == 1)
                     break;

@@ -94,8 +94,7 @@ public class PlayerData : SingletonClass<PlayerData>
             return d;
         string str_key = EncryptDecipherTool.Encrypt(key);
         string str_v = PlayerPrefs.GetString(str_key);
-        string v = EncryptDecipherTool.Decipher(str_v);
-        return v;
+        return EncryptDecipherTool.Decipher(str_v);
     }
 
     /// <summary>
@@ -124,7 +123,7 @@ public class PlayerData : SingletonClass<PlayerData>
     /// </summary>
     public LanguageType GetLanguageType()
     {
-        return (LanguageType)GetData(DataType.Language, 1);
+        return (LanguageType)GetData(DataType.Language, (int)LanguageType.english);
     }
     #endregion
 
@@ -220,10 +219,10 @@ public class PlayerData : SingletonClass<PlayerData>
     /// Key is "lvl_RequirementName", e.g. "2_Kill" for level 2; it must match the one built in
     /// GetTaskProcess.
     /// </summary>
-    public void SetTaskProcess(TaskProcess wd)
+    public void SetTaskProcess(TaskProcess tp)
     {
-        string key = LVLMODEL + string.Format("{0}_{1}", wd.lvl, (RequrementType)wd.id);
-        SaveData(key, wd.GetData());
+        string key = LVLMODEL + string.Format("{0}_{1}", tp.lvl, (RequrementType)tp.id);
+        SaveData(key, tp.GetData());
     }
     public TaskProcess GetTaskProcess(int lvl, RequrementType rt)
     {
@@ -233,9 +232,9 @@ public class PlayerData : SingletonClass<PlayerData>
             return new TaskProcess { lvl = lvl, id = (int)rt };
         }
         string v = GetData(key);
-        TaskProcess wd1 = new TaskProcess();
-        wd1.SetData(v);
-        return wd1;
+        TaskProcess tp = new TaskProcess();
+        tp.SetData(v);
+        return tp;
     }
     #endregion
 }

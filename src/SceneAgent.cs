@@ -85,45 +85,40 @@ public class SceneAgent : MonoBehaviour
     /// </summary>
     List<ResInfo> GetLoadResInfo(int lvl)
     {
-        List<ResInfo> ss = new List<ResInfo>();
+        List<ResInfo> resList = new List<ResInfo>();
         if (GameManager.Instance.curLvlId == 0)//新手关
         {
-            ResInfo temp = new ResInfo { path = "Prefabs/Terrain/", name = "Ground_Map_1_1" };
-            ss.Add(temp);
-            ss.AddRange(GetResOs(MapT1.GetObs(), "Prefabs/Terrain/" + MapT1.grassPath + "/"));
+            resList.Add(new ResInfo { path = "Prefabs/Terrain/", name = "Ground_Map_1_1" });
+            resList.AddRange(GetResOs(MapT1.GetObs(), "Prefabs/Terrain/" + MapT1.grassPath + "/"));
         }
         else if (GameManager.Instance.curLvlId == 1)//第一关
         {
-            ResInfo temp = new ResInfo { path = "Prefabs/Terrain/", name = "Ground_Map_1_2" };
-            ss.Add(temp);
-            ss.AddRange(GetResOs(MapT2.GetObs(), "Prefabs/Terrain/" + MapT2.grassPath + "/"));
+            resList.Add(new ResInfo { path = "Prefabs/Terrain/", name = "Ground_Map_1_2" });
+            resList.AddRange(GetResOs(MapT2.GetObs(), "Prefabs/Terrain/" + MapT2.grassPath + "/"));
         }
         else if (GameManager.Instance.curLvlId == 2)//第二关
         {
-            ResInfo temp = new ResInfo { path = "Prefabs/Terrain/", name = "Ground_Map_1_3" };
-            ss.Add(temp);
-            ss.AddRange(GetResOs(MapT3.GetObs(), "Prefabs/Terrain/" + MapT3.grassPath + "/"));
+            resList.Add(new ResInfo { path = "Prefabs/Terrain/", name = "Ground_Map_1_3" });
+            resList.AddRange(GetResOs(MapT3.GetObs(), "Prefabs/Terrain/" + MapT3.grassPath + "/"));
         }
         else if (GameManager.Instance.curLvlId == 3)//第三关
         {
-            ResInfo temp = new ResInfo { path = "Prefabs/Terrain/", name = "Ground_Map_1_4" };
-            ss.Add(temp);
+            resList.Add(new ResInfo { path = "Prefabs/Terrain/", name = "Ground_Map_1_4" });
         }
         else if (GameManager.Instance.curLvlId == 4)
         {
-            ResInfo temp = new ResInfo { path = "Prefabs/Terrain/", name = "Ground_Map_1_5" };
-            ss.Add(temp);
-            ss.AddRange(GetResOs(MapT5.GetObs(), "Prefabs/Terrain/" + MapT5.grassPath + "/"));
+            resList.Add(new ResInfo { path = "Prefabs/Terrain/", name = "Ground_Map_1_5" });
+            resList.AddRange(GetResOs(MapT5.GetObs(), "Prefabs/Terrain/" + MapT5.grassPath + "/"));
         }
         // Removes duplicate names; the first entry wins. Dictionary.Values order is not guaranteed
         // to follow insertion order.
         Dictionary<string, ResInfo> dic = new Dictionary<string, ResInfo> { };
-        int length = ss.Count;
-        for (int i = 0; i < ss.Count; i++)
+        int length = resList.Count;
+        for (int i = 0; i < resList.Count; i++)
         {
-            if (dic.ContainsKey(ss[i].name))
+            if (dic.ContainsKey(resList[i].name))
                 continue;
-            dic[ss[i].name] = ss[i];
+            dic[resList[i].name] = resList[i];
         }
         return dic.Values.ToList();
     }

@@ -108,11 +108,11 @@ public class UIManager : Singleton<UIManager>
         }
 
         // E.g. the default path and "Option_UI" give "Prefabs/UI/Option_UI".
-        string a = path + UIName;
-        var uiPrefab = GetGameObjPrefab(a);
+        string prefabPath = path + UIName;
+        var uiPrefab = GetGameObjPrefab(prefabPath);
         if (null == uiPrefab)
         {
-            Debug.LogWarning("Not exist obj : " + a);
+            Debug.LogWarning("Not exist obj : " + prefabPath);
             return null;
         }
 
@@ -204,14 +204,14 @@ public class UIManager : Singleton<UIManager>
     public void MoveUIEffect(string objN, Vector3 start, Vector3 end, System.Action ac,int sign = 0)
     {
         // Effect prefabs load from Prefabs/Effect through the same cache as UI prefabs.
-        var mask = GetGameObjPrefab("Prefabs/Effect/" + objN);
-        var maskV = UnityEngine.Object.Instantiate(mask);
-        maskV.transform.SetParent(root);
-        maskV.gameObject.SetActive(true);
-        maskV.transform.localScale = Vector3.one;
-        maskV.transform.localPosition = Vector3.zero;
+        var effectPrefab = GetGameObjPrefab("Prefabs/Effect/" + objN);
+        var effectObj = UnityEngine.Object.Instantiate(effectPrefab);
+        effectObj.transform.SetParent(root);
+        effectObj.gameObject.SetActive(true);
+        effectObj.transform.localScale = Vector3.one;
+        effectObj.transform.localPosition = Vector3.zero;
         // The prefab must carry MoveTargertCure; the move, ac and sign are handed to it.
-        var cure = maskV.GetComponent<MoveTargertCure>();
+        var cure = effectObj.GetComponent<MoveTargertCure>();
         cure.Move(start, end, ac,sign);
     }
 
