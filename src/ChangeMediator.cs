@@ -43,9 +43,7 @@ public class ChangeMediator : UIMediator
         Option_Panel.gameObject.SetActive(index == 2);
 
         // Falls back to defName when no name is saved.
-        string strN = PlayerData.Instance.HasKey(DataType.MyName.ToString()) ? PlayerData.Instance.GetData(DataType.MyName.ToString(), defName) : defName;
-
-        this.inputF.text = strN;
+        this.inputF.text = PlayerData.Instance.HasKey(DataType.MyName.ToString()) ? PlayerData.Instance.GetData(DataType.MyName.ToString(), defName) : defName;
     }
     private void OnClickOk()
     {

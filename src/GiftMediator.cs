@@ -74,12 +74,12 @@ public class GiftMediator : UIMediator
                 if (SingletonClass<PlayerData>.Instance.IsUnLockWeap(DataType.AK47))
                 {
                     //发送黄金
-                    WeapInfo wi = CSVDataInfo.GetWeapInfo(6);
+                    WeapInfo wi = CSVDataInfo.GetWeapInfo((int)DataType.AK47);
                     SingletonClass<PlayerData>.Instance.ChangeData(DataType.GoldBest, (int)wi.price);
                     //增加碎片
-                    var dt = SingletonClass<PlayerData>.Instance.GetWeapData(DataType.AK47);
-                    dt.fragmentCount += (int)wi.turnFragment;
-                    SingletonClass<PlayerData>.Instance.SetWeapData(dt);
+                    var weapData = SingletonClass<PlayerData>.Instance.GetWeapData(DataType.AK47);
+                    weapData.fragmentCount += (int)wi.turnFragment;
+                    SingletonClass<PlayerData>.Instance.SetWeapData(weapData);
                     //打开获得弹框
                     Singleton<UIManager>.Instance.OpenUI("GETWP_UI", "Prefabs/UI/", new object[] { WeapPopUpMediator.PopUpType.resolve, wi.id });
                 }

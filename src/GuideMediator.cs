@@ -74,7 +74,7 @@ public class GuideMediator : UIMediator
 
         var allSize = highLightImage.rectTransform.sizeDelta;
 
-        var pos_min = highLightImage.transform.position;
+        var centerPos = highLightImage.transform.position;
 
         var scale = Singleton<UIManager>.Instance.root.localScale.x;
 
@@ -85,8 +85,8 @@ public class GuideMediator : UIMediator
 
         // Sizes are in canvas units and positions in world units, so multiplying by the root scale
         // turns them into world offsets. offset_Z pushes the masks 10 units toward the camera.
-        var aimPos_1 = pos_min + new Vector3((-xW) * scale, yH * scale, offset_Z);
-        var aimPos_2 = pos_min + new Vector3((allSize.x - xW) * scale, -(allSize.y - yH) * scale, offset_Z);
+        var aimPos_1 = centerPos + new Vector3((-xW) * scale, yH * scale, offset_Z);
+        var aimPos_2 = centerPos + new Vector3((allSize.x - xW) * scale, -(allSize.y - yH) * scale, offset_Z);
 
         Image_left_top.transform.position = Image_top.transform.position = aimPos_1;
         Image_right_bottom.transform.position = Image_bottom.transform.position = aimPos_2;

@@ -83,8 +83,7 @@ public class SoundManager : Singleton<SoundManager>
     {
         GameObject ob = new GameObject(name);
         ob.transform.SetParent(transform);
-        AudioSource ob1 = ob.AddComponent<AudioSource>();
-        return ob1;
+        return ob.AddComponent<AudioSource>();
     }
     public void SetVolume_Music(float v)
     {
