@@ -244,8 +244,8 @@ public class LotteryMediator : UIMediator
             return;
         }
         var secLast = Singleton<GameServerTime>.Instance.CurTime - LastLotteryTime;
-        // 4 × 3600 = 14400 seconds. For example, with 10000 seconds gone the label shows 4400
-        // seconds as 01:13:20.
+        // timeInteral is 4 × 3600 = 14400 seconds. For example, with 10000 seconds gone the label
+        // shows 4400 seconds as 01:13:20.
         if (secLast >= PlayerData.timeInteral)
         {
             Lottery_Btn_Free_On.gameObject.SetActive(true);
